@@ -6,7 +6,6 @@ using System.Windows.Forms;
 
 using FileManager;
 using Framework;
-using Framework.Controls.DataGridBox;
 using Framework.Controls.ControlListView;
 
 #endregion

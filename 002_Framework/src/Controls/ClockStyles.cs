@@ -38,6 +38,8 @@ namespace Framework.Controls
 
     public enum ClockType
     {
+        Normal,
+        End,
         DigitalClock,
         StopWatch,
         CountDown,
