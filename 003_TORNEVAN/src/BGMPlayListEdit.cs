@@ -42,7 +42,7 @@ namespace TORNEVAN
         private System.ComponentModel.Container components = null;
 
         // Member Variables
-        private PlayListEditHeaderTemplate[] _columnsHeader;
+        private BGMPlayListColumnHeaderTemplate[] _columnsHeader;
         private SourceGrid2.Cells.Virtual.CellVirtual[] _columnsData;
         private SourceGrid2.VisualModels.Common _altRowModel;
         private BGMPlayListCreation _refPlayListCreation;
@@ -1323,8 +1323,8 @@ namespace TORNEVAN
             _columnsData[(int)BGMPLEditFields.Id] = new PlayListEditCellTemplate(this, BGMPLEditFields.Id, _tunes);
             _columnsData[(int)BGMPLEditFields.Id].TextAlignment = ContentAlignment.MiddleCenter;
             _columnsData[(int)BGMPLEditFields.Id].EditableMode = EditableMode.None;
-            _columnsData[(int)BGMPLEditFields.Id].VisualModel = VisualModels.Header.RowHeader;
-            _columnsData[(int)BGMPLEditFields.Id].Behaviors.Add(BehaviorModels.Button.Default);
+            _columnsData[(int)BGMPLEditFields.Id].VisualModel = SourceGrid2.VisualModels.Header.RowHeader;
+            _columnsData[(int)BGMPLEditFields.Id].Behaviors.Add(SourceGrid2.BehaviorModels.Button.Default);
  
             _columnsData[(int)BGMPLEditFields.EditLnk] = new BGMPlayListEditCellLinkTemplate(this, BGMPLEditFields.EditLnk);
             _columnsData[(int)BGMPLEditFields.EditLnk].TextAlignment = ContentAlignment.MiddleLeft;
@@ -1341,12 +1341,12 @@ namespace TORNEVAN
 
         private void SetupGridHeader()
         {
-            _columnsHeader = new PlayListEditHeaderTemplate[PlayListEditColumnsCount];
-            _columnsHeader[(int)BGMPLEditFields.Id] = new PlayListEditHeaderTemplate(AppUtil.GetMessage("ID_PL_EDIT_SLNO"));
-            _columnsHeader[(int)BGMPLEditFields.FileNo] = new PlayListEditHeaderTemplate(AppUtil.GetMessage("ID_PL_EDIT_FILENO"));
-            _columnsHeader[(int)BGMPLEditFields.Volume] = new PlayListEditHeaderTemplate(AppUtil.GetMessage("ID_PL_EDIT_FILEVOL"));
-            _columnsHeader[(int)BGMPLEditFields.Blank] = new PlayListEditHeaderTemplate(AppUtil.GetMessage("ID_PL_BLANKTIME"));
-            _columnsHeader[(int)BGMPLEditFields.EditLnk] = new PlayListEditHeaderTemplate("");
+            _columnsHeader = new BGMPlayListColumnHeaderTemplate[PlayListEditColumnsCount];
+            _columnsHeader[(int)BGMPLEditFields.Id] = new BGMPlayListColumnHeaderTemplate(AppUtil.GetMessage("ID_PL_EDIT_SLNO"));
+            _columnsHeader[(int)BGMPLEditFields.FileNo] = new BGMPlayListColumnHeaderTemplate(AppUtil.GetMessage("ID_PL_EDIT_FILENO"));
+            _columnsHeader[(int)BGMPLEditFields.Volume] = new BGMPlayListColumnHeaderTemplate(AppUtil.GetMessage("ID_PL_EDIT_FILEVOL"));
+            _columnsHeader[(int)BGMPLEditFields.Blank] = new BGMPlayListColumnHeaderTemplate(AppUtil.GetMessage("ID_PL_BLANKTIME"));
+            _columnsHeader[(int)BGMPLEditFields.EditLnk] = new BGMPlayListColumnHeaderTemplate("");
         }
 
         private void SetGridProperties()

@@ -48,7 +48,7 @@ namespace TORNEVAN
         private System.ComponentModel.Container components = null;
 
         //MEMBERS
-        CMPlayListEditHeaderTemplate[] _columnsHeader;
+        CMPlayListColumnHeaderTemplate[] _columnsHeader;
         CellVirtual[] _columnsData;
         SourceGrid2.VisualModels.Common _altRowModel;
         CMPlayListCreation _refPlayListCreation;
@@ -1649,7 +1649,7 @@ namespace TORNEVAN
             
             // An unchanged name is accepted without the length and character checks. New names
             // must be at most PlayList.PlayListNameLen characters and pass
-            // AppUtil.IsASCIIHWKatakana. Failures show a message here and return false.
+            // AppUtil.ASCIIHWKatakana. Failures show a message here and return false.
             if(txtPlayListName.Text.CompareTo(_playListName) == 0)
             {               
                 //no modification required
@@ -1664,7 +1664,7 @@ namespace TORNEVAN
                                MessageBoxButtons.OK, 
                                MessageBoxIcon.Error);
             }                        
-			else if(false == AppUtil.IsASCIIHWKatakana(txtPlayListName.Text))
+			else if(false == AppUtil.ASCIIHWKatakana(txtPlayListName.Text))
 			{
 				MessageBox.Show(AppUtil.GetMessage("ID_ONLY_ENG_HWK"),
         						AppUtil.ApplicationName,
@@ -1862,12 +1862,12 @@ namespace TORNEVAN
         //***************************************************************
         private void SetupGridHeader()
         {
-            _columnsHeader = new CMPlayListEditHeaderTemplate[PlayListEditColumnsCount];
+            _columnsHeader = new CMPlayListColumnHeaderTemplate[PlayListEditColumnsCount];
 
-            _columnsHeader[0] = new CMPlayListEditHeaderTemplate( AppUtil.GetMessage("ID_PL_EDIT_SLNO"));
-            _columnsHeader[1] = new CMPlayListEditHeaderTemplate( AppUtil.GetMessage("ID_PL_EDIT_FILENO"));
-            _columnsHeader[2] = new CMPlayListEditHeaderTemplate( AppUtil.GetMessage("ID_PL_EDIT_FILEVOL"));
-            _columnsHeader[3] = new CMPlayListEditHeaderTemplate( AppUtil.GetMessage("ID_PL_BLANKTIME"));
+            _columnsHeader[0] = new CMPlayListColumnHeaderTemplate( AppUtil.GetMessage("ID_PL_EDIT_SLNO"));
+            _columnsHeader[1] = new CMPlayListColumnHeaderTemplate( AppUtil.GetMessage("ID_PL_EDIT_FILENO"));
+            _columnsHeader[2] = new CMPlayListColumnHeaderTemplate( AppUtil.GetMessage("ID_PL_EDIT_FILEVOL"));
+            _columnsHeader[3] = new CMPlayListColumnHeaderTemplate( AppUtil.GetMessage("ID_PL_BLANKTIME"));
 
         }//SetupGridHeader
 

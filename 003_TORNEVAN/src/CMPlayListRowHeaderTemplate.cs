@@ -15,7 +15,7 @@ namespace TORNEVAN
 	/// <summary>
 	/// Row header that shows the grid row number and cannot be selected.
 	/// </summary>
-	internal class CMPlayListRowHeaderTemplate : RowHeader
+	internal class CMPlayListRowHeaderTemplate : SourceGrid2.Cells.Virtual.RowHeader
 	{
 		private CMPlayListCreation _refPlayList = null;
 

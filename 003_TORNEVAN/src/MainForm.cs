@@ -128,7 +128,7 @@ namespace TORNEVAN
                 Thread.CurrentThread.CurrentCulture = japCulture;
   
                 InitializeComponent();
-				AppUtil.MDIForm = (Form) this;
+				AppUtil.MDIForm = this;
 				AppUtil.ApplicationName = AppUtil.GetMessage("ID_MF_APPLICATION_NAME");
 				_objConfig = new ConfigFile();
 				// A config file that fails to open is only reported. Construction continues with
@@ -686,6 +686,11 @@ namespace TORNEVAN
 			this.ilstRecentProjectIcons.TransparentColor = System.Drawing.Color.Transparent;
 			this.ilstRecentProjectIcons.Images.SetKeyName(0, "");
 			// 
+			// tmrSplash
+			// 
+			this.tmrSplash.Interval = 2000;
+			this.tmrSplash.Tick += new System.EventHandler(this.tmrSplash_Tick);
+			// 
 			// fraProjectContainer
 			// 
 			resources.ApplyResources(this.fraProjectContainer, "fraProjectContainer");
@@ -1207,6 +1212,13 @@ namespace TORNEVAN
 				ErrorLog.Write(LogType.FILE, exception);
 				ErrorLog.Show(LogType.FILE, exception);
 			}
+		}
+
+		// Closes the splash screen once the main window has been shown for a while.
+		private void tmrSplash_Tick(object sender, System.EventArgs e)
+		{
+			tmrSplash.Stop();
+			SplashScreen.CloseForm();
 		}
 
 		/// <summary>

@@ -7,7 +7,6 @@ using System.Windows.Forms;
 using System.Data;
 using System.Resources;
 using FileManager;
-using AppUtility;
 
 
 namespace TORNEVAN

@@ -312,7 +312,7 @@ namespace TORNEVAN
 		private int _fixedCols = 0;
 		private int _fixedRows = 1;
 
-		private DeviceBGMData _deviceBGMData = null;
+		private DeviceBGMData _deviceBGMData;
 		private System.Windows.Forms.NotifyIcon notifyIcon1;
 
 		private System.Drawing.Color _titleBkColor = Color.FromArgb(231,237,246);

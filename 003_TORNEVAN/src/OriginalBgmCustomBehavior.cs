@@ -95,14 +95,14 @@ namespace TORNEVAN
                 base.OnFocusEntered(e);
                 // Column 1 must shrink to one column before a cell can be placed in column 2.
                 _originalBgmRef.OriginalBgmGrid[e.Position.Row, 1].ColumnSpan = 1;
-                _originalBgmRef.OriginalBgmGrid[e.Position.Row, 2] = new Link(AppUtil.GetMessage("ID_OCM_BROWSE"));
+                _originalBgmRef.OriginalBgmGrid[e.Position.Row, 2] = new SourceGrid2.Cells.Real.Link(AppUtil.GetMessage("ID_OCM_BROWSE"));
                 Position po = new Position(e.Position.Row, 2);
                 _originalBgmRef.OriginalBgmGrid[e.Position.Row, 2].BindToGrid(_originalBgmRef.OriginalBgmGrid, po);
                 _originalBgmRef.OriginalBgmGrid[e.Position.Row, 2].ColumnSpan = 1;
                 // The link carries this behaviour too, so key and double-click handling still
                 // works while it has focus.
                 _originalBgmRef.OriginalBgmGrid[e.Position.Row, 2].Behaviors.Add(this);
-                ((Link)_originalBgmRef.OriginalBgmGrid[e.Position.Row, 2]).Click += new PositionEventHandler(OriginalBgmCustomBehavior_Click);
+                ((SourceGrid2.Cells.Real.Link)_originalBgmRef.OriginalBgmGrid[e.Position.Row, 2]).Click += new PositionEventHandler(OriginalBgmCustomBehavior_Click);
 
                 // Odd and even rows take different visual models so the link matches the
                 // alternating row shading.

@@ -2996,7 +2996,7 @@ namespace TORNEVAN
 				return;
 			}
 			int lastRow = this.grdSteps.RowsCount;
-			if ((this.grdSteps[lastRow - 1, grdGridColumn.ACTIVATION].DisplayText.Length > 0) &&
+			if ((this.grdSteps[lastRow - 1, (int)PtnEditGrd.activation].DisplayText.Length > 0) &&
 				(this.grdSteps.RowsCount < (Pattern.MaxStepsInOnePattern + grdSteps.FixedRows)) &&
 				((PatternCreation.TotalPatternSteps + this._newSteps) < Pattern.MaxPatternSteps))
 			{
@@ -3025,7 +3025,7 @@ namespace TORNEVAN
 				for (int ctr = start; ctr < (start + range.RowsCount); ctr++)
 				{
 					StepData del_step = 
-								(StepData)this.grdSteps[ctr, grdGridColumn.DATA].Value;
+								(StepData)this.grdSteps[ctr, (int)PtnEditGrd.arrObjectRef].Value;
 					if (del_step != null)
 					{
 						this.RemoveCurrentOverlapStepReferences(del_step, this._allSteps);
@@ -3275,7 +3275,7 @@ namespace TORNEVAN
                 return;
             StepData actualStep = null;
             StepData step = null;
-            if (grdSteps[row, grdGridColumn.ACTIVATION].DisplayText.Length == 0)
+            if (grdSteps[row, (int)PtnEditGrd.activation].DisplayText.Length == 0)
             {
                 if (PatternCreation.TotalPatternSteps + _newSteps >= Pattern.MaxPatternSteps)
                 {
@@ -3291,7 +3291,7 @@ namespace TORNEVAN
             }
             else
             {
-                actualStep = (StepData)grdSteps[row, grdGridColumn.DATA].Value;
+                actualStep = (StepData)grdSteps[row, (int)PtnEditGrd.arrObjectRef].Value;
                 if (actualStep != null)
                 {
                     step = new StepData(actualStep);
@@ -3316,9 +3316,9 @@ namespace TORNEVAN
 
             if (row > 1)
             {
-                startTime = grdSteps[row - 1, grdGridColumn.END_TIME].DisplayText;
+                startTime = grdSteps[row - 1, (int)PtnEditGrd.endTime].DisplayText;
 
-                if (grdSteps[row - 1, grdGridColumn.END_TIME].DisplayText != "")
+                if (grdSteps[row - 1, (int)PtnEditGrd.endTime].DisplayText != "")
                 {
                     endTime = startTime;
                     PatternClock tim = PatternClock.Convert(endTime);
@@ -3329,14 +3329,14 @@ namespace TORNEVAN
                 }
                 else
                 {
-                    startTime = grdSteps[row - 1, grdGridColumn.START_TIME].DisplayText;
-                    replay = grdSteps[row - 1, grdGridColumn.REPLAYCOUNT].DisplayText;
+                    startTime = grdSteps[row - 1, (int)PtnEditGrd.startTime].DisplayText;
+                    replay = grdSteps[row - 1, (int)PtnEditGrd.replayCount].DisplayText;
                     storeEndTime = false;
                 }
-                activation = grdSteps[row - 1, grdGridColumn.ACTIVATION].DisplayText;
-                volume = grdSteps[row - 1, grdGridColumn.VOLUME].DisplayText;
-                shuffle = grdSteps[row - 1, grdGridColumn.SHUFFLE].DisplayText;
-                repeatInterval = grdSteps[row - 1, grdGridColumn.REPEAT_INTERVAL].DisplayText;
+                activation = grdSteps[row - 1, (int)PtnEditGrd.activation].DisplayText;
+                volume = grdSteps[row - 1, (int)PtnEditGrd.volume].DisplayText;
+                shuffle = grdSteps[row - 1, (int)PtnEditGrd.shuffle].DisplayText;
+                repeatInterval = grdSteps[row - 1, (int)PtnEditGrd.repeatInterval].DisplayText;
             }
 
             SourceGrid2.RowInfo rowInfo = this.grdSteps.Rows[row];
@@ -3410,39 +3410,39 @@ namespace TORNEVAN
                 this.UpdateCurrentOverlapReferencesAndStatus(step, this._allSteps);
                 this.UpdatePatternOverlapReferencesAndStatus(ref step);
 
-                grdSteps[row, grdGridColumn.DATA].Value = this._allSteps[pos];
-                grdSteps[row, grdGridColumn.START_TIME].Value = step.StartTime;
-                grdSteps[row, grdGridColumn.END_TIME].Value = step.EndTime;
-                grdSteps[row, grdGridColumn.ACTIVATION].Value = step.Activation;
+                grdSteps[row, (int)PtnEditGrd.arrObjectRef].Value = this._allSteps[pos];
+                grdSteps[row, (int)PtnEditGrd.startTime].Value = step.StartTime;
+                grdSteps[row, (int)PtnEditGrd.endTime].Value = step.EndTime;
+                grdSteps[row, (int)PtnEditGrd.activation].Value = step.Activation;
                 if (newOne)
                 {
-                    grdSteps[row, grdGridColumn.EDIT_LINK].Value = new SourceGrid2.Cells.Real.Link(AppUtil.GetMessage("ID_PATTERN_EDIT_LINK"));
-                    grdSteps[row, grdGridColumn.EDIT_LINK].Behaviors.Add(this._gridHandler);
-                    grdSteps[row, grdGridColumn.EDIT_LINK].VisualModel = this._gridHandler.NormalEditModel;
-                    ((SourceGrid2.Cells.Real.Link)grdSteps[row, grdGridColumn.EDIT_LINK]).Click += new PositionEventHandler(this.LblPatternStepEdit_Clicked);
+                    grdSteps[row, (int)PtnEditGrd.EditLink].Value = new SourceGrid2.Cells.Real.Link(AppUtil.GetMessage("ID_PATTERN_EDIT_LINK"));
+                    grdSteps[row, (int)PtnEditGrd.EditLink].Behaviors.Add(this._gridHandler);
+                    grdSteps[row, (int)PtnEditGrd.EditLink].VisualModel = this._gridHandler.NormalEditModel;
+                    ((SourceGrid2.Cells.Real.Link)grdSteps[row, (int)PtnEditGrd.EditLink]).Click += new PositionEventHandler(this.LblPatternStepEdit_Clicked);
                 }
-                grdSteps[row, grdGridColumn.VOLUME].Value = step.Volume;
+                grdSteps[row, (int)PtnEditGrd.volume].Value = step.Volume;
                 // remove replay data from cell when type is Make
                 if (ExtractActivationType(step.Activation) == ActivationType.Relay)
                 {
-                    grdSteps[row, grdGridColumn.REPLAYCOUNT].Value = "";
+                    grdSteps[row, (int)PtnEditGrd.replayCount].Value = "";
                 }
                 if ((ExtractActivationType(step.Activation) == ActivationType.Cm) ||
                     (ExtractActivationType(step.Activation) == ActivationType.Relay))
                 {
-                    grdSteps[row, grdGridColumn.REPEAT_INTERVAL].Value = "";
-                    grdSteps[row, grdGridColumn.SHUFFLE].Value = "";
+                    grdSteps[row, (int)PtnEditGrd.repeatInterval].Value = "";
+                    grdSteps[row, (int)PtnEditGrd.shuffle].Value = "";
                 }
-                grdSteps[row, grdGridColumn.REPLAYCOUNT].Value = step.ReplayCnt;
+                grdSteps[row, (int)PtnEditGrd.replayCount].Value = step.ReplayCnt;
 
 				if (ExtractActivationType(step.Activation) == ActivationType.Bgm)
 				{
 					if (step.Shuffle.CompareTo(Pattern.ShuffleOff) == 0)
-						grdSteps[row, grdGridColumn.SHUFFLE].Value = AppUtil.GetMessage("ID_PATTERN_SHUFFLE_OFF");
+						grdSteps[row, (int)PtnEditGrd.shuffle].Value = AppUtil.GetMessage("ID_PATTERN_SHUFFLE_OFF");
 					else
-						grdSteps[row, grdGridColumn.SHUFFLE].Value = AppUtil.GetMessage("ID_PATTERN_SHUFFLE_ON");
+						grdSteps[row, (int)PtnEditGrd.shuffle].Value = AppUtil.GetMessage("ID_PATTERN_SHUFFLE_ON");
 
-					grdSteps[row, grdGridColumn.REPEAT_INTERVAL].Value = step.RepeatInterval;
+					grdSteps[row, (int)PtnEditGrd.repeatInterval].Value = step.RepeatInterval;
 				}
 				if (updateAll)
 				{
@@ -3462,10 +3462,10 @@ namespace TORNEVAN
 			{
 				if (this.grdSteps[ctr, 4].DisplayText.CompareTo(activation) == 0)
 				{
-                    object step = grdSteps[ctr, grdGridColumn.DATA].Value;
+                    object step = grdSteps[ctr, (int)PtnEditGrd.arrObjectRef].Value;
                     if (step != null)
                     {
-                        this.grdSteps[ctr, grdGridColumn.VOLUME].Value = newVolume;
+                        this.grdSteps[ctr, (int)PtnEditGrd.volume].Value = newVolume;
                         ((StepData)step).Volume = newVolume;
                     }
 				}

@@ -182,6 +182,7 @@ namespace TORNEVAN
 
 		private const int _deviceRowCount = 3;
 		private const int _deviceColCount = 5;
+		private const int _repWtTimeRow = 2;
 
 		private const int _reproductionRowCount = 5;
 		private const int _reproductionColCount = 2;
@@ -263,6 +264,43 @@ namespace TORNEVAN
 		/// empty.
 		/// </summary>
 		private const int _minNullVal = -1;
+
+		/// <summary>
+		/// BGM playlist ids in the playlist and key files are this offset plus the shown number
+		/// (BGM001 is 501); chime ids 1 to 99 carry no offset.
+		/// </summary>
+		private const int _playlistBGMStart = 500;
+
+		/// <summary>
+		/// Setup file codes, numbered in the order of the display texts they map to.
+		/// </summary>
+		private const byte _lightingSetting = 0;
+		private const byte _extinctionSetting = 1;
+		private const byte _keyInputSyncSetting = 2;
+
+		private const byte _continueAutoStartSetting = 0;
+		private const byte _executionAutoStartSetting = 1;
+		private const byte _stopAutoStartSetting = 2;
+
+		private const byte _bgmSyncOutputMode = 0;
+		private const byte _bgmControlOutputMode = 1;
+
+		private const byte _cmSyncOutputMode = 0;
+		private const byte _cmEmergencySyncOutputMode = 1;
+		private const byte _cmBusySyncOutputMode = 2;
+		private const byte _cmControlOutputMode = 3;
+
+		private const byte _bgmBlankOffSetting = 0;
+		private const byte _bgmBlankOnSetting = 1;
+		private const byte _cmBlankrOffSetting = 0;
+		private const byte _cmBlankOnSetting = 1;
+
+		private const byte _AX_BGM_CM = 0;
+		private const byte _AX_CM_BGM = 1;
+		private const byte _CM_AX_BGM = 2;
+		private const byte _CM_BGM_AX = 3;
+		private const byte _BGM_AX_CM = 4;
+		private const byte _BGM_CM_AX = 5;
 
 	
 		#region Helper Variables
@@ -2748,7 +2786,7 @@ namespace TORNEVAN
 
 			
 
-			this.grdDevice.Columns[0].AutoSizeMode = AutoSizeMode.None;
+			this.grdDevice.Columns[0].AutoSizeMode = SourceGrid2.AutoSizeMode.None;
 			// Device labels use the relay label width so both groups line up.
 			this.grdDevice.Columns[0].Width = grdRelay.Columns[0].Width;	
 			
