@@ -68,7 +68,8 @@ namespace FileManager
 					text.Append(entry.Key + "=" + entry.Value + "\r\n");
 				}
 			}
-			File.WriteAllText(fileName, text.ToString(), Encoding.Default);
+			// Written without a byte order mark, as the converter reads the plain bytes.
+			File.WriteAllBytes(fileName, Encoding.Default.GetBytes(text.ToString()));
 			return true;
 		}
 

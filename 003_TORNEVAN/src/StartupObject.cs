@@ -29,6 +29,12 @@ namespace TORNEVAN
 				return;
 			}
 			SplashScreen.ShowSplashScreen();
+			// libgdiplus' font code is not thread safe: the main window is built only once the
+			// splash screen's thread has created its window.
+			while (SplashScreen.SplashForm == null || !SplashScreen.SplashForm.IsHandleCreated)
+			{
+				System.Threading.Thread.Sleep(10);
+			}
 			if (args.Length > 0 && args[0] == ExtendedSwitch)
 			{
 				Application.Run(new MainForm(true));

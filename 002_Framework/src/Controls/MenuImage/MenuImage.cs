@@ -62,6 +62,13 @@ namespace Framework.Controls.MenuImage
 		private void MenuItem_MeasureItem(object sender, MeasureItemEventArgs e)
 		{
 			MenuItem item = (MenuItem)sender;
+			if (!item.Visible)
+			{
+				// Mono measures hidden items too; they take no room.
+				e.ItemHeight = 0;
+				e.ItemWidth = 0;
+				return;
+			}
 			if (item.Text == "-")
 			{
 				e.ItemHeight = 8;
