@@ -328,10 +328,8 @@ namespace TORNEVAN
 				switch(Type)
 				{
 					case 3: //drive
-						if (_letter==System.IO.Directory.GetDirectoryRoot(Environment.SystemDirectory))
-							return AppUtil.GetMessage("ID_LOC_DRIVE");
-						else 
-							return AppUtil.GetMessage("ID_LOC_DRIVE");
+						// Both the system drive and the other fixed drives are local drives.
+						return AppUtil.GetMessage("ID_LOC_DRIVE");
 
 					case 5: //CD
 						return AppUtil.GetMessage("ID_CD_DRIVE");
