@@ -19,7 +19,8 @@ namespace TORNEVAN
 		/// current on first use of AppUtil.
 		/// </summary>
 		public static string ConfigFilePath = Application.StartupPath + @"\Config\Config.xml";
-		public static string HelpFilePath = Application.StartupPath + @"\Help\Help.pdf";
+		// Built with the system separator: the path is handed to the PDF viewer as it is.
+		public static string HelpFilePath = Path.Combine(Application.StartupPath, "Help", "Help.pdf");
 		public static string ApplicationName = GetMessage("ID_MF_APPLICATION_NAME");
 		/// <summary>
 		/// Must be assigned before any accessor below is called, since they dereference it without

@@ -1594,7 +1594,11 @@ namespace TORNEVAN
 				Cursor.Current = Cursors.WaitCursor;
 				if(File.Exists(AppUtil.HelpFilePath))
 				{
-					Process.Start(AppUtil.HelpFilePath);
+					// Mono opens a document only through the desktop's opener.
+					if(Environment.OSVersion.Platform == PlatformID.Unix)
+						Process.Start("xdg-open", "\"" + AppUtil.HelpFilePath + "\"");
+					else
+						Process.Start(AppUtil.HelpFilePath);
 				}
 			}
 			catch(Exception exception)

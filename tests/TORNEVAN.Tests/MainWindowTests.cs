@@ -1,24 +1,107 @@
 using System;
 using System.IO;
 using System.Windows.Forms;
+using FileManager;
 using Xunit;
 
 namespace TORNEVAN.Tests
 {
 	public class MainWindowTests
 	{
+		static void FillProjectDialog(Form dlg, string name)
+		{
+			ProgramHost.Field<TextBox>(dlg, "txtName").Text = name;
+			ProgramHost.Field<Button>(dlg, "btnOK").PerformClick();
+			if (dlg.Visible)
+			{
+				ProgramHost.Field<Button>(dlg, "btnCancel").PerformClick();
+			}
+		}
+
 		[Fact]
-		public void NewProjectRefusesAnEmptyNameThenCreatesTheProject()
+		public void StartWritesTheConfigurationAndNewProjectChecksTheName()
 		{
 			MainForm form = ProgramHost.Start();
 			try
 			{
-				var texts = ProgramHost.Answer(() => ProgramHost.Click(form, "mnuNewProject"), DialogResult.OK, dlg =>
+				Assert.Contains("DeviceName=\"DA600\"", File.ReadAllText(AppUtil.ConfigFilePath));
+				Assert.NotNull(ProgramHost.Find<InitialForm>(form));
+
+				Assert.Equal(new[] { AppUtil.GetMessage("MSG_INVALID_NAME") },
+					ProgramHost.Answer(() => ProgramHost.Click(form, "mnuNewProject"), DialogResult.OK, d => FillProjectDialog(d, "a:b")));
+				Assert.Empty(ProgramHost.Answer(() => ProgramHost.Click(form, "mnuNewProject"), DialogResult.OK, d => FillProjectDialog(d, "p1")));
+				Assert.True(File.Exists(Path.Combine(ProgramHost.WorkDir, "p1", "p1.prj")));
+				Assert.NotNull(ProgramHost.Find<StartPage>(form));
+
+				Assert.Equal(new[] { AppUtil.GetMessage("ERR_NP_PROJECT_CREATE1") },
+					ProgramHost.Answer(() => ProgramHost.Click(form, "mnuNewProject"), DialogResult.OK, d => FillProjectDialog(d, "p1")));
+			}
+			finally
+			{
+				ProgramHost.Stop(form);
+			}
+		}
+
+		[Fact]
+		public void SaveAsCloseRecentProjectsOpenAndDelete()
+		{
+			MainForm form = ProgramHost.Start();
+			try
+			{
+				// The recent-project count is read from Config.xml, as at the second start.
+				form.GetConfig().Refresh();
+				ProgramHost.NewProject(form, "p1");
+				ProgramHost.Answer(() => ProgramHost.Click(form, "mnuSaveProjectAs"), DialogResult.OK, d => FillProjectDialog(d, "p2"));
+				string p2 = Path.Combine(ProgramHost.WorkDir, "p2", "p2.prj");
+				Assert.True(File.Exists(p2));
+				Assert.True(File.Exists(Path.Combine(ProgramHost.WorkDir, "p2", FileManagerUtil.DefPatternFileName)));
+				Assert.Equal("p2", form.GetActiveProject().GetProjectFile().ProjectName);
+
+				ProgramHost.Answer(() => ProgramHost.Click(form, "mnuCloseProject"), DialogResult.No);
+				Assert.NotNull(ProgramHost.Find<InitialForm>(form));
+				MenuItem recent = ProgramHost.Field<MenuItem>(form, "mnuRecentProjects");
+				Assert.Contains("p2.prj", recent.MenuItems[0].Text);
+
+				ProgramHost.Answer(() => { recent.MenuItems[0].PerformClick(); Application.DoEvents(); });
+				Assert.Equal("p2", form.GetActiveProject().GetProjectFile().ProjectName);
+				ProgramHost.Answer(() => ProgramHost.Click(form, "mnuCloseProject"), DialogResult.No);
+
+				// The initial page lists the projects of the working folder; Delete removes p1's folder.
+				InitialForm initial = ProgramHost.Find<InitialForm>(form);
+				SourceGrid2.Grid grid = ProgramHost.Field<SourceGrid2.Grid>(initial, "grdRecentProject");
+				int row = 1;
+				while (grid[row, 0].ToString() != "p1") row++;
+				grid.Selection.Clear();
+				grid.Rows[row].Select = true;
+				ProgramHost.Answer(() => ProgramHost.Click(initial, "mnuDel"), DialogResult.Yes);
+				Assert.False(Directory.Exists(Path.Combine(ProgramHost.WorkDir, "p1")));
+				Assert.True(File.Exists(p2));
+			}
+			finally
+			{
+				ProgramHost.Stop(form);
+			}
+		}
+
+		[Fact]
+		public void OptionsSaveTheFoldersAndTheExtendedModeShowsTheSerialPort()
+		{
+			MainForm form = ProgramHost.Start(true);
+			try
+			{
+				string bgm = Path.Combine(ProgramHost.Dir, "music");
+				ComboBox parity = null;
+				Assert.Empty(ProgramHost.Answer(() => ProgramHost.Click(form, "mnuOptions"), DialogResult.OK, d =>
 				{
-					ProgramHost.Field<Button>(dlg, "btnOK").PerformClick();
-					ProgramHost.Field<Button>(dlg, "btnCancel").PerformClick();
-				});
-				Assert.Equal(new[] { AppUtil.GetMessage("MSG_INVALID_NAME") }, texts);
+					ProgramHost.Field<ListView>(d, "listFileTypes").Items[2].SubItems[1].Text = bgm;
+					parity = ProgramHost.Field<ComboBox>(d, "cboParity");
+					parity.SelectedIndex = parity.FindStringExact("Even");
+					ProgramHost.Field<Button>(d, "btnOK").PerformClick();
+				}));
+				ConfigFile saved = new ConfigFile();
+				Assert.True(saved.Open(AppUtil.ConfigFilePath));
+				Assert.Equal(bgm, saved.GetFolderSettings().BGMLib);
+				Assert.Equal(2u, saved.GetPortSettings().GetParity_uint());
 			}
 			finally
 			{

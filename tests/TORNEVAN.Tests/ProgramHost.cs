@@ -36,6 +36,7 @@ namespace TORNEVAN.Tests
 			folders.BGMLib = Path.Combine(Dir, "BGM");
 			Directory.CreateDirectory(folders.CMLib);
 			Directory.CreateDirectory(folders.BGMLib);
+			form.GetConfig().Save();
 			Answer(() => { form.Show(); Application.DoEvents(); });
 			return form;
 		}
@@ -124,6 +125,22 @@ namespace TORNEVAN.Tests
 				}
 			}
 			throw new MissingFieldException(o.GetType().Name, name);
+		}
+
+		/// <summary>
+		/// The first control of type T in the window's tree (the page the frame shows).
+		/// </summary>
+		public static T Find<T>(Control root) where T : Control
+		{
+			foreach (Control c in root.Controls)
+			{
+				T found = c as T ?? Find<T>(c);
+				if (found != null)
+				{
+					return found;
+				}
+			}
+			return null;
 		}
 
 		public static void Click(object o, string menuOrButton)

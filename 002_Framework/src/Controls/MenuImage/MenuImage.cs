@@ -64,7 +64,7 @@ namespace Framework.Controls.MenuImage
 			MenuItem item = (MenuItem)sender;
 			if (!item.Visible)
 			{
-				// Mono measures hidden items too; they take no room.
+				// Mono measures and draws hidden items too; they take no room.
 				e.ItemHeight = 0;
 				e.ItemWidth = 0;
 				return;
@@ -85,6 +85,10 @@ namespace Framework.Controls.MenuImage
 		private void MenuItem_DrawItem(object sender, DrawItemEventArgs e)
 		{
 			MenuItem item = (MenuItem)sender;
+			if (!item.Visible)
+			{
+				return;
+			}
 			Graphics g = e.Graphics;
 			Rectangle r = e.Bounds;
 			bool selected = (e.State & DrawItemState.Selected) != 0;
