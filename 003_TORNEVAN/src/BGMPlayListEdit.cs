@@ -515,8 +515,9 @@ namespace TORNEVAN
                     return;
                 }
             }
-            this.DialogResult = DialogResult.OK;
+            // Mono raises Closing as soon as DialogResult is set, so _isOk comes first.
             _isOk = true;
+            this.DialogResult = DialogResult.OK;
             this.Close();
         }
 
