@@ -23,6 +23,7 @@ namespace TORNEVAN
 		private uint			_requestID = 0;							// id of the last request
 		private int				_timeOut = 0;							// ms to wait for an answer
 		private bool			_isConnected = false;					// link to the device is open
+		private JCCPResult		_result;								// last result read from CommWindow
 
 		// -------------------------------------------------------------------
 		// name : Initialize
@@ -52,13 +53,15 @@ namespace TORNEVAN
 
 		// -------------------------------------------------------------------
 		// name : RunWindow
-		// desc : message loop of CommWindow, shown off screen
+		// desc : message loop of CommWindow, shown off screen and hidden at
+		//        once, so it never paints
 		// -------------------------------------------------------------------
 		private void RunWindow()
 		{
 			_commWindow = new CommWindow(_autoEvent);
 			_commWindow.StartPosition = FormStartPosition.Manual;
 			_commWindow.Location = new Point(-10000, -10000);
+			_commWindow.Shown += delegate { _commWindow.Hide(); };
 			Application.Run(_commWindow);
 		}
 
@@ -282,12 +285,19 @@ namespace TORNEVAN
 						errMsg = AppUtil.GetMessage("ID_APP_TIMEOUT");
 						return -1;
 					}
-					r = _commWindow.GetResult();
+					// read on the window's thread, between two messages
+					_commWindow.Invoke(new MethodInvoker(ReadResult));
+					r = _result;
 				}
 				while(r.resultHeader.ulRequestID != requestID);
 				result = r.ulResult;
 			}
 			return Answer(result, ref errMsg);
+		}
+
+		private void ReadResult()
+		{
+			_result = _commWindow.GetResult();
 		}
 
 		// -------------------------------------------------------------------

@@ -7,6 +7,7 @@
 // computer's (clock), its run state (run), the last function key (key) and its log (log, records
 // in the JCCPLogInfo layout), so all of it lasts from one run to the next.
 using System;
+using System.Collections.Concurrent;
 using System.IO;
 using System.Reflection;
 using System.Runtime.InteropServices;
@@ -37,6 +38,9 @@ namespace Device
 		private delegate JCCP Work(ref byte[] data);
 
 		private static bool _initialized, _connected, _log;
+
+		// one line to the device: requests are answered one at a time, in order
+		private static readonly BlockingCollection<ThreadStart> _line = Line();
 
 		public static string Folder
 		{
@@ -185,12 +189,21 @@ namespace Device
 			return JCCP.OK;
 		}
 
-		// runs the request on a worker thread and posts its answer
+		private static BlockingCollection<ThreadStart> Line()
+		{
+			BlockingCollection<ThreadStart> line = new BlockingCollection<ThreadStart>();
+			Thread worker = new Thread(() => { foreach(ThreadStart request in line.GetConsumingEnumerable()) request(); });
+			worker.IsBackground = true;
+			worker.Start();
+			return line;
+		}
+
+		// queues the request on the line; its answer is posted when it is done
 		private static JCCP Start(IntPtr hWnd, uint requestID, uint command, bool link, Work work)
 		{
 			if(!_initialized) return JCCP.NOT_INITIALIZED;
 			if(link && !_connected) return JCCP.NOT_CONNECTED;
-			ThreadPool.QueueUserWorkItem(delegate
+			_line.Add(delegate
 			{
 				byte[] data = null;
 				JCCP code;
