@@ -125,6 +125,8 @@ namespace TORNEVAN
 			// PatternCreation
 			// 
 			this.AutoScaleBaseSize = new System.Drawing.Size(5, 13);
+			// Pages take the frame's size; Mono measures this font as 6, 13 and would stretch them.
+			this.AutoScale = false;
 			this.ClientSize = new System.Drawing.Size(856, 650);
 			// The grid is added first so that it fills what the two docked labels leave.
 			this.Controls.Add(this.grdPatterns);

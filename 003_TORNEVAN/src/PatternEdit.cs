@@ -1608,7 +1608,7 @@ namespace TORNEVAN
 			catch (Exception ex)
 			{
 				Pattern.LogMsgId(true, LogType.ERR,
-					AppUtil.GetMessage("ERR_PATTERN_EXPORT_TO_CSV"));
+					"ERR_PATTERN_EXPORT_TO_CSV");
 				Pattern.LogMsgStr(false, LogType.ERR, ex.Message);
 			}
 			finally
@@ -3366,6 +3366,8 @@ namespace TORNEVAN
             }
             stepEdit.NewStep = newOne;
             stepEdit.ShowDialog();
+            // Disposed at once: Mono finalizes an undisposed dialog through its owner's layout and fails.
+            stepEdit.Dispose();
             if (stepEdit.IsDirty)
             {
                 this.StopBlink();

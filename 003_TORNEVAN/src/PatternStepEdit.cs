@@ -300,6 +300,13 @@ namespace TORNEVAN
 		{
 			PatternClock start;
 			PatternClock end = null;
+			// Mono can leave a typed number out of Value until the field is left; take the text.
+			_isLoading = true;
+			foreach (NumericUpDown field in new NumericUpDown[] { numNo, numReplay, numVolume, numRepMin, numRepSec })
+			{
+				SetValue(field, field.Text);
+			}
+			_isLoading = false;
 			if (!ParseClock(txtStart.Text, out start) || start < Pattern.MinStartTime || start > Pattern.MaxStartTime)
 			{
 				ShowError(AppUtil.GetMessage("ERR_PATTERN_INVALID_STARTTIME"), txtStart);

@@ -412,8 +412,8 @@ namespace TORNEVAN
             {
                 // The items are removed on every selection change and added back only for a tile
                 // with a pattern, so an empty day never shows them twice.
-                this.mnuWeek.MenuItems.Remove(this.mnuEdit);
-                this.mnuWeek.MenuItems.Remove(this.mnuDel);
+                if (this.mnuWeek.MenuItems.Contains(this.mnuEdit)) this.mnuWeek.MenuItems.Remove(this.mnuEdit);
+                if (this.mnuWeek.MenuItems.Contains(this.mnuDel)) this.mnuWeek.MenuItems.Remove(this.mnuDel);
 
                 if (t == null)
                 {

@@ -419,8 +419,8 @@ namespace TORNEVAN
 
                 FormathalfYear();
 
-                mnuYear.MenuItems.Remove(mnuEdit);
-                mnuYear.MenuItems.Remove(mnuDel);
+                if (mnuYear.MenuItems.Contains(mnuEdit)) mnuYear.MenuItems.Remove(mnuEdit);
+                if (mnuYear.MenuItems.Contains(mnuDel)) mnuYear.MenuItems.Remove(mnuDel);
 
                 for (int i = 0; i < _monthsInCalender; i++)
                 {
@@ -784,8 +784,8 @@ namespace TORNEVAN
                 Control senderObj = (Control)sender;
                 int selMonth = ((Pabo.Calendar.MonthCalendar)sender).ActiveMonth.Month;
 
-                mnuYear.MenuItems.Remove(mnuEdit);
-                mnuYear.MenuItems.Remove(mnuDel);
+                if (mnuYear.MenuItems.Contains(mnuEdit)) mnuYear.MenuItems.Remove(mnuEdit);
+                if (mnuYear.MenuItems.Contains(mnuDel)) mnuYear.MenuItems.Remove(mnuDel);
                 int startMonthIndex = 0;
                 for (int i = 0; i < _monthsInCalender; i++)
                 {
@@ -922,8 +922,8 @@ namespace TORNEVAN
                 }
 
                 // Decide whether or not to display schedule content menu.
-                mnuYear.MenuItems.Remove(mnuEdit);
-                mnuYear.MenuItems.Remove(mnuDel);
+                if (mnuYear.MenuItems.Contains(mnuEdit)) mnuYear.MenuItems.Remove(mnuEdit);
+                if (mnuYear.MenuItems.Contains(mnuDel)) mnuYear.MenuItems.Remove(mnuDel);
 
                 // If no pattern is selected, clear grid focus 
                 // else if one pattern is selected show context menu.
@@ -1321,6 +1321,10 @@ namespace TORNEVAN
 
                 halfYearCalander.UpdatePatternInformation(assignPattern);
                 halfYearCalander.ClearAllSelection();
+                // The page's copy of the selection goes with it, as on every other clear.
+                for (int i = 0; i < _monthsInCalender; i++)
+                    for (int j = 0; j < 31; j++)
+                        SelDays[i, j] = null;
                 FormathalfYear();
 
                 SetDirty(true);
