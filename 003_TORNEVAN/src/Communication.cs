@@ -24,6 +24,7 @@ namespace TORNEVAN
 		private int				_timeOut = 0;							// ms to wait for an answer
 		private bool			_isConnected = false;					// link to the device is open
 		private JCCPResult		_result;								// last result read from CommWindow
+		private ManualResetEvent	_pump = new ManualResetEvent(false);	// CommWindow takes messages while set
 
 		// -------------------------------------------------------------------
 		// name : Initialize
@@ -54,7 +55,10 @@ namespace TORNEVAN
 		// -------------------------------------------------------------------
 		// name : RunWindow
 		// desc : message loop of CommWindow, shown off screen and hidden at
-		//        once, so it never paints
+		//        once, so it never paints. It runs only while a request waits:
+		//        under Mono all windows share one X connection, and a loop that
+		//        runs all the time takes the events a scrolling list of the
+		//        main thread waits for, which then hangs
 		// -------------------------------------------------------------------
 		private void RunWindow()
 		{
@@ -62,7 +66,13 @@ namespace TORNEVAN
 			_commWindow.StartPosition = FormStartPosition.Manual;
 			_commWindow.Location = new Point(-10000, -10000);
 			_commWindow.Shown += delegate { _commWindow.Hide(); };
-			Application.Run(_commWindow);
+			_commWindow.Show();
+			while(!_commWindow.IsDisposed)
+			{
+				_pump.WaitOne();
+				Application.DoEvents();
+				Thread.Sleep(1);
+			}
 		}
 
 		// -------------------------------------------------------------------
@@ -82,6 +92,7 @@ namespace TORNEVAN
 			}
 			Request(new DriverCall(Driver.Exit), ref errMsg);
 			_hWnd = IntPtr.Zero;
+			_pump.Set();
 			_commWindow.Invoke(new MethodInvoker(_commWindow.Close));
 		}
 
@@ -274,6 +285,7 @@ namespace TORNEVAN
 				return Answer((long)JCCP.NOT_INITIALIZED, ref errMsg);
 			}
 			uint requestID = ++_requestID;
+			_pump.Set();
 			long result = (long)call(_hWnd, requestID);
 			if(result == 200)
 			{
@@ -283,6 +295,7 @@ namespace TORNEVAN
 					if(!_autoEvent.WaitOne(_timeOut, false))
 					{
 						errMsg = AppUtil.GetMessage("ID_APP_TIMEOUT");
+						_pump.Reset();
 						return -1;
 					}
 					// read on the window's thread, between two messages
@@ -292,6 +305,7 @@ namespace TORNEVAN
 				while(r.resultHeader.ulRequestID != requestID);
 				result = r.ulResult;
 			}
+			_pump.Reset();
 			return Answer(result, ref errMsg);
 		}
 

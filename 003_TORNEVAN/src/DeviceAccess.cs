@@ -448,7 +448,7 @@ namespace TORNEVAN
 
 		private void DisplayLog(string itemToBeLogged)
 		{
-			int visibleItems = lstLog.Height / lstLog.GetItemHeight(0);
+			int visibleItems = lstLog.Height / lstLog.ItemHeight;
 			
 			lstLog.Items.Add(itemToBeLogged);
 			

@@ -985,7 +985,7 @@ namespace TORNEVAN
 		{
 			// Number of whole rows the list shows. For example, a height of 130 with 13-pixel
 			// items gives 10 rows.
-			int	NoOfItems	=	lstLog.Height/lstLog.GetItemHeight(0);
+			int	NoOfItems	=	lstLog.Height/lstLog.ItemHeight;
 
 			lstLog.Items.Add(itemToBeLogged);
 			// Scrolls one row per added item once the list is longer than the visible rows,

@@ -234,7 +234,7 @@ namespace TORNEVAN
 		/// <summary>
 		/// Matches the names that _encodedFileName produces for slots 1 to 999.
 		/// </summary>
-		private const string _bgmWild = "bg00???0.jav";
+		private const string _bgmWild = "BG00???0.jav";
 		
 		private const float _bitRate = 16;
 		private const int _chNum1 = 1;
@@ -1955,7 +1955,8 @@ namespace TORNEVAN
 			grdOriginalBGM[0,6] = new SourceGrid2.Cells.Real.Header(AppUtil.GetMessage("ID_OCM_FORMAT"),ColHeaderModel1,ColumnBehavior);
 			grdOriginalBGM[0,6].Behaviors.Add(Unselectable.Default);
 
-			this.mnuOriginalBgmCntxtMenu.MenuItems.Remove(this.mnuDelete);
+			if(this.mnuOriginalBgmCntxtMenu.MenuItems.Contains(this.mnuDelete))
+				this.mnuOriginalBgmCntxtMenu.MenuItems.Remove(this.mnuDelete);
 
 			//Initialize the Original BGM grid with BGM files from Library
 			string bgmLibPath = AppUtil.GetFolderSettings().BGMLib;
@@ -1964,7 +1965,8 @@ namespace TORNEVAN
 			{
 				MessageBox.Show(AppUtil.GetMessage("ERR_OBGM_NO_LIB"), AppUtil.ApplicationName, MessageBoxButtons.OK, MessageBoxIcon.Error);
 				DisplayLog(AppUtil.GetMessage("ERR_OBGM_NO_LIB"));
-				this.mnuOriginalBgmCntxtMenu.MenuItems.Remove(this.mnuBrowse);
+				if(this.mnuOriginalBgmCntxtMenu.MenuItems.Contains(this.mnuBrowse))
+					this.mnuOriginalBgmCntxtMenu.MenuItems.Remove(this.mnuBrowse);
 				return ;
 			}
 			FileInfo[] fileArray = directoryInfo.GetFiles("*.*");
@@ -2529,7 +2531,7 @@ namespace TORNEVAN
 			}
 			// The number of lines the list can show; a height of 130 with 13-pixel items gives 10.
 			// Scrolling one step per added line keeps the newest line in view.
-			int totalLogLinesToBeDisplayed = lstLog.Height/lstLog.GetItemHeight(0);
+			int totalLogLinesToBeDisplayed = lstLog.Height/lstLog.ItemHeight;
 			lstLog.Items.Add(itemToBeLogged);
 			if (lstLog.TopIndex < lstLog.Items.Count - totalLogLinesToBeDisplayed)
 			{
@@ -2660,7 +2662,7 @@ namespace TORNEVAN
 			{
 				return ;
 			}
-			string selectedFilePath = dialog.FileName;
+			string selectedFilePath = dialog.FileName.Replace('/', '\\');	// Mono gives "/" paths; they are split at "\" below
 
 			// Remembers the folder of the last pick for the next dialog.
 			_bgmDialogInitialDir = selectedFilePath.Substring(0, selectedFilePath.LastIndexOf("\\"));

@@ -2130,7 +2130,8 @@ namespace TORNEVAN
 			grdOriginalCM[0, 6].Behaviors.Add(SourceGrid2.BehaviorModels.Unselectable.Default);
 			
 			// Set Delete not available for blank CM
-			mnuOriginalCmCntxtMenu.MenuItems.Remove(mnuDelete);
+			if(mnuOriginalCmCntxtMenu.MenuItems.Contains(mnuDelete))
+				mnuOriginalCmCntxtMenu.MenuItems.Remove(mnuDelete);
 
 			//Initialize the data
 			string prjPath = AppUtil.GetFolderSettings().CMLib;
@@ -2141,7 +2142,8 @@ namespace TORNEVAN
 				// listed.
 				MessageBox.Show(AppUtil.GetMessage("ERR_OCM_NO_LIB"), AppUtil.ApplicationName, MessageBoxButtons.OK, MessageBoxIcon.Error);
 				DisplayLog(AppUtil.GetMessage("ERR_OCM_NO_LIB"));
-				mnuOriginalCmCntxtMenu.MenuItems.Remove(mnuBrowse);
+				if(mnuOriginalCmCntxtMenu.MenuItems.Contains(mnuBrowse))
+					mnuOriginalCmCntxtMenu.MenuItems.Remove(mnuBrowse);
 				return;
 			}
 			FileInfo[] files = dirInfo.GetFiles("**");
@@ -2663,7 +2665,7 @@ namespace TORNEVAN
 			// visibleLines is the list height divided by the item height, for example 130 / 13 =
 			// 10. Once more lines exist than fit, each new line scrolls the list by one, so the
 			// newest line stays in view.
-			int visibleLines = (lstLog.Height / this.lstLog.GetItemHeight(0));
+			int visibleLines = (lstLog.Height / this.lstLog.ItemHeight);
 			lstLog.Items.Add(itemToBeLogged);
 			if(lstLog.TopIndex < (lstLog.Items.Count - visibleLines))
 			{
@@ -2841,7 +2843,7 @@ namespace TORNEVAN
             {
                 return;
             }
-			string srcFile = dlg.FileName;
+			string srcFile = dlg.FileName.Replace('/', '\\');	// Mono gives "/" paths; they are split at "\" below
 			// The source folder is remembered so the next dialog opens there.
 			_cmDialogInitialDir = srcFile.Substring(0, srcFile.LastIndexOf("\\"));
 			string cmLibPath = AppUtil.GetFolderSettings().CMLib;
