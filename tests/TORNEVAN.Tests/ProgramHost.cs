@@ -60,6 +60,7 @@ namespace TORNEVAN.Tests
 
 		public static void Stop(MainForm form)
 		{
+			AppUtil.GetCommunication().Finish();		// as closing the window does; the driver stand-in outlives the form
 			Answer(() => form.Dispose());
 			try { Directory.Delete(Dir, true); } catch (IOException) { }
 		}
