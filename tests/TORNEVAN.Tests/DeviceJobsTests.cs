@@ -2,8 +2,6 @@ using System;
 using System.Collections;
 using System.IO;
 using System.Linq;
-using System.Reflection;
-using System.Text;
 using System.Threading;
 using System.Windows.Forms;
 using FileManager;
@@ -19,22 +17,16 @@ namespace TORNEVAN.Tests
 	{
 		static string Wav(string name, int rate, short channels)
 		{
-			string path = Path.Combine(ProgramHost.Dir, name);
-			using (BinaryWriter o = new BinaryWriter(File.Create(path)))
-			{
-				o.Write(Encoding.ASCII.GetBytes("RIFF")); o.Write(36 + rate * 2); o.Write(Encoding.ASCII.GetBytes("WAVEfmt "));
-				o.Write(16); o.Write((short)1); o.Write(channels); o.Write(rate); o.Write(rate * channels * 2);
-				o.Write((short)(channels * 2)); o.Write((short)16); o.Write(Encoding.ASCII.GetBytes("data")); o.Write(rate * 2);
-				for (int i = 0; i < rate; i++) o.Write((short)(8000 * Math.Sin(i / 8.0)));
-			}
-			return path;
+			short[] samples = new short[rate];
+			for (int i = 0; i < rate; i++) samples[i] = (short)(8000 * Math.Sin(i / 8.0));
+			return RiffMgrTests.WriteWav(Path.Combine(ProgramHost.Dir, name), rate, channels, samples);
 		}
 
-		// Mono's file dialog: its accept button opens the folder named in the file name box, then takes the file
-		// (with no folder selected in its list).
-		static void Pick(Form d, string file)
+		// Mono's file dialog: each text goes into the file name box and is accepted (with no folder selected in its
+		// list); its open dialog goes into a folder so accepted, then takes the file.
+		static void Pick(Form d, params string[] texts)
 		{
-			foreach (string text in new[] { Path.GetDirectoryName(file), file })
+			foreach (string text in texts)
 			{
 				d.Controls.OfType<ListView>().Single().SelectedItems.Clear();
 				d.Controls.OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = text;
@@ -83,7 +75,7 @@ namespace TORNEVAN.Tests
 				foreach (string wav in wavs)
 				{
 					Select(lib, lib.RowsCount - 1);
-					ProgramHost.Answer(() => ProgramHost.Click(page, "mnuO" + kind + "Browse"), DialogResult.OK, d => Pick(d, wav));
+					ProgramHost.Answer(() => ProgramHost.Click(page, "mnuO" + kind + "Browse"), DialogResult.OK, d => Pick(d, Path.GetDirectoryName(wav), wav));
 				}
 				FolderSettings folders = AppUtil.GetFolderSettings();
 				Assert.True(File.Exists(Path.Combine(kind == "CM" ? folders.CMLib : folders.BGMLib, "two.wav")));
@@ -148,13 +140,12 @@ namespace TORNEVAN.Tests
 				Assert.Equal(string.Format(AppUtil.GetMessage("ID_INSERT_DISK"), export[1].Text.Substring(0, 2)), log.Items.Cast<string>().Last());
 
 				// so the drive branch's parts run on a folder: convert, paths, copy there and back, convert back
-				MethodInfo copy = typeof(DeviceAccess).GetMethod("CopyFiles", BindingFlags.Instance | BindingFlags.NonPublic);
 				string card = Path.Combine(ProgramHost.Dir, "card") + "\\", err = "";
 				Assert.True(AppUtil.GetActiveProject().Scr2Bin(ref err));
-				Assert.True((bool)copy.Invoke(page, new object[] { AppUtil.GetActiveProject().GetExportPath(card), err }));
+				Assert.True((bool)ProgramHost.Call(page, "CopyFiles", AppUtil.GetActiveProject().GetExportPath(card), err));
 				ProgramHost.NewProject(form, "i2", 8);
 				page = ProgramHost.Find<DeviceAccess>(form);
-				Assert.True((bool)copy.Invoke(page, new object[] { AppUtil.GetActiveProject().GetImportPath(card), err }));
+				Assert.True((bool)ProgramHost.Call(page, "CopyFiles", AppUtil.GetActiveProject().GetImportPath(card), err));
 				Assert.True(AppUtil.GetActiveProject().Bin2Scr(ref err));
 
 				foreach (string file in Directory.GetFiles(Path.Combine(ProgramHost.WorkDir, "e1")).Where(f => !f.EndsWith(".prj")))
@@ -198,11 +189,7 @@ namespace TORNEVAN.Tests
 				// Mono's save dialog opens on the desktop folder, which has to exist, and takes a full path
 				string saved = Path.Combine(ProgramHost.Dir, "log.txt");
 				Environment.SetEnvironmentVariable("XDG_DESKTOP_DIR", ProgramHost.Dir);
-				ProgramHost.Answer(() => Press(page, "btnSaveLog"), DialogResult.OK, d =>
-				{
-					d.Controls.OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = saved;
-					((Button)d.AcceptButton).PerformClick();
-				});
+				ProgramHost.Answer(() => Press(page, "btnSaveLog"), DialogResult.OK, d => Pick(d, saved));
 				string[] text = File.ReadAllLines(saved);
 				Assert.Equal(AppUtil.GetMessage("ID_EX_DATE_TIME"), text[0]);
 				Assert.Equal(lines, text.Skip(2));

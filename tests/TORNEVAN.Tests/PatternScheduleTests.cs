@@ -14,11 +14,6 @@ namespace TORNEVAN.Tests
 	{
 		const BindingFlags Any = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
 
-		static object Call(object o, string method, params object[] args)
-		{
-			return o.GetType().GetMethod(method, Any).Invoke(o, args);
-		}
-
 		// Opens a cell's editor with F2 as a user does, types the text and commits it.
 		static void Type(Grid grid, int row, int col, string text)
 		{
@@ -145,8 +140,8 @@ namespace TORNEVAN.Tests
 					}
 					foreach (int row in new[] { 1, 2, 3, 3, 4 }) ((PatternEdit)d).ModifyStep(row);
 					rows = ProgramHost.Field<Grid>(d, "grdSteps").RowsCount;
-					blinks = new[] { (bool)Call(d, "AlreadyOverlap", 1), (bool)Call(d, "AlreadyOverlap", 2), (bool)Call(d, "AlreadyOverlap", 3) };
-					Call(d, "ExportData", csv);
+					blinks = new[] { (bool)ProgramHost.Call(d, "AlreadyOverlap", 1), (bool)ProgramHost.Call(d, "AlreadyOverlap", 2), (bool)ProgramHost.Call(d, "AlreadyOverlap", 3) };
+					ProgramHost.Call(d, "ExportData", csv);
 					ProgramHost.Click(d, "btnOk");
 				});
 				Assert.Equal(new[] { AppUtil.GetMessage("ERR_PATTERN_STARTTIME_GT_ENDTIME"), AppUtil.GetMessage("MSG_PATTERN_EDIT_SAVE_OVERLAP") }, shown);
@@ -165,7 +160,7 @@ namespace TORNEVAN.Tests
 				PatternCreation.TotalPatternSteps = 4;
 				shown = ProgramHost.Answer(() => page.ShowPatternEdit(1), DialogResult.Yes, d =>
 				{
-					Call(d, "ImportCSVData", csv);
+					ProgramHost.Call(d, "ImportCSVData", csv);
 					ProgramHost.Click(d, "btnOk");
 				});
 				Assert.Equal(AppUtil.GetMessage("MSG_PATTERN_OVERWRITE"), shown[0]);
@@ -198,11 +193,11 @@ namespace TORNEVAN.Tests
 				Assert.Equal("[ROOT]\nMONDAY=HOLI\nTUESDAY=MORN\n", Read("p3", "DEFAULT.SCH"));
 
 				string csv = Path.Combine(ProgramHost.Dir, "week.csv");
-				Call(page, "ExportData", csv);
+				ProgramHost.Call(page, "ExportData", csv);
 				page.TileItem[1].Description = "";
 				CSVFile file = new CSVFile();
 				Assert.True(file.Open(csv));
-				Assert.True((bool)Call(page, "ImportFromCSVData", file.CsvData));
+				Assert.True((bool)ProgramHost.Call(page, "ImportFromCSVData", file.CsvData));
 				Assert.Equal("MORN", page.TileItem[1].Description);
 			}
 			finally
@@ -218,7 +213,7 @@ namespace TORNEVAN.Tests
 			{
 				for (int x = 0; x < cal.Width; x += 3)
 				{
-					if (day.Equals(Call(cal, "DayAt", new Point(x, y))))
+					if (day.Equals(ProgramHost.Call(cal, "DayAt", new Point(x, y))))
 					{
 						foreach (string m in new[] { "OnMouseDown", "OnMouseUp" })
 							typeof(Control).GetMethod(m, Any).Invoke(cal, new object[] { new MouseEventArgs(MouseButtons.Left, 1, x, y, 0) });
@@ -260,7 +255,7 @@ namespace TORNEVAN.Tests
 				Assert.DoesNotContain(other.ToString("MMdd") + "=", sch);
 
 				string csv = Path.Combine(ProgramHost.Dir, "year.csv");
-				Call(page, "ExportData", csv);
+				ProgramHost.Call(page, "ExportData", csv);
 				CSVFile file = new CSVFile();
 				file.Open(csv);
 				object[] args = { file.CsvData, new string[12, 31] };

@@ -1,5 +1,4 @@
 using System.IO;
-using System.Reflection;
 using System.Windows.Forms;
 using SourceGrid2;
 using Xunit;
@@ -8,11 +7,6 @@ namespace TORNEVAN.Tests
 {
 	public class PlaylistSettingsTests
 	{
-		static void Call(object o, string method, params object[] args)
-		{
-			o.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(o, args);
-		}
-
 		static string Csv(string name, string tune)
 		{
 			string path = Path.Combine(ProgramHost.Dir, name + ".csv");
@@ -73,11 +67,11 @@ namespace TORNEVAN.Tests
 						ProgramHost.Click(d, "btnOk");
 						return;
 					}
-					Call(d, "ImportFromCSVData", bad);
-					Call(d, "ImportFromCSVData", good);
+					ProgramHost.Call(d, "ImportFromCSVData", bad);
+					ProgramHost.Call(d, "ImportFromCSVData", good);
 					((BGMPlayListEdit)d).SpawnStepEditWnd(1);
-					Call(d, "ExportData", export);
-					Call(d, "ImportFromCSVData", export);
+					ProgramHost.Call(d, "ExportData", export);
+					ProgramHost.Call(d, "ImportFromCSVData", export);
 					ProgramHost.Field<TextBox>(d, "txtPlayListName").Text = "morning12";
 					ProgramHost.Click(d, "btnOK");
 					ProgramHost.Field<TextBox>(d, "txtPlayListName").Text = "morning";

@@ -115,6 +115,11 @@ namespace TORNEVAN.Tests
 			return texts;
 		}
 
+		public static object Call(object o, string method, params object[] args)
+		{
+			return o.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).Invoke(o, args);
+		}
+
 		public static T Field<T>(object o, string name)
 		{
 			for (Type t = o.GetType(); t != null; t = t.BaseType)

@@ -23,10 +23,14 @@ namespace TORNEVAN.Tests
 			Directory.Delete(_dir, true);
 		}
 
-		// 16-bit PCM WAV of the given samples, channels interleaved
 		private string Wav(string name, int rate, int channels, params short[] samples)
 		{
-			string file = Path.Combine(_dir, name);
+			return WriteWav(Path.Combine(_dir, name), rate, channels, samples);
+		}
+
+		// 16-bit PCM WAV of the given samples, channels interleaved
+		internal static string WriteWav(string file, int rate, int channels, params short[] samples)
+		{
 			using (BinaryWriter o = new BinaryWriter(File.Create(file)))
 			{
 				o.Write(Encoding.ASCII.GetBytes("RIFF"));
