@@ -16,8 +16,8 @@ namespace FileManager
         private FolderSettings _currentFolderSettings;
         private GeneralSettings _currentGeneralSettings;
         /// <summary>
-        /// Set only when the recent projects section is read; stays 0 when that section is absent
-        /// or has no attributes.
+        /// Set when the recent projects section is read, and to the shared count when the file is
+        /// created with the defaults; stays 0 when that section is absent or has no attributes.
         /// </summary>
         private int _projectCount;
 
@@ -67,6 +67,7 @@ namespace FileManager
                 //ファイルが無ければデフォルト値で作成
                 if (!File.Exists(FilePath)) {
                     _fileName = FilePath;
+                    _projectCount = FileManagerUtil.RecentProjectCount;
                     return Save();
                 }
 

@@ -8,6 +8,7 @@ using SourceGrid2;
 using SourceGrid2.Cells;
 using SourceGrid2.Cells.Virtual;
 using SourceGrid2.VisualModels;
+using SourceLibrary.ComponentModel.Validator;
 using SourceGrid2.BehaviorModels;
 using SourceGrid2.DataModels;
 using FileManager;

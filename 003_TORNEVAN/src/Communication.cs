@@ -93,7 +93,7 @@ namespace TORNEVAN
 			Request(new DriverCall(Driver.Exit), ref errMsg);
 			_hWnd = IntPtr.Zero;
 			_pump.Set();
-			_commWindow.Invoke(new MethodInvoker(_commWindow.Close));
+			_commWindow.BeginInvoke(new MethodInvoker(_commWindow.Close));
 		}
 
 		public bool IsConnected()

@@ -558,10 +558,11 @@ namespace TORNEVAN
         String path = string.Empty;
 
         // Grid row 0 is the header, so the selected row index minus one gives the position in the
-        // project list. The list is read again from the working folder on every call.
-        if(index - 1 < GetAllProjects().Count)
+        // project list, read again from the working folder and sorted as the grid shows it.
+        ArrayList projects = AppUtil.GetMainForm().GetSortedList(GetAllProjects());
+        if(index - 1 < projects.Count)
         {
-          path = ((RecentProject)GetAllProjects()[index - 1]).Path;
+          path = ((RecentProject)projects[index - 1]).Path;
 
           if(path.Length > 0)
           {          

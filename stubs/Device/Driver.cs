@@ -42,7 +42,7 @@ namespace Device
 		// one line to the device: requests are answered one at a time, in order
 		private static readonly BlockingCollection<ThreadStart> _line = Line();
 
-		public static string Folder
+		private static string Folder
 		{
 			get
 			{

@@ -380,7 +380,8 @@ namespace SourceGrid2.Selection
 				return;
 			Range old = GetRange();
 			_ranges.Clear();
-			Changed(old);
+			int rows = _grid.RowsCount, cols = _grid.ColumnsCount;
+			Changed(old.Start.Row < rows && old.Start.Column < cols ? new Range(old.Start.Row, old.Start.Column, Math.Min(old.End.Row, rows - 1), Math.Min(old.End.Column, cols - 1)) : Range.Empty);
 		}
 
 		internal bool Contains(int row, int col)

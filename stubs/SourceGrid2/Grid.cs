@@ -137,13 +137,17 @@ namespace SourceGrid2
 
 		public void Redim(int rows, int cols)
 		{
-			if (rows < RowsCount || cols < ColumnsCount)
-				BeforeRowsChange();
+			bool shrink = rows < RowsCount || cols < ColumnsCount;
+			if (shrink)
+				EndEdit(true, false);
 			while (_cols._list.Count < cols)
 				_cols._list.Add(new ColumnInfo(this));
 			_cols._list.RemoveRange(cols, _cols._list.Count - cols);
 			_rows.SetColumns(cols);
 			_rows.SetCount(rows);
+			// cleared once the rows are gone, so the change names only cells that still stand
+			if (shrink)
+				_selection.Clear();
 			AfterLayoutChange();
 		}
 
@@ -563,7 +567,7 @@ namespace SourceGrid2
 			{
 				_tipPos = p;
 				_tip.Hide(this);
-				if (_tipOn && cell != null && !string.IsNullOrEmpty(cell.ToolTip))
+				if (_tipOn && cell != null && !string.IsNullOrEmpty(cell.ToolTip) && TopLevelControl != null)
 					_tip.Show(cell.ToolTip, this, e.X, e.Y + 20, 5000);
 			}
 		}

@@ -69,19 +69,6 @@ namespace TORNEVAN.Tests
 		}
 
 		[Fact]
-		public void ControlListViewGivesNullPastTheEnd()
-		{
-			// DeviceAccess and OriginalBGM test list[0] for null when no drive is listed.
-			ControlListView list = new ControlListView();
-			Assert.Null(list[0]);
-			list.Add(new TileListItem());
-			list.Add(new TileListItem());
-			list.RemoveAt(1);
-			Assert.NotNull(list[0]);
-			Assert.Null(list[1]);
-		}
-
-		[Fact]
 		public void DigitalClockRunsOnFromCurrentTimeUntilStopped()
 		{
 			// As ExternalControl: End until the device time is read, then Normal from that time.

@@ -18,6 +18,19 @@ namespace TORNEVAN.Tests
 			}
 		}
 
+		// Closes the project and selects the named project's row in the initial page's list.
+		static InitialForm CloseAndSelect(MainForm form, string name, out SourceGrid2.Grid grid, out int row)
+		{
+			ProgramHost.Answer(() => ProgramHost.Click(form, "mnuCloseProject"), DialogResult.No);
+			InitialForm initial = ProgramHost.Find<InitialForm>(form);
+			grid = ProgramHost.Field<SourceGrid2.Grid>(initial, "grdRecentProject");
+			row = 1;
+			while (grid[row, 0].ToString() != name) row++;
+			grid.Selection.Clear();
+			grid.Rows[row].Select = true;
+			return initial;
+		}
+
 		[Fact]
 		public void StartWritesTheConfigurationAndNewProjectChecksTheName()
 		{
@@ -48,8 +61,7 @@ namespace TORNEVAN.Tests
 			MainForm form = ProgramHost.Start();
 			try
 			{
-				// The recent-project count is read from Config.xml, as at the second start.
-				form.GetConfig().Refresh();
+				// A first session: Config.xml was written with the defaults at this start.
 				ProgramHost.NewProject(form, "p1");
 				ProgramHost.Answer(() => ProgramHost.Click(form, "mnuSaveProjectAs"), DialogResult.OK, d => FillProjectDialog(d, "p2"));
 				string p2 = Path.Combine(ProgramHost.WorkDir, "p2", "p2.prj");
@@ -64,15 +76,22 @@ namespace TORNEVAN.Tests
 
 				ProgramHost.Answer(() => { recent.MenuItems[0].PerformClick(); Application.DoEvents(); });
 				Assert.Equal("p2", form.GetActiveProject().GetProjectFile().ProjectName);
-				ProgramHost.Answer(() => ProgramHost.Click(form, "mnuCloseProject"), DialogResult.No);
 
-				// The initial page lists the projects of the working folder; Delete removes p1's folder.
-				InitialForm initial = ProgramHost.Find<InitialForm>(form);
-				SourceGrid2.Grid grid = ProgramHost.Field<SourceGrid2.Grid>(initial, "grdRecentProject");
-				int row = 1;
-				while (grid[row, 0].ToString() != "p1") row++;
-				grid.Selection.Clear();
-				grid.Rows[row].Select = true;
+				// The initial page lists the projects of the working folder, newest first; the folder
+				// read first is made the oldest, so the list's order is not the folder's.
+				DirectoryInfo[] dirs = new DirectoryInfo(ProgramHost.WorkDir).GetDirectories();
+				dirs[0].LastWriteTime = DateTime.Now.AddDays(-2);
+				dirs[1].LastWriteTime = DateTime.Now.AddDays(-1);
+				SourceGrid2.Grid grid;
+				int row;
+				InitialForm initial = CloseAndSelect(form, "p1", out grid, out row);
+				// Open from the list's menu opens the row's project; the page left still takes a mouse move over a tip.
+				ProgramHost.Answer(() => ProgramHost.Click(initial, "mnuOpen"), DialogResult.No);
+				Assert.Equal("p1", form.GetActiveProject().GetProjectFile().ProjectName);
+				ProgramHost.Call(grid, "OnMouseMove", new MouseEventArgs(MouseButtons.None, 0, grid.Columns[0].Width + 5, grid.Rows[0].Height * row + 5, 0));
+
+				// Delete removes p1's folder.
+				initial = CloseAndSelect(form, "p1", out grid, out row);
 				ProgramHost.Answer(() => ProgramHost.Click(initial, "mnuDel"), DialogResult.Yes);
 				Assert.False(Directory.Exists(Path.Combine(ProgramHost.WorkDir, "p1")));
 				Assert.True(File.Exists(p2));

@@ -75,11 +75,14 @@ namespace TORNEVAN.Tests
 					ProgramHost.Field<TextBox>(d, "txtPlayListName").Text = "morning12";
 					ProgramHost.Click(d, "btnOK");
 					ProgramHost.Field<TextBox>(d, "txtPlayListName").Text = "morning";
+					ProgramHost.Field<GridVirtual>(d, "grdTunes").Rows[3].Select = true;
 					ProgramHost.Click(d, "btnOK");
 				});
 				Assert.Equal(new[] { AppUtil.GetMessage("MSG_PL_OVERWRITE"), AppUtil.GetMessage("ERR_PL_POPULATE_CSV"),
 					AppUtil.GetMessage("MSG_PL_OVERWRITE"), AppUtil.GetMessage("MSG_PL_OVERWRITE"), string.Format(AppUtil.GetMessage("ERR_PL_NAME_TOO_LONG"), 8) }, shown);
 				Assert.EndsWith("BG000050,4,'00:10:000\nBG000020,10,'00:05:500\n", File.ReadAllText(export).Replace("\r", ""));
+				// The editor window is reused: an empty playlist opens after the longer one, its blank row selected.
+				Assert.Empty(ProgramHost.Answer(() => page.SpawnPlayListEdit(2), DialogResult.OK, d => ProgramHost.Click(d, "btnCancel")));
 
 				// copy row 1 to 2, cut row 2 to 3, delete row 1: only row 3 holds the playlist
 				GridVirtual grid = page.grdPlayList;
