@@ -49,10 +49,13 @@ namespace FileManager
             }
 
             try {
-                // The stored path changes only when WriteIni reports success, yet true is returned
-                // below even when it reports failure.
+                // The stored path changes only when WriteIni reports success; false is returned
+                // when it reports failure.
                 if (INIFile.WriteIni(BGMList, FilePath)) {
                     _fileName = FilePath;
+                }
+                else {
+                    return false;
                 }
             }
             catch (Exception ex) {
@@ -131,7 +134,9 @@ namespace FileManager
             // fileName.
             try {
                 //ファイルをセーブ
-                INIFile.WriteIni(BGMList, _fileName);
+                if (!INIFile.WriteIni(BGMList, _fileName)) {
+                    return false;
+                }
 
                 //FileInfoオブジェクトを使って、コピー
                 FileInfo source = new FileInfo(_fileName);
