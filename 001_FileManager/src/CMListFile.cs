@@ -49,10 +49,13 @@ namespace FileManager
             }
 
             try {
-                // The stored path changes only when WriteIni reports success, yet true is returned
-                // below even when it reports failure.
+                // The stored path changes only when WriteIni reports success; false is returned
+                // when it reports failure.
                 if (INIFile.WriteIni(CMList, FilePath)) {
                     _fileName = FilePath;
+                }
+                else {
+                    return false;
                 }
             }
             catch (Exception ex) {
@@ -132,7 +135,9 @@ namespace FileManager
             // copied, so the stored path must be valid and it is not switched to fileName.
             try {
                 //ファイルをセーブ
-                INIFile.WriteIni(CMList, _fileName);
+                if (!INIFile.WriteIni(CMList, _fileName)) {
+                    return false;
+                }
 
                 //FileInfoオブジェクトを使って、コピー
                 FileInfo source = new FileInfo(_fileName);
