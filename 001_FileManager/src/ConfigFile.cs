@@ -217,8 +217,11 @@ namespace FileManager
                         writer.WriteEndElement();
                     }
                 }
-                // The first closing tag ends the recent projects element and the second ends the
-                // root element.
+                // The first closing tag ends the recent projects element; the web site element
+                // follows and the last closing tag ends the root element.
+                writer.WriteEndElement();
+                writer.WriteStartElement(FileManagerUtil.WebNode);
+                writer.WriteAttributeString(FileManagerUtil.WebAttrib, _currentGeneralSettings.DefaultWebSite);
                 writer.WriteEndElement();
                 writer.WriteEndElement();
 
