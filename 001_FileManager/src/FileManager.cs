@@ -729,31 +729,31 @@ namespace FileManager
 
 				// A new zeroed buffer is used for each name. Bytes past the encoded name stay 0,
 				// and Length() stops at the first 0 when reading. A name whose encoded bytes
-				// exceed RelayNameLength throws, which can happen with multi-byte characters even
-				// after the setter's trim.
+				// exceed RelayNameLength is cut at a character boundary to fit, which can happen
+				// with multi-byte characters even after the setter's trim.
 				byte[] ryName = new byte[FileManagerUtil.RelayNameLength];
-				System.Text.Encoding.Default.GetBytes(_ry1Name,0,_ry1Name.Length,ryName,0);
+				EncodeRelayName(_ry1Name, ryName);
 				bWrite.Write(ryName);
 				ryName = new byte[FileManagerUtil.RelayNameLength];
-				System.Text.Encoding.Default.GetBytes(_ry2Name,0,_ry2Name.Length,ryName,0);
+				EncodeRelayName(_ry2Name, ryName);
 				bWrite.Write(ryName);
 				ryName = new byte[FileManagerUtil.RelayNameLength];
-				System.Text.Encoding.Default.GetBytes(_ry3Name,0,_ry3Name.Length,ryName,0);
+				EncodeRelayName(_ry3Name, ryName);
 				bWrite.Write(ryName);
 				ryName = new byte[FileManagerUtil.RelayNameLength];
-				System.Text.Encoding.Default.GetBytes(_ry4Name,0,_ry4Name.Length,ryName,0);
+				EncodeRelayName(_ry4Name, ryName);
 				bWrite.Write(ryName);
 				ryName = new byte[FileManagerUtil.RelayNameLength];
-				System.Text.Encoding.Default.GetBytes(_ry5Name,0,_ry5Name.Length,ryName,0);
+				EncodeRelayName(_ry5Name, ryName);
 				bWrite.Write(ryName);
 				ryName = new byte[FileManagerUtil.RelayNameLength];
-				System.Text.Encoding.Default.GetBytes(_ry6Name,0,_ry6Name.Length,ryName,0);
+				EncodeRelayName(_ry6Name, ryName);
 				bWrite.Write(ryName);
 				ryName = new byte[FileManagerUtil.RelayNameLength];
-				System.Text.Encoding.Default.GetBytes(_ry7Name,0,_ry7Name.Length,ryName,0);
+				EncodeRelayName(_ry7Name, ryName);
 				bWrite.Write(ryName);
 				ryName = new byte[FileManagerUtil.RelayNameLength];
-				System.Text.Encoding.Default.GetBytes(_ry8Name,0,_ry8Name.Length,ryName,0);
+				EncodeRelayName(_ry8Name, ryName);
 				bWrite.Write(ryName);
 
 				bWrite.Write(_bgmSyncOutputMode);
@@ -903,6 +903,15 @@ namespace FileManager
 			}
 			return cnt;
 		}
+
+		// リレー名を固定長バッファに収まる文字数でエンコードする
+		private void EncodeRelayName(string name, byte[] buf)
+		{
+			int len = name.Length;
+			while (len > 0 && System.Text.Encoding.Default.GetByteCount(name.Substring(0, len)) > buf.Length)
+				len--;
+			System.Text.Encoding.Default.GetBytes(name, 0, len, buf, 0);
+		}
 		#endregion
 	}
 
@@ -984,9 +993,10 @@ namespace FileManager
 
 				// ファイル書き込み
 				if (INIFile.WriteIni (Year, file)) {
-					// If WriteIni returns false, the name is not kept, yet Create still returns
-					// true.
+					// If WriteIni returns false, the name is not kept and Create returns false.
 					_fileName = file;	// ファイル名の保存
+				} else {
+					return false;
 				}
 			} catch (Exception e) {
 				throw new FileException (FileManagerUtil.GetMessage ("YEAR_CREATE_ERR"), e);
@@ -1053,9 +1063,10 @@ namespace FileManager
 				return false;
 
 			try {
-				// The result of WriteIni is ignored and _fileName is not checked. With an empty
-				// name, the copy throws and surfaces as a FileException.
-				INIFile.WriteIni (Year, _fileName);
+				// A failed WriteIni returns false without copying. _fileName is not checked. With
+				// an empty name, the write or copy fails.
+				if (!INIFile.WriteIni (Year, _fileName))
+					return false;
 				// 指定したファイル名でコピー
 				System.IO.FileInfo sfile = new System.IO.FileInfo (_fileName);
 				sfile.CopyTo (fileName, true);
