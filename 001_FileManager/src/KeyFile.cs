@@ -62,7 +62,7 @@ namespace FileManager
 			string szTempFileName = "";	// 一時ファイルの作成
 
 			if(fileName == null || fileName.Length == 0){
-				if(_fileName.Length == 0)return false;
+				if(_fileName == null || _fileName.Length == 0)return false;
 				szTempFileName = _fileName;	
 			}else{
 				szTempFileName = fileName;
@@ -99,12 +99,12 @@ namespace FileManager
 			// ファイルの名前の決定
 			if(fileName == null)
 			{
-				if(_fileName.Length == 0) return false;
+				if(_fileName == null || _fileName.Length == 0) return false;
 				szTempFileName = _fileName;	
 			}
 			else if(fileName.Length == 0)
 			{
-				if(_fileName.Length == 0) return false;
+				if(_fileName == null || _fileName.Length == 0) return false;
 				szTempFileName = _fileName;			
 			}
 			else
@@ -132,11 +132,10 @@ namespace FileManager
 		/// </summary>
 		public	bool Save()
 		{
-			if(_fileName.Length == 0)return false;
+			if(_fileName == null || _fileName.Length == 0)return false;
 			try
 			{
-				INIFile.WriteIni(Keys, _fileName);
-				return true;
+				return INIFile.WriteIni(Keys, _fileName);
 			}		
 			catch(Exception err)
 			{
@@ -158,7 +157,7 @@ namespace FileManager
 				// The current file is written first and then copied over fileName, replacing any
 				// existing file there. _fileName keeps pointing at the current file afterwards, so
 				// a later Save still writes to the old name.
-				INIFile.WriteIni(Keys, _fileName);
+				if(!INIFile.WriteIni(Keys, _fileName))return false;
 				System.IO.FileInfo info = new System.IO.FileInfo(_fileName);
 				info.CopyTo(fileName, true);
 				return true;
@@ -312,12 +311,11 @@ namespace FileManager
 				{	//カテゴリを追加
 					Keys.AddCategory(categoryName);
 				}
-				else 
 				{
 					// An existing category is emptied key by key before the new values are
 					// written, so no value from the previous type survives. A category that did
-					// not exist is only added and receives no values in this call.
-					string[] keys = Keys.GetKeys(categoryName);
+					// not exist is added first and then receives the values.
+					string[] keys = _bExist ? Keys.GetKeys(categoryName) : new string[0];
 					for(int i = 0; i < keys.Length; i++) 
 					{
 						Keys.DeleteValue(categoryName, keys[i]);
