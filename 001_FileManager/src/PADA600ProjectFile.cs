@@ -486,7 +486,7 @@ namespace FileManager
 
 				// A root element without the name or model attribute causes a
 				// NullReferenceException, which the catch below wraps as a read error.
-				this._projectName	= prjNode.Attributes[FileManagerUtil.ProjectName].Value;
+				string projectName	= prjNode.Attributes[FileManagerUtil.ProjectName].Value;
 
 				string appModel		= prjNode.Attributes[FileManagerUtil.AppModel].Value;
 				// The comparison is ordinal and case-sensitive; a project saved for another model
@@ -495,6 +495,7 @@ namespace FileManager
 				{
 					return false;
 				}
+				this._projectName	= projectName;
 
 				// The directory comes from the path being opened, not from the file, because the
 				// saved path attribute is always empty.
