@@ -77,12 +77,16 @@ namespace FileManager
 				{
 					this._fileName = fileNm;
 				}
+				else
+				{
+					return false;
+				}
 			}
 			catch (Exception e)
 			{
 				throw new FileException(FileManagerUtil.GetMessage("COMMENT_SAVE_ERR"), e);
 			}
-			// True is returned even when WriteIni returns false; in that case the stored file name
+			// False is returned when WriteIni returns false; in that case the stored file name
 			// is not changed.
 			return true;
 		}
@@ -168,7 +172,10 @@ namespace FileManager
 			{
 				// The data is first saved to the current file and then that file is copied to the
 				// target, so the current file is overwritten too and the stored name is unchanged.
-				INIFile.WriteIni(this.CommentLst, this._fileName);
+				if (!INIFile.WriteIni(this.CommentLst, this._fileName))
+				{
+					return false;
+				}
 				FileInfo fi = new FileInfo(this._fileName);
 				fi.CopyTo(fileName, true);
 				return true;
