@@ -118,7 +118,10 @@ namespace FileManager
 			{
 				// The playlist is saved over the current file and then copied to the target; the
 				// stored name stays the same.
-				INIFile.WriteIni(this.PlayList, this._fileName);
+				if (!INIFile.WriteIni(this.PlayList, this._fileName))
+				{
+					return false;
+				}
 				FileInfo fi = new FileInfo(this._fileName);
 				fi.CopyTo(fileName, true);
 				return true;
@@ -147,7 +150,7 @@ namespace FileManager
 			// Get volume digit
 			string vol = volume.Substring(2, 1);
 			// Convert the play list number to an integer string
-			string convStr = System.Convert.ToInt32(pList.Substring(5,2)).ToString();
+			string convStr = System.Convert.ToInt32(pList.Substring(9, pList.Length - 10)).ToString();
 			int convVal = int.Parse(convStr);
 			// Parsing again drops leading zeros, so section names match the unpadded numbers.
 			convStr = convVal.ToString();
