@@ -71,7 +71,7 @@ namespace FileManager
 							}
 							else
 							{
-								Marshal.ThrowExceptionForHR(Marshal.GetLastWin32Error());
+								Marshal.ThrowExceptionForHR(Marshal.GetHRForLastWin32Error());
 							}
 						}
 					}
