@@ -157,7 +157,10 @@ namespace FileManager
 			{
 				// Saving under a new name first overwrites the current file and then copies it, so
 				// _fileName must point to a writable path.
-				INIFile.WriteIni(this.Schedule, this._fileName);
+				if (!INIFile.WriteIni(this.Schedule, this._fileName))
+				{
+					return false;
+				}
 				FileInfo fi = new FileInfo(this._fileName);
 				fi.CopyTo(fileName, true);
 				return true;
