@@ -1423,6 +1423,11 @@ namespace TORNEVAN
             if (result == DialogResult.Yes)
             {
                 // Validating the task list name
+                if (csvFile.CsvData.Count < 2 || csvFile.CsvData[0].Count < 2 || csvFile.CsvData[1].Count < 2)
+                {
+                    MessageBox.Show(AppUtil.GetMessage("ERR_PL_POPULATE_CSV"), AppUtil.ApplicationName, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    return;
+                }
                 string tempName = csvFile.CsvData[0][1];
                 if (tempName.Length <= 0)
                 {
@@ -1466,7 +1471,7 @@ namespace TORNEVAN
                 }
 
                 // Validating the Play file numbers and their corresponding output volumes
-                PlayItem[] tmpTunes = new PlayItem[csvFile.CsvData.Count - perfectDataFromRow];
+                PlayItem[] tmpTunes = new PlayItem[Math.Max(0, csvFile.CsvData.Count - perfectDataFromRow)];
                 for (int i = perfectDataFromRow; i < csvFile.CsvData.Count; i++)
                 {
                     PlayItem tune = new PlayItem();
