@@ -672,6 +672,7 @@ namespace TORNEVAN
 				+ FileManagerUtil.ProjectExt;
 			//プロジェクトファイルへのパス
 			string origPath = Path.Combine(projectPath, projectFileName);
+			bool newProjectCreated = false;
 			//プロジェクトファイル読み込み失敗時に
 			//NewProjectが前プロジェクトの家庭を使用し
 			//処理できない為、フルパスで処理Pathを作成
@@ -714,6 +715,7 @@ namespace TORNEVAN
 					// project would be lost.
 					return;
 				}
+				newProjectCreated = true;
 				
 				prgImportExport.Maximum = 100;
 				prgImportExport.Value = 0;
@@ -831,6 +833,7 @@ namespace TORNEVAN
 					// The new project's folder must be read before RestoreProject, because
 					// RestoreProject makes the previous project active again.
 					string createPath = AppUtil.GetActiveProject().GetProjectFile().ProjectPath;
+					newProjectCreated = false;
 					RestoreProject(origPath);
 					Directory.Delete(createPath, true);
 				}
@@ -839,11 +842,14 @@ namespace TORNEVAN
 			}
 			catch (Exception ex)
 			{
-				// Same rollback as a normal failure, for exceptions thrown anywhere after the
-				// confirmation.
-				string createPath = AppUtil.GetActiveProject().GetProjectFile().ProjectPath;
-				RestoreProject(origPath);
-				Directory.Delete(createPath, true);
+				// Same rollback as a normal failure, for exceptions thrown while the new project
+				// is active.
+				if (newProjectCreated)
+				{
+					string createPath = AppUtil.GetActiveProject().GetProjectFile().ProjectPath;
+					RestoreProject(origPath);
+					Directory.Delete(createPath, true);
+				}
 
 				ErrorLog.Write(LogType.FILE, ex);
 				ErrorLog.Show(LogType.FILE, ex);
