@@ -988,9 +988,11 @@ namespace TORNEVAN
 				Cursor.Current = Cursors.WaitCursor;
 				StartPage.CaptionMenu = HeadFirstMenu.ShowCaption;
 				// The project being left is recorded before _projectFile and _projectName are
-				// overwritten. The return value is not checked, so loading goes ahead even after
-				// Cancel.
-				this.UpdateRecentProjectList();
+				// overwritten. If the user cancels the save prompt, loading is abandoned.
+				if(!this.UpdateRecentProjectList())
+				{
+					return;
+				}
 				StatusBar.Text = AppUtil.GetMessage("ID_MF_FILE_OPEN");
 				if(File.Exists(projectFileName))
 				{
@@ -1222,7 +1224,8 @@ namespace TORNEVAN
 		}
 
 		/// <summary>
-		/// Only Cancel makes this return false; both Yes and No let the caller proceed. The page is
+		/// Cancel, or Yes followed by a failed page save, makes this return false; No and a
+		/// successful Yes let the caller proceed. The page is
 		/// closed only when _isSwitching is set, and after Yes only when its Save succeeded. With
 		/// no active page, this always returns true.
 		/// </summary>
@@ -1239,10 +1242,12 @@ namespace TORNEVAN
 					Cursor.Current = Cursors.WaitCursor;
 					if(dResult == DialogResult.Yes)
 					{
-						if(_activeForm.Save() && _isSwitching)
+						bool saved = _activeForm.Save();
+						if(saved && _isSwitching)
 						{
 							_activeForm.FormClose();
 						}
+						retVal = saved;
 					}
 					else if(dResult == DialogResult.No)
 					{
