@@ -1711,9 +1711,9 @@ namespace TORNEVAN
 					{
 						if (this.DBGMData.BGM.GetValue(i).ToString() != string.Empty)
 						{
-							// In this branch _bgmFileExt is appended to the stored name to locate
-							// the source file.
-							sourceFiles[destFilesCount++] = bgmLibPath + "\\" + this.DBGMData.BGM.GetValue(i).ToString() + _bgmFileExt;
+							// The stored name already includes its extension and locates the
+							// source file directly.
+							sourceFiles[destFilesCount++] = bgmLibPath + "\\" + this.DBGMData.BGM.GetValue(i).ToString();
 						}
 						else
 						{
@@ -2653,6 +2653,7 @@ namespace TORNEVAN
 
 			dialog.Title = AppUtil.GetMessage("ID_OBGM_BGM_SELECT_TITLE");
 			dialog.Filter = AppUtil.GetMessage("ID_AUDIOFILE_FILTER");
+			dialog.RestoreDirectory = true ;
 			if(_bgmDialogInitialDir != string.Empty)
 			{
 				dialog.InitialDirectory = _bgmDialogInitialDir;
@@ -2717,7 +2718,7 @@ namespace TORNEVAN
 			int minutes = len/60;
 			len = len - minutes*60;
 			string lenInMinSec = string.Format("{0:00}{1} {2:00}{3}",minutes,AppUtil.GetMessage("ID_STG_MINS"),len,AppUtil.GetMessage("ID_STG_SECS"));
-			grdOriginalBGM[dataRow,3].Value = new SourceGrid2.Cells.Real.Cell(lenInMinSec);
+			grdOriginalBGM[dataRow,3].Value = lenInMinSec;
 
 			//Setting no. of channels, freq and format in the 4th, 5th and 6th column of the current row.
 			uint bitRate = 0;
