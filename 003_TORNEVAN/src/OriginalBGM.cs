@@ -1149,6 +1149,7 @@ namespace TORNEVAN
 							if(!(this.DBGMData.BGM.GetValue(index-1).ToString()!=string.Empty) || MessageBox.Show(string.Format(AppUtil.GetMessage("MSG_OBGM_BGM_REPLACE"), index), AppUtil.ApplicationName, MessageBoxButtons.YesNo, MessageBoxIcon.Question) != DialogResult.No)
 							{
 								updatedCount++;
+								SetDirty(true);
 								//values changed on the 2nd column of the grid.
 								this.DBGMData.BGM.SetValue(grdOriginalBGM[grdOriginalBGM.Selection.SelectedRows[x].Index , 1].DisplayText, index-1);
 								//values changed on the 3rd column of the grid.

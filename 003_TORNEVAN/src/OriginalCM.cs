@@ -1274,6 +1274,7 @@ namespace TORNEVAN
 							}
 
 							count++;
+							SetDirty(true);
 
 							// The name and the channel, rate and format texts are taken from
 							// library columns 1, 4, 5 and 6.
@@ -2834,6 +2835,7 @@ namespace TORNEVAN
 			OpenFileDialog dlg = new OpenFileDialog();
             dlg.Title = AppUtil.GetMessage("ID_OCM_CM_SELECT_TITLE");
 			dlg.Filter = AppUtil.GetMessage("ID_AUDIOFILE_FILTER");
+			dlg.RestoreDirectory = true;
             if (_cmDialogInitialDir != string.Empty)
             {
                 dlg.InitialDirectory = _cmDialogInitialDir;
@@ -2890,7 +2892,7 @@ namespace TORNEVAN
 			int mins = secs / 60;
 			secs = secs % 60;
 			string playTime = string.Format("{0:00}{1} {2:00}{3}", mins, AppUtil.GetMessage("ID_STG_MINS"), secs, AppUtil.GetMessage("ID_STG_SECS"));
-			grdOriginalCM[currentRow, 3].Value = new SourceGrid2.Cells.Real.Cell(playTime);
+			grdOriginalCM[currentRow, 3].Value = playTime;
 
 			uint time = 0, riff_size = 0, format = 0, sub_chunk1_size = 0;
 			uint sample_per_sec = 0;

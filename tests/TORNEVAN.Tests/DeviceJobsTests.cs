@@ -94,7 +94,7 @@ namespace TORNEVAN.Tests
 				Select(lib, 1, 2);
 				Select(slots, 1);
 				ProgramHost.Click(page, "btnSelect");
-				Assert.Empty(ProgramHost.Answer(() => Press(page, "btnExport")));
+				Assert.Equal(new[] { AppUtil.GetMessage("ID_O" + kind + "_SAVE_EXPORT") }, ProgramHost.Answer(() => Press(page, "btnExport"), DialogResult.Yes));
 				Assert.Equal(new[] { prefix + "0010.jav", prefix + "0020.jav" }, Directory.GetFiles(files).Select(Path.GetFileName).OrderBy(f => f));
 				Assert.Equal(string.Format(AppUtil.GetMessage("ID_OCM_IMPORTED"), 2), ProgramHost.Field<ListBox>(page, "lstLog").Items.Cast<object>().Last());
 
