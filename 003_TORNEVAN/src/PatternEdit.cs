@@ -1664,6 +1664,14 @@ namespace TORNEVAN
 				MessageBoxButtons.YesNo);
 			if (result == DialogResult.Yes)
 			{
+				if (csvFile.CsvData.Count < cIterationCount)
+				{
+					MessageBox.Show(AppUtil.GetMessage("ERR_PATTERN_POPULATE_CSV"),
+									AppUtil.ApplicationName,
+									MessageBoxButtons.OK,
+									MessageBoxIcon.Stop);
+					return;
+				}
 				string pattern = csvFile.CsvData[0][0];
 				if(!AppUtil.ASCIIHWKatakana(pattern))
 				{
