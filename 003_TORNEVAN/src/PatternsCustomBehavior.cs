@@ -382,7 +382,7 @@ namespace TORNEVAN
 							// パターン名新規追加
 							if (PatternCreation.AllPatterns.Patterns.AddCategory(currValue) == true)
 							{
-								_refPatternCreation.PatternComments.CommentLst.AddValue("COMMENTS",PrevValue,_refPatterns[e.Position.Row,2].DisplayText);
+								_refPatternCreation.PatternComments.CommentLst.AddValue("COMMENTS",currValue,_refPatterns[e.Position.Row,2].DisplayText);
 							}
 							else
 							{
