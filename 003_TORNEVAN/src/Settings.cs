@@ -800,6 +800,7 @@ namespace TORNEVAN
 			}
 			catch (Exception ex)
 			{
+				EnableScreen(true);
 				HandleException(ex);
 			}
 		}
