@@ -17,6 +17,7 @@ namespace TORNEVAN
         // Static variables
         private static SplashScreen _frmSplash;
         private static Thread _oThread;
+        private static readonly object _oLock = new object();
 
         
         // Private variables
@@ -130,10 +131,22 @@ namespace TORNEVAN
         /// </summary>
         private static void ShowForm()
         {
-           _frmSplash = new SplashScreen();
+            SplashScreen frmSplash = new SplashScreen();
+            lock (_oLock)
+            {
+                // If CloseForm already ran for this thread, the splash fades out straight away.
+                if (_oThread == Thread.CurrentThread)
+                {
+                    _frmSplash = frmSplash;
+                }
+                else
+                {
+                    frmSplash._dblOpacityIncrement = -frmSplash._dblOpacityDecrement;
+                }
+            }
             // Gives the splash its own message loop, where its timer ticks. The call returns when
             // the form closes.
-            Application.Run(_frmSplash);
+            Application.Run(frmSplash);
         }
 
         /// <summary>
@@ -141,6 +154,8 @@ namespace TORNEVAN
         /// </summary>
         public static void CloseForm()
         {
+            lock (_oLock)
+            {
             if (_frmSplash!=null && _frmSplash.IsDisposed==false)
             {
                 // Make it start going away
@@ -150,6 +165,7 @@ namespace TORNEVAN
             // window is still fading.
             _oThread = null;  // we don't need these any more
             _frmSplash = null;
+            }
         }
 
         /// <summary>
