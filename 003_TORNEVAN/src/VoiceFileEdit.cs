@@ -1264,8 +1264,10 @@ namespace TORNEVAN
 
             // If the extensions differ (ignoring case), the input's extension is appended rather
             // than replaced. For example, output "a.wav" with input "b.mew" gives "a.wav.mew", and
-            // output "a" with input "b.wav" gives "a.wav".
-            if (inFile.Extension.ToLower().CompareTo(outFile.Extension.ToLower()) != 0 ) {
+            // output "a" with input "b.wav" gives "a.wav". Format conversions keep the output name
+            // as given, since the output format differs from the input's.
+            if (inFile.Extension.ToLower().CompareTo(outFile.Extension.ToLower()) != 0
+                && !optLPCMToMew.Checked && !optMewToLPCM.Checked) {
                 outFilename += inFile.Extension;
             }
 			try {
