@@ -362,18 +362,18 @@ namespace TORNEVAN
             {
                 // The schedule is written before the patterns; SaveSchedule returns early when
                 // nothing is dirty and there are no overlaps.
-                this.SaveSchedule();
+                result = this.SaveSchedule();
 
                 if (this.DirtyForm)
                 {
-                    this.SavePatterns();
+                    result = this.SavePatterns() && result;
                     // The form is marked dirty again after the patterns are saved, so it still
                     // reports changes and the overlap list is kept.
                     this.SetDirty(true);
                 }
                 else
                 {
-                    this.SavePatterns();
+                    result = this.SavePatterns() && result;
                     this.SetDirty(false);
                 }
             }
@@ -381,8 +381,8 @@ namespace TORNEVAN
             {
                 this.HandleException(exception);
             }
-            // Always true; failures show up in message boxes, the error log or a rethrown
-            // exception.
+            // False when the schedule or the patterns were not saved; failures also show up in
+            // message boxes, the error log or a rethrown exception.
             return result;
         }
 
@@ -973,9 +973,9 @@ namespace TORNEVAN
             {
                 if (DialogResult.No == MessageBox.Show(AppUtil.GetMessage("ID_PATTERNS_OVERLAP"), AppUtil.ApplicationName, MessageBoxButtons.YesNo, MessageBoxIcon.Question))
                 {
-                    // Answering No cancels the save but returns true, so OnSave still saves the
+                    // Answering No cancels the save and returns false; OnSave still saves the
                     // patterns.
-                    return true;
+                    return false;
                 }
             }
 
