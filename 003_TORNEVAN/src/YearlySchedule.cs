@@ -337,7 +337,9 @@ namespace TORNEVAN
                             _datePatterns[i, j] = null;
                             // The year comes from the control that shows month i, so the overlap
                             // is rechecked for the date as it is displayed.
-                            RefreshOverlap(new DateTime(halfYearCalander.CalanderMonth[_monthIndex[i]].ActiveMonth.Year, i + 1, j + 1));
+                            int year = halfYearCalander.CalanderMonth[_monthIndex[i]].ActiveMonth.Year;
+                            if (j + 1 <= DateTime.DaysInMonth(year, i + 1))
+                                RefreshOverlap(new DateTime(year, i + 1, j + 1));
                         }
                     }
                 }
@@ -1352,7 +1354,7 @@ namespace TORNEVAN
 
                 halfYearCalander.beginMonth = cmbMonth.SelectedIndex + 1;
 
-                String temp = cmbYear.SelectedItem as String;
+                String temp = cmbYear.SelectedItem.ToString();
 
                 halfYearCalander.beginYear = halfYearCalander.GetCorrespondMonth(temp);
 
