@@ -157,7 +157,10 @@ namespace FileManager
 			{
 				// The current file is overwritten first and then copied to the target, so
 				// _fileName must already hold a path.
-				INIFile.WriteIni(this.Patterns, this._fileName);
+				if (!INIFile.WriteIni(this.Patterns, this._fileName))
+				{
+					return false;
+				}
 				FileInfo fi = new FileInfo(this._fileName);
 				fi.CopyTo(fileName, true);
 				return true;
