@@ -77,6 +77,12 @@ namespace TORNEVAN.Tests
 				ProgramHost.Answer(() => { recent.MenuItems[0].PerformClick(); Application.DoEvents(); });
 				Assert.Equal("p2", form.GetActiveProject().GetProjectFile().ProjectName);
 
+				// With a page changed, Cancel at the save prompt keeps the project open.
+				ProgramHost.OpenPage(form, 1);
+				PatternScheduleTests.Type(ProgramHost.Field<SourceGrid2.Grid>(ProgramHost.Find<PatternCreation>(form), "grdPatterns"), 1, 1, "MORN");
+				ProgramHost.Answer(() => form.LoadProject(Path.Combine(ProgramHost.WorkDir, "p1", "p1.prj"), true), DialogResult.Cancel);
+				Assert.Equal("p2", form.GetActiveProject().GetProjectFile().ProjectName);
+
 				// The initial page lists the projects of the working folder, newest first; the folder
 				// read first is made the oldest, so the list's order is not the folder's.
 				DirectoryInfo[] dirs = new DirectoryInfo(ProgramHost.WorkDir).GetDirectories();

@@ -15,7 +15,7 @@ namespace TORNEVAN.Tests
 		const BindingFlags Any = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
 
 		// Opens a cell's editor with F2 as a user does, types the text and commits it.
-		static void Type(Grid grid, int row, int col, string text)
+		internal static void Type(Grid grid, int row, int col, string text)
 		{
 			grid.SetFocusCell(new Position(row, col));
 			typeof(Control).GetMethod("OnKeyDown", Any).Invoke(grid, new object[] { new KeyEventArgs(Keys.F2) });
@@ -158,12 +158,15 @@ namespace TORNEVAN.Tests
 
 				// the exported steps imported again are stored as they were entered
 				PatternCreation.TotalPatternSteps = 4;
+				string nameOnly = Path.Combine(ProgramHost.Dir, "name.csv");
+				File.WriteAllText(nameOnly, "MORN,\r\n");
 				shown = ProgramHost.Answer(() => page.ShowPatternEdit(1), DialogResult.Yes, d =>
 				{
+					ProgramHost.Call(d, "ImportCSVData", nameOnly);
 					ProgramHost.Call(d, "ImportCSVData", csv);
 					ProgramHost.Click(d, "btnOk");
 				});
-				Assert.Equal(AppUtil.GetMessage("MSG_PATTERN_OVERWRITE"), shown[0]);
+				Assert.Equal(new[] { AppUtil.GetMessage("MSG_PATTERN_OVERWRITE"), AppUtil.GetMessage("ERR_PATTERN_POPULATE_CSV"), AppUtil.GetMessage("MSG_PATTERN_OVERWRITE") }, shown.GetRange(0, 3));
 				ProgramHost.Click(form, "mnuSave");
 				Assert.Equal(entered, Read("p2", "DEFAULT.PTN"));
 			}

@@ -55,7 +55,8 @@ namespace TORNEVAN.Tests
 				ProgramHost.NewProject(form, "b1", 4);
 				BGMPlayListCreation page = ProgramHost.Find<BGMPlayListCreation>(form);
 				string bad = Csv("bad", "BG000050,11,'00:10:000"), good = Csv("good", "BG000050,4,'00:10:000");
-				string export = Path.Combine(ProgramHost.Dir, "out.csv");
+				string export = Path.Combine(ProgramHost.Dir, "out.csv"), nameOnly = Path.Combine(ProgramHost.Dir, "name.csv");
+				File.WriteAllText(nameOnly, "Playlist name,name\r\n");
 				var shown = ProgramHost.Answer(() => page.SpawnPlayListEdit(1), DialogResult.Yes, d =>
 				{
 					if (d is PlayListStepEdit)
@@ -67,6 +68,7 @@ namespace TORNEVAN.Tests
 						ProgramHost.Click(d, "btnOk");
 						return;
 					}
+					ProgramHost.Call(d, "ImportFromCSVData", nameOnly);
 					ProgramHost.Call(d, "ImportFromCSVData", bad);
 					ProgramHost.Call(d, "ImportFromCSVData", good);
 					((BGMPlayListEdit)d).SpawnStepEditWnd(1);
@@ -78,7 +80,7 @@ namespace TORNEVAN.Tests
 					ProgramHost.Field<GridVirtual>(d, "grdTunes").Rows[3].Select = true;
 					ProgramHost.Click(d, "btnOK");
 				});
-				Assert.Equal(new[] { AppUtil.GetMessage("MSG_PL_OVERWRITE"), AppUtil.GetMessage("ERR_PL_POPULATE_CSV"),
+				Assert.Equal(new[] { AppUtil.GetMessage("MSG_PL_OVERWRITE"), AppUtil.GetMessage("ERR_PL_POPULATE_CSV"), AppUtil.GetMessage("MSG_PL_OVERWRITE"), AppUtil.GetMessage("ERR_PL_POPULATE_CSV"),
 					AppUtil.GetMessage("MSG_PL_OVERWRITE"), AppUtil.GetMessage("MSG_PL_OVERWRITE"), string.Format(AppUtil.GetMessage("ERR_PL_NAME_TOO_LONG"), 8) }, shown);
 				Assert.EndsWith("BG000050,4,'00:10:000\nBG000020,10,'00:05:500\n", File.ReadAllText(export).Replace("\r", ""));
 				// The editor window is reused: an empty playlist opens after the longer one, its blank row selected.
@@ -122,6 +124,7 @@ namespace TORNEVAN.Tests
 					Edit(page.RelayGrid, 1, "");
 					Edit(page.RelayGrid, 2, "toolong12");
 					Edit(page.RelayGrid, 3, "bell");
+					Edit(page.RelayGrid, 4, "ｱｲｳｴｵｶ");
 				});
 				Assert.Equal(new[] { AppUtil.GetMessage("ID_ENTER_RELAYNAME"), AppUtil.GetMessage("ID_RELAY_8CHAR") }, shown);
 				Edit(page.DeviceGrid, 1, AppUtil.GetMessage("ID_STG_STOP"));
@@ -150,6 +153,8 @@ namespace TORNEVAN.Tests
 				page = ProgramHost.Find<Settings>(form);
 				Assert.Equal("RY1 RY2 bell " + AppUtil.GetMessage("ID_STG_STOP"), string.Join(" ", page.RelayGrid[1, 1].DisplayText,
 					page.RelayGrid[2, 1].DisplayText, page.RelayGrid[3, 1].DisplayText, page.DeviceGrid[1, 1].DisplayText));
+				// a name is cut to the bytes its field holds: under Mono three bytes a half-width character
+				Assert.Equal("ｱｲｳ", page.RelayGrid[4, 1].DisplayText);
 			}
 			finally
 			{
