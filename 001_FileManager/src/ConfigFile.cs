@@ -524,9 +524,9 @@ namespace FileManager
         /// </summary>
         /// <param name="recent">最近使用したプロジェクトのノード</param>
         private void ReadRecentProjects(XmlNode recent) {
-            // The count attribute is looked up by the literal "Num", which has to match the name
-            // written by Save, and it updates the shared count too.
-            _projectCount = Convert.ToInt32(recent.Attributes["Num"].Value);
+            // The count attribute is looked up by the name written by Save, and it updates the
+            // shared count too.
+            _projectCount = Convert.ToInt32(recent.Attributes[FileManagerUtil.RecentProjectsCount].Value);
             FileManagerUtil.RecentProjectCount = _projectCount;
             XmlNodeList childs = recent.ChildNodes;
             // With no child entries the previous recent project list is kept, not cleared.

@@ -31,7 +31,7 @@ namespace FileManager
 		// BGM同期出力時間
 		private ushort _bgmSyncOutputTime;
 		// フェード開始設定
-		private byte _fadoIncarb;
+		private byte _fadeInCurve;
 		// フェード曲線設定
 		private byte _fadeOutCurve;
 		// 記録設定
@@ -147,10 +147,10 @@ namespace FileManager
 		/// フェード開始設定
 		/// 基本機能画面の「フェード開始時間」に対応
 		/// </summary>
-		public byte FadoIncarb
+		public byte FadeInCurve
 		{
-			get { return _fadoIncarb;	}
-			set { _fadoIncarb = value;	}
+			get { return _fadeInCurve;	}
+			set { _fadeInCurve = value;	}
 		}
 		
 		/// <summary>
@@ -651,7 +651,7 @@ namespace FileManager
 			// BGM同期出力時間
 			_bgmSyncOutputTime = 0;
 			// フェード開始時間
-			_fadoIncarb = 0;
+			_fadeInCurve = 0;
 			// フェードアウト曲線
 			_fadeOutCurve = 0;
 			// デジタル記録
@@ -722,7 +722,7 @@ namespace FileManager
 				// BinaryWriter writes the ushort as two little-endian bytes, and ReadUInt16 reads
 				// it back the same way.
 				bWrite.Write(_bgmSyncOutputTime);
-				bWrite.Write(_fadoIncarb);
+				bWrite.Write(_fadeInCurve);
 				bWrite.Write(_fadeOutCurve);
 
 				bWrite.Write(_recordingMode);
@@ -830,7 +830,7 @@ namespace FileManager
 				_serialPort = bRead.ReadByte();
 				_enhancingSetting = bRead.ReadByte();
 				_bgmSyncOutputTime = bRead.ReadUInt16();
-				_fadoIncarb = bRead.ReadByte();
+				_fadeInCurve = bRead.ReadByte();
 				_fadeOutCurve = bRead.ReadByte();
 				
 				_recordingMode = bRead.ReadByte();

@@ -31,7 +31,7 @@ namespace FileManager
 		public const string BGMLib					= "BGMLib";
 		public const string CMLib					= "CMLib";
 		public const string DefaultDir				= "DefaultDir";
-		/// <summary>ConfigFile reads the count back as the literal "Num"</summary>
+		/// <summary>Count attribute of the recent projects, written and read by ConfigFile</summary>
 		public const string RecentProjectsCount		= "Num";
 		/// <summary>Recent project entry and root of the project file</summary>
 		public const string ProjectElement			= "Project";

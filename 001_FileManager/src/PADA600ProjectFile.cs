@@ -365,8 +365,8 @@ namespace FileManager
 					filePath	= this._filePath;
 				}
 				// Create project file path
-				string projectFilePath = string.Format("{0}\\{1}.prj",
-					filePath, prjName);
+				string projectFilePath = string.Format("{0}\\{1}{2}",
+					filePath, prjName, FileManagerUtil.ProjectExt);
 
 				// A null encoding lets XmlTextWriter write UTF-8.
 				xmlObj = new XmlTextWriter(projectFilePath, null);

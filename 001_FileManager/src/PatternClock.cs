@@ -231,10 +231,9 @@ namespace FileManager
 			}
 			if (strTime.Length > 0)
 			{
-				String s = strTime;       
 				// Exactly three colon-separated numbers are expected; fewer throws
 				// IndexOutOfRangeException and non-numeric parts throw FormatException.
-				string[] tokens = s.Split(':');  
+				string[] tokens = strTime.Split(':');  
 				patClk.Hour   = int.Parse(tokens[0]);
 				patClk.Minute = int.Parse(tokens[1]);
 				patClk.Second = int.Parse(tokens[2]);

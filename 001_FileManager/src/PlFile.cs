@@ -150,10 +150,8 @@ namespace FileManager
 			// Get volume digit
 			string vol = volume.Substring(2, 1);
 			// Convert the play list number to an integer string
+			// Converting drops leading zeros, so section names match the unpadded numbers.
 			string convStr = System.Convert.ToInt32(pList.Substring(9, pList.Length - 10)).ToString();
-			int convVal = int.Parse(convStr);
-			// Parsing again drops leading zeros, so section names match the unpadded numbers.
-			convStr = convVal.ToString();
 
 			// Delete OLD entry
 			this.PlayList.DeleteValue(convStr, FileManagerUtil.Volume);

@@ -34,12 +34,12 @@ namespace FileManager
 		/// <returns>All device name strings</returns>
 		private static string[] QueryDosDevice()
 		{
-			// maxRetry holds the character count returned by the API; the loop runs until it is
-			// nonzero or an exception is thrown.
-			int		maxRetry	= 0;
+			// charsReturned holds the character count returned by the API; the loop runs until it
+			// is nonzero or an exception is thrown.
+			int		charsReturned	= 0;
 			int		charCount	= 100;
 			string	devAllDef	= null;
-			while (maxRetry == 0)
+			while (charsReturned == 0)
 			{
 				// AllocHGlobal takes bytes; ANSI characters are one byte each, so this matches the
 				// count given to the API.
@@ -50,11 +50,11 @@ namespace FileManager
 					{
 						// A null device name asks for every DOS device name, separated by NUL
 						// characters.
-						maxRetry = (int)QueryDosDevice(null, ptr, (uint)charCount);
-						if (maxRetry != 0)
+						charsReturned = (int)QueryDosDevice(null, ptr, (uint)charCount);
+						if (charsReturned != 0)
 						{
 							// Convert to a string and parse the string array.
-							devAllDef  = Marshal.PtrToStringAnsi(ptr, maxRetry);
+							devAllDef  = Marshal.PtrToStringAnsi(ptr, charsReturned);
 							// The list ends with NULs, so the array contains empty strings;
 							// QueryCOMPorts skips them with its prefix filter.
 							string[] strArray = devAllDef.Split(new char[]{'\0'});

@@ -1869,8 +1869,8 @@ namespace TORNEVAN
 
 
 
-			if(_setupFile.FadoIncarb >= _fadeInMin && _setupFile.FadoIncarb <= _fadeInMax)
-				_settingsData.Device.FadeIn = _setupFile.FadoIncarb.ToString() + AppUtil.GetMessage("ID_STG_SECS");
+			if(_setupFile.FadeInCurve >= _fadeInMin && _setupFile.FadeInCurve <= _fadeInMax)
+				_settingsData.Device.FadeIn = _setupFile.FadeInCurve.ToString() + AppUtil.GetMessage("ID_STG_SECS");
 			else
 				_settingsData.Device.FadeIn = _fadeInDef.ToString() + AppUtil.GetMessage("ID_STG_SECS");
 

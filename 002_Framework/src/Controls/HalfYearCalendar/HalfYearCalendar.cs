@@ -440,9 +440,8 @@ namespace Framework.Controls.HalfYearCalendar
 		}
 		private bool UpdateSelectedDateInformation(int idxX, int idxY, bool flg)
 		{
-			bool ret;
-			selectedDaysFlag[idxX, idxY] = ret = flg;
-			return ret;
+			selectedDaysFlag[idxX, idxY] = flg;
+			return flg;
 		}
 		/// <summary>
 		/// 編集中の現在選択されている数
