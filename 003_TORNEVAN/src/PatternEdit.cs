@@ -1648,7 +1648,7 @@ namespace TORNEVAN
 
 		private void ImportCSVData(string filePath)
 		{
-			int cIterationCount = 2 ;
+			int headerLineCount = 2 ;
 			CSVFile csvFile = new CSVFile();
 			if (!csvFile.Open(filePath))
 			{
@@ -1664,7 +1664,7 @@ namespace TORNEVAN
 				MessageBoxButtons.YesNo);
 			if (result == DialogResult.Yes)
 			{
-				if (csvFile.CsvData.Count < cIterationCount)
+				if (csvFile.CsvData.Count < headerLineCount)
 				{
 					MessageBox.Show(AppUtil.GetMessage("ERR_PATTERN_POPULATE_CSV"),
 									AppUtil.ApplicationName,
@@ -1709,7 +1709,7 @@ namespace TORNEVAN
 					}
 				}
 
-				if ((csvFile.CsvData.Count - cIterationCount) > Pattern.MaxStepsInOnePattern)
+				if ((csvFile.CsvData.Count - headerLineCount) > Pattern.MaxStepsInOnePattern)
 				{
 					MessageBox.Show(AppUtil.GetMessage("ERR_PATTERN_MAX_STEP"),
 									AppUtil.ApplicationName,
@@ -1718,8 +1718,8 @@ namespace TORNEVAN
 					return;
 				}
 
-				StepData[] steps = new StepData[csvFile.CsvData.Count - cIterationCount];
-				for (int ctr = cIterationCount; ctr < csvFile.CsvData.Count; ctr++)
+				StepData[] steps = new StepData[csvFile.CsvData.Count - headerLineCount];
+				for (int ctr = headerLineCount; ctr < csvFile.CsvData.Count; ctr++)
 				{
 					StepData step = new StepData();
 					if (!LoadStepFromCSVData(csvFile.CsvData[ctr], ref step))
@@ -1730,7 +1730,7 @@ namespace TORNEVAN
 										MessageBoxIcon.Stop);
 						return;
 					}
-					steps[ctr - cIterationCount] = step;
+					steps[ctr - headerLineCount] = step;
 				}
 
 				this.txtPattern.Text = pattern;
@@ -1744,7 +1744,7 @@ namespace TORNEVAN
  
 				// adding rows in grid
 				this._newSteps = 0;
-				for (int ctr = 0; ctr < (csvFile.CsvData.Count - cIterationCount); ctr++)
+				for (int ctr = 0; ctr < (csvFile.CsvData.Count - headerLineCount); ctr++)
 				{
 						this.InsertStep(steps[ctr], ref this._allSteps, 
 							SortOnField.StartTime, true, ctr, true, true);

@@ -34,7 +34,7 @@ namespace TORNEVAN
         private SourceGrid2.BehaviorModels.ColumnHeader _columnBehavior;
         private SourceGrid2.BehaviorModels.Resize _fixed;
 
-        private SourceGrid2.Grid _refGrdPatterns;
+        private SourceGrid2.Grid _refGrdSteps;
         private bool _isDirty;
         private PatternEdit _refPatternEdit;
         private bool _newStep;
@@ -126,7 +126,7 @@ namespace TORNEVAN
             _columnBehavior = new SourceGrid2.BehaviorModels.ColumnHeader(false, null, null, _fixed, new SourceGrid2.BehaviorModels.Button(),
                             new SourceGrid2.BehaviorModels.Unselectable());
 
-            _refGrdPatterns = refGridObj;
+            _refGrdSteps = refGridObj;
             _isDirty = false;
             _newStep = false;
         }
@@ -138,7 +138,7 @@ namespace TORNEVAN
 
         public override void OnDoubleClick(SourceGrid2.PositionEventArgs e)
         {
-            if (_refGrdPatterns == null)
+            if (_refGrdSteps == null)
             {
                 return;
             }
@@ -147,7 +147,7 @@ namespace TORNEVAN
             // anywhere else the step at that row is opened. RefPatternEdit must be set before this
             // runs.
             if (e.Position.Column == 1)
-                if (_refGrdPatterns[e.Position.Row, e.Position.Column].DisplayText == AppUtil.GetMessage("ID_PATTERN_EDIT_LINK"))
+                if (_refGrdSteps[e.Position.Row, e.Position.Column].DisplayText == AppUtil.GetMessage("ID_PATTERN_EDIT_LINK"))
                     return;
 
             base.OnDoubleClick(e);
@@ -161,12 +161,12 @@ namespace TORNEVAN
             // at least one step row exists.
             if (e.KeyEventArgs.Control && e.KeyEventArgs.KeyCode == Keys.Home)
             {
-                _refGrdPatterns.Rows[1].Focus();
+                _refGrdSteps.Rows[1].Focus();
             }
             else
                 if (e.KeyEventArgs.Control && e.KeyEventArgs.KeyCode == Keys.End)
                 {
-                    _refGrdPatterns.Rows[_refGrdPatterns.RowsCount - 1].Focus();
+                    _refGrdSteps.Rows[_refGrdSteps.RowsCount - 1].Focus();
 
                 }
 
@@ -178,7 +178,7 @@ namespace TORNEVAN
         public void UpdateView()
         {
             // Starts at 1 to skip the header row.
-            for (int i = 1; i < _refGrdPatterns.RowsCount; i++)
+            for (int i = 1; i < _refGrdSteps.RowsCount; i++)
             {
                 SetVisualProperties(i);
 
@@ -189,20 +189,20 @@ namespace TORNEVAN
         {
 
             // Rows past the end are ignored rather than throwing.
-            if (row >= _refGrdPatterns.RowsCount)
+            if (row >= _refGrdSteps.RowsCount)
                 return;
 
             // Renumbers the header so it matches the row's current position after inserts or
             // deletes.
-            _refGrdPatterns[row, 0].Value = row;
-            _refGrdPatterns[row, 1].VisualModel = NormalEditModel;
-            _refGrdPatterns[row, 2].VisualModel = NormalModel;
-            _refGrdPatterns[row, 3].VisualModel = NormalModel;
-            _refGrdPatterns[row, 4].VisualModel = NormalModel;
-            _refGrdPatterns[row, 5].VisualModel = NormalModel;
-            _refGrdPatterns[row, 6].VisualModel = NormalModel;
-            _refGrdPatterns[row, 7].VisualModel = NormalModel;
-            _refGrdPatterns[row, 8].VisualModel = NormalModel;
+            _refGrdSteps[row, 0].Value = row;
+            _refGrdSteps[row, 1].VisualModel = NormalEditModel;
+            _refGrdSteps[row, 2].VisualModel = NormalModel;
+            _refGrdSteps[row, 3].VisualModel = NormalModel;
+            _refGrdSteps[row, 4].VisualModel = NormalModel;
+            _refGrdSteps[row, 5].VisualModel = NormalModel;
+            _refGrdSteps[row, 6].VisualModel = NormalModel;
+            _refGrdSteps[row, 7].VisualModel = NormalModel;
+            _refGrdSteps[row, 8].VisualModel = NormalModel;
 
         }
         public void CreateBlankRow(int rowPos)
@@ -211,7 +211,7 @@ namespace TORNEVAN
             // Row 0 is the column header, so RowsCount counts one more than the step rows; when
             // steps reach MaxStepsInOnePattern no blank row is added. The message is suppressed
             // while steps are being loaded, but the row is still refused.
-            if (_refGrdPatterns.RowsCount > Pattern.MaxStepsInOnePattern)
+            if (_refGrdSteps.RowsCount > Pattern.MaxStepsInOnePattern)
             {
                 if (!_refPatternEdit.IsStepsLoad)
                 {
@@ -232,46 +232,46 @@ namespace TORNEVAN
 
             // Insertion shifts later rows down, so row headers below rowPos keep their old numbers
             // until SetVisualProperties or UpdateView rewrites column 0.
-            _refGrdPatterns.Rows.Insert(rowPos);
-            _refGrdPatterns[rowPos, 0] = new SourceGrid2.Cells.Real.Header(rowPos, RowHeaderModel, FixedModel);
+            _refGrdSteps.Rows.Insert(rowPos);
+            _refGrdSteps[rowPos, 0] = new SourceGrid2.Cells.Real.Header(rowPos, RowHeaderModel, FixedModel);
             // Every cell gets this object as a behavior so double-click and Ctrl+Home/Ctrl+End
             // work from any column of the new row.
-            _refGrdPatterns[rowPos, 0].Behaviors.Add(this);
+            _refGrdSteps[rowPos, 0].Behaviors.Add(this);
 
             PatternClock cl = new PatternClock(0, 0, 0);
 
-            _refGrdPatterns[rowPos, 2] = new SourceGrid2.Cells.Real.Cell("");
-            _refGrdPatterns[rowPos, 2].Behaviors.Add(this);
+            _refGrdSteps[rowPos, 2] = new SourceGrid2.Cells.Real.Cell("");
+            _refGrdSteps[rowPos, 2].Behaviors.Add(this);
 
-            _refGrdPatterns[rowPos, 3] = new SourceGrid2.Cells.Real.Cell("");
-            _refGrdPatterns[rowPos, 3].Behaviors.Add(this);
+            _refGrdSteps[rowPos, 3] = new SourceGrid2.Cells.Real.Cell("");
+            _refGrdSteps[rowPos, 3].Behaviors.Add(this);
 
-            _refGrdPatterns[rowPos, 4] = new SourceGrid2.Cells.Real.Cell("");
-            _refGrdPatterns[rowPos, 4].Behaviors.Add(this);
+            _refGrdSteps[rowPos, 4] = new SourceGrid2.Cells.Real.Cell("");
+            _refGrdSteps[rowPos, 4].Behaviors.Add(this);
 
-            _refGrdPatterns[rowPos, 5] = new SourceGrid2.Cells.Real.Cell("");
-            _refGrdPatterns[rowPos, 5].Behaviors.Add(this);
+            _refGrdSteps[rowPos, 5] = new SourceGrid2.Cells.Real.Cell("");
+            _refGrdSteps[rowPos, 5].Behaviors.Add(this);
 
-            _refGrdPatterns[rowPos, 6] = new SourceGrid2.Cells.Real.Cell("");
-            _refGrdPatterns[rowPos, 6].Behaviors.Add(this);
+            _refGrdSteps[rowPos, 6] = new SourceGrid2.Cells.Real.Cell("");
+            _refGrdSteps[rowPos, 6].Behaviors.Add(this);
 
-            _refGrdPatterns[rowPos, 7] = new SourceGrid2.Cells.Real.Cell("");
-            _refGrdPatterns[rowPos, 7].Behaviors.Add(this);
+            _refGrdSteps[rowPos, 7] = new SourceGrid2.Cells.Real.Cell("");
+            _refGrdSteps[rowPos, 7].Behaviors.Add(this);
 
-            _refGrdPatterns[rowPos, 8] = new SourceGrid2.Cells.Real.Cell("");
-            _refGrdPatterns[rowPos, 8].Behaviors.Add(this);
+            _refGrdSteps[rowPos, 8] = new SourceGrid2.Cells.Real.Cell("");
+            _refGrdSteps[rowPos, 8].Behaviors.Add(this);
 
             // Column 1 is a link cell; OnDoubleClick compares its text with the
             // ID_PATTERN_EDIT_LINK message to decide whether to open the step.
-            _refGrdPatterns[rowPos, 1] = new SourceGrid2.Cells.Real.Link("");
-            _refGrdPatterns[rowPos, 1].Behaviors.Add(this);
+            _refGrdSteps[rowPos, 1] = new SourceGrid2.Cells.Real.Link("");
+            _refGrdSteps[rowPos, 1].Behaviors.Add(this);
 
             // Column 9 starts with a null value and column 10 with the text of false, not a bool.
-            _refGrdPatterns[rowPos, 9] = new SourceGrid2.Cells.Real.Cell(null);
-            _refGrdPatterns[rowPos, 9].Behaviors.Add(this);
+            _refGrdSteps[rowPos, 9] = new SourceGrid2.Cells.Real.Cell(null);
+            _refGrdSteps[rowPos, 9].Behaviors.Add(this);
 
-            _refGrdPatterns[rowPos, 10] = new SourceGrid2.Cells.Real.Cell(false.ToString());
-            _refGrdPatterns[rowPos, 10].Behaviors.Add(this);
+            _refGrdSteps[rowPos, 10] = new SourceGrid2.Cells.Real.Cell(false.ToString());
+            _refGrdSteps[rowPos, 10].Behaviors.Add(this);
         }
         #endregion
 

@@ -230,8 +230,8 @@ namespace TORNEVAN
 				}
 				if (e.Position.Column == 1)
 				{
-					System.Text.UTF8Encoding iso_2022_jp = new System.Text.UTF8Encoding();
-					iso_2022_jp.GetBytes(currValue);
+					System.Text.UTF8Encoding utf8 = new System.Text.UTF8Encoding();
+					utf8.GetBytes(currValue);
 					// The character check runs before the length check, so a name that breaks both
 					// rules only reports the character rule.
 					if (!AppUtil.ASCIIHWKatakana(currValue))

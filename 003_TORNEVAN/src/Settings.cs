@@ -217,7 +217,7 @@ namespace TORNEVAN
 		private const int _syncOPTimeSecStep = 1;
 
 		private const int _repPriorityLevelCount = 6;
-		private const string _repPriorityLevelSeperator = ">";
+		private const string _repPriorityLevelSeparator = ">";
 
 		private const int _fadeInMin = 0;
 		private const int _fadeInMax = 10;
@@ -292,7 +292,7 @@ namespace TORNEVAN
 
 		private const byte _bgmBlankOffSetting = 0;
 		private const byte _bgmBlankOnSetting = 1;
-		private const byte _cmBlankrOffSetting = 0;
+		private const byte _cmBlankOffSetting = 0;
 		private const byte _cmBlankOnSetting = 1;
 
 		private const byte _AX_BGM_CM = 0;
@@ -669,7 +669,7 @@ namespace TORNEVAN
 			this.Controls.Add(this.grpRelay);
 			this.Controls.Add(this.lblTitle);
 			this.Name = "Settings";
-			this.Load += new System.EventHandler(this.Form1_Load);
+			this.Load += new System.EventHandler(this.Settings_Load);
 			this.grpRelay.ResumeLayout(false);
 			this.grpControlInput.ResumeLayout(false);
 			this.grpDevice.ResumeLayout(false);
@@ -685,7 +685,7 @@ namespace TORNEVAN
 		/// Get...FromFile fills _settingsData before its Initialize... creates or binds the cells
 		/// that read it. The screen stays disabled until all four grids are built.
 		/// </summary>
-		private void Form1_Load(object sender, System.EventArgs e)
+		private void Settings_Load(object sender, System.EventArgs e)
 		{
 			try
 			{
@@ -889,7 +889,7 @@ namespace TORNEVAN
 			Range range = gridSrc.Selection.GetRange();
 			// This count is used only to detect an empty selection. After that check it is
 			// replaced by the row span of the range.
-			int iMnelected = gridSrc.Selection.Count;
+			int selectedCount = gridSrc.Selection.Count;
 
 			int startRow = range.Start.Row;
 			int endRow = range.End.Row;
@@ -899,7 +899,7 @@ namespace TORNEVAN
 
 			KeyFileData gridData;
 
-			int begini;
+			int dataIndex;
 			int index;
 			ClipboardData clipDataRow;
 
@@ -913,62 +913,62 @@ namespace TORNEVAN
 			}
 
 			//Nothing was selected
-			if(iMnelected == 0)
+			if(selectedCount == 0)
 			{
 				return;
 			}
 
-			iMnelected = selectRows;
+			selectedCount = selectRows;
 			// DEL must not touch the clipboard, so an earlier copy can still be pasted after a
 			// delete.
 			if(!Equals(rowUpdationCmd,GRIDUPDATEMODE.UPDATEMODE_DEL))
 			{
 				//start counting afresh
-				_clipboardData = new ClipboardRows(iMnelected);
+				_clipboardData = new ClipboardRows(selectedCount);
 				// The constructor sets CopyCount to the slot count. It is reset to 0 here so it
 				// counts only the slots actually filled below.
 				_clipboardData.CopyCount = 0;
 			}
 
-			begini = 0;
+			dataIndex = 0;
 			index=-1;
 			clipDataRow = null ;
 
-			for(int ndx=0; ndx<iMnelected; ndx++)
+			for(int ndx=0; ndx<selectedCount; ndx++)
 			{
 				clipDataRow = new ClipboardData();
 				// Grid row 0 is the column header, so grid row startRow + ndx is data index
 				// startRow + ndx - 1. With startRow 2, ndx 0 reads data index 1.
-				begini = ndx + (startRow - 1);
+				dataIndex = ndx + (startRow - 1);
 				
 				// A multi-selection range can contain rows that are not selected, so each row is
 				// checked on its own. Unselected or empty rows take no clipboard slot.
-				if((begini>=0) && gridSrc.Rows[begini+1].Select && !gridData.PRType.GetValue(begini).ToString().Equals(string.Empty))
+				if((dataIndex>=0) && gridSrc.Rows[dataIndex+1].Select && !gridData.PRType.GetValue(dataIndex).ToString().Equals(string.Empty))
 				{
 					// index counts only the rows taken, so clipboard slots stay packed from 0 with
 					// no gaps.
 					index++;
-					clipDataRow.PRType = gridData.PRType.GetValue(begini).ToString();
-					clipDataRow.PRName = gridData.PRName.GetValue(begini).ToString();
-					clipDataRow.Volume = gridData.Volume.GetValue(begini).ToString();
-					clipDataRow.ORMode = gridData.ORMode.GetValue(begini).ToString();
-					clipDataRow.RepFreq = gridData.RepFreq.GetValue(begini).ToString();
-					clipDataRow.IntTime = gridData.IntTime.GetValue(begini).ToString();
-					clipDataRow.Shuffle = gridData.Shuffle.GetValue(begini).ToString();
-					clipDataRow.Emergency = gridData.Emergency.GetValue(begini).ToString();
+					clipDataRow.PRType = gridData.PRType.GetValue(dataIndex).ToString();
+					clipDataRow.PRName = gridData.PRName.GetValue(dataIndex).ToString();
+					clipDataRow.Volume = gridData.Volume.GetValue(dataIndex).ToString();
+					clipDataRow.ORMode = gridData.ORMode.GetValue(dataIndex).ToString();
+					clipDataRow.RepFreq = gridData.RepFreq.GetValue(dataIndex).ToString();
+					clipDataRow.IntTime = gridData.IntTime.GetValue(dataIndex).ToString();
+					clipDataRow.Shuffle = gridData.Shuffle.GetValue(dataIndex).ToString();
+					clipDataRow.Emergency = gridData.Emergency.GetValue(dataIndex).ToString();
 
 					// CUT and DEL blank every field of the source row. Because gridData shares
 					// arrays with _settingsData, this blanks the row on screen.
 					if(!Equals(rowUpdationCmd,GRIDUPDATEMODE.UPDATEMODE_COPY))
 					{
-						gridData.PRType.SetValue(string.Empty, begini);
-						gridData.PRName.SetValue(string.Empty, begini);
-						gridData.Volume.SetValue(string.Empty, begini);
-						gridData.ORMode.SetValue(string.Empty, begini);
-						gridData.RepFreq.SetValue(string.Empty, begini);
-						gridData.IntTime.SetValue(string.Empty, begini);
-						gridData.Shuffle.SetValue(string.Empty, begini);
-						gridData.Emergency.SetValue(string.Empty, begini);
+						gridData.PRType.SetValue(string.Empty, dataIndex);
+						gridData.PRName.SetValue(string.Empty, dataIndex);
+						gridData.Volume.SetValue(string.Empty, dataIndex);
+						gridData.ORMode.SetValue(string.Empty, dataIndex);
+						gridData.RepFreq.SetValue(string.Empty, dataIndex);
+						gridData.IntTime.SetValue(string.Empty, dataIndex);
+						gridData.Shuffle.SetValue(string.Empty, dataIndex);
+						gridData.Emergency.SetValue(string.Empty, dataIndex);
 
 						SetDirty(true);
 						gridSrc.Refresh();
@@ -1824,7 +1824,7 @@ namespace TORNEVAN
 			byte CMblank = _setupFile.CMBlankInterval;
 			switch(CMblank)
 			{
-				case _cmBlankrOffSetting:
+				case _cmBlankOffSetting:
 					_settingsData.Device.CMBlankInt = AppUtil.GetMessage("ID_STG_OFF");
 					break;
 				case _cmBlankOnSetting:
@@ -1840,25 +1840,25 @@ namespace TORNEVAN
 			switch(prioritySrc)
 			{
 				case _AX_BGM_CM:
-					_settingsData.Device.RepPriorityLevel = AppUtil.GetMessage("ID_STG_AUX") + _repPriorityLevelSeperator + AppUtil.GetMessage("ID_STG_CM") + _repPriorityLevelSeperator + AppUtil.GetMessage("ID_STG_BGM");
+					_settingsData.Device.RepPriorityLevel = AppUtil.GetMessage("ID_STG_AUX") + _repPriorityLevelSeparator + AppUtil.GetMessage("ID_STG_CM") + _repPriorityLevelSeparator + AppUtil.GetMessage("ID_STG_BGM");
 					break;
 				case _AX_CM_BGM:
-					_settingsData.Device.RepPriorityLevel = AppUtil.GetMessage("ID_STG_AUX") + _repPriorityLevelSeperator + AppUtil.GetMessage("ID_STG_BGM") + _repPriorityLevelSeperator + AppUtil.GetMessage("ID_STG_CM");
+					_settingsData.Device.RepPriorityLevel = AppUtil.GetMessage("ID_STG_AUX") + _repPriorityLevelSeparator + AppUtil.GetMessage("ID_STG_BGM") + _repPriorityLevelSeparator + AppUtil.GetMessage("ID_STG_CM");
 					break;
 				case _CM_AX_BGM:
-					_settingsData.Device.RepPriorityLevel = AppUtil.GetMessage("ID_STG_CM") + _repPriorityLevelSeperator + AppUtil.GetMessage("ID_STG_AUX") + _repPriorityLevelSeperator + AppUtil.GetMessage("ID_STG_BGM");
+					_settingsData.Device.RepPriorityLevel = AppUtil.GetMessage("ID_STG_CM") + _repPriorityLevelSeparator + AppUtil.GetMessage("ID_STG_AUX") + _repPriorityLevelSeparator + AppUtil.GetMessage("ID_STG_BGM");
 					break;
 				case _CM_BGM_AX:
-					_settingsData.Device.RepPriorityLevel = AppUtil.GetMessage("ID_STG_CM") + _repPriorityLevelSeperator + AppUtil.GetMessage("ID_STG_BGM") + _repPriorityLevelSeperator + AppUtil.GetMessage("ID_STG_AUX");
+					_settingsData.Device.RepPriorityLevel = AppUtil.GetMessage("ID_STG_CM") + _repPriorityLevelSeparator + AppUtil.GetMessage("ID_STG_BGM") + _repPriorityLevelSeparator + AppUtil.GetMessage("ID_STG_AUX");
 					break;
 				case _BGM_AX_CM:
-					_settingsData.Device.RepPriorityLevel = AppUtil.GetMessage("ID_STG_BGM") + _repPriorityLevelSeperator + AppUtil.GetMessage("ID_STG_AUX") + _repPriorityLevelSeperator + AppUtil.GetMessage("ID_STG_CM");
+					_settingsData.Device.RepPriorityLevel = AppUtil.GetMessage("ID_STG_BGM") + _repPriorityLevelSeparator + AppUtil.GetMessage("ID_STG_AUX") + _repPriorityLevelSeparator + AppUtil.GetMessage("ID_STG_CM");
 					break;
 				case _BGM_CM_AX:
-					_settingsData.Device.RepPriorityLevel = AppUtil.GetMessage("ID_STG_BGM") + _repPriorityLevelSeperator + AppUtil.GetMessage("ID_STG_CM") + _repPriorityLevelSeperator + AppUtil.GetMessage("ID_STG_AUX");
+					_settingsData.Device.RepPriorityLevel = AppUtil.GetMessage("ID_STG_BGM") + _repPriorityLevelSeparator + AppUtil.GetMessage("ID_STG_CM") + _repPriorityLevelSeparator + AppUtil.GetMessage("ID_STG_AUX");
 					break;
 				default :
-					_settingsData.Device.RepPriorityLevel = AppUtil.GetMessage("ID_STG_AUX") + _repPriorityLevelSeperator + AppUtil.GetMessage("ID_STG_CM") + _repPriorityLevelSeperator + AppUtil.GetMessage("ID_STG_BGM");
+					_settingsData.Device.RepPriorityLevel = AppUtil.GetMessage("ID_STG_AUX") + _repPriorityLevelSeparator + AppUtil.GetMessage("ID_STG_CM") + _repPriorityLevelSeparator + AppUtil.GetMessage("ID_STG_BGM");
 					break;
 			}
 

@@ -69,7 +69,7 @@ namespace TORNEVAN
             this.components = new System.ComponentModel.Container();
             System.Resources.ResourceManager resources = new System.Resources.ResourceManager(typeof(SplashScreen));
             this.tmrSplash = new System.Windows.Forms.Timer(this.components);
-            this.tmrSplash.Tick += new System.EventHandler(this.timer1_Tick);
+            this.tmrSplash.Tick += new System.EventHandler(this.tmrSplash_Tick);
             this.AccessibleDescription = resources.GetString("$this.AccessibleDescription");
             this.AccessibleName = resources.GetString("$this.AccessibleName");
             AutoScaleBaseSize = ((System.Drawing.Size)(resources.GetObject("$this.AutoScaleBaseSize")));
@@ -173,7 +173,7 @@ namespace TORNEVAN
         /// </summary>
         /// <param name="sender"></param>
         /// <param name="e"></param>
-        private void timer1_Tick(object sender, EventArgs e)
+        private void tmrSplash_Tick(object sender, EventArgs e)
         {
             // The sign of the increment sets the direction. At full opacity the ticks keep running
             // but do nothing.

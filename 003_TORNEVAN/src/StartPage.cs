@@ -48,7 +48,7 @@ namespace TORNEVAN
         private void StartPage_Load(object sender, EventArgs e)
         {
 
-            int x = 5, y = 58, intWidth = 60;
+            int x = 5, y = 58, rowHeight = 60;
             
             //行の調整   各行の高さを29に固定する
             for (int i = 0; i < tblCaptions.RowStyles.Count; i++)
@@ -59,9 +59,9 @@ namespace TORNEVAN
                 tblCaptions.RowStyles[i] = new RowStyle(SizeType.Absolute, 29);
             }
             tblCaptions.Location = new Point(x, y);
-            // Height is intWidth pixels per row, so 19 rows give 60 × 19 = 1140. Width 715 from x
+            // Height is rowHeight pixels per row, so 19 rows give 60 × 19 = 1140. Width 715 from x
             // = 5 ends the table at x = 720.
-            tblCaptions.Size = new Size(715, intWidth*tblCaptions.RowCount);
+            tblCaptions.Size = new Size(715, rowHeight*tblCaptions.RowCount);
 
             // Runs only after the row heights and table bounds are set. It shows the topic held in
             // CaptionMenu, which is not always the overview.

@@ -1283,9 +1283,9 @@ namespace TORNEVAN
                     // The low-pass item text loses its last character before parsing, and the
                     // result is scaled to Hz. For example, "8k" becomes 8 and then 8000. Text that
                     // does not parse gives 0, so 0 is passed on.
-                    int d_index = GetIntValueFromKBStr((string)cboLPFilter.Text);
-                    d_index *= 1000;
-                    er = RiffMgr.SetLowPassFilter(txtInputWave.Text, outFilename, d_index);
+                    int cutOffHz = GetIntValueFromKBStr((string)cboLPFilter.Text);
+                    cutOffHz *= 1000;
+                    er = RiffMgr.SetLowPassFilter(txtInputWave.Text, outFilename, cutOffHz);
                 } else if (optHighPassFilter.Checked) {//ハイパス
                     // The high-pass item is parsed whole, with no unit stripping. Text that is not
                     // a plain integer throws, and the catch below handles it.

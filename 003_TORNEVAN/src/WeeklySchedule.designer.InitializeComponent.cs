@@ -215,7 +215,7 @@ namespace TORNEVAN
 			this.Controls.Add(this.btnImport);
 			this.Controls.Add(this.weekTiles);
 			this.Name = "WeeklySchedule";
-			this.Load += new System.EventHandler(this.Form1_Load);
+			this.Load += new System.EventHandler(this.WeeklySchedule_Load);
 			this.Controls.SetChildIndex(this.weekTiles, 0);
 			this.Controls.SetChildIndex(this.grdPatterns, 0);
 			this.Controls.SetChildIndex(this.lblCaption, 0);
@@ -232,7 +232,7 @@ namespace TORNEVAN
         /// <summary>
         /// Attaches our code.
         /// </summary>
-        private void Form1_Load(object sender, System.EventArgs e)
+        private void WeeklySchedule_Load(object sender, System.EventArgs e)
         {
             try
             {
@@ -689,7 +689,7 @@ namespace TORNEVAN
                 {
                     // Weekday rows must be the upper-cased English key. The Japanese names that
                     // the export may write are not accepted here.
-                    string weekDey = _weekKeys[i].ToUpper();
+                    string weekDay = _weekKeys[i].ToUpper();
                     // Throws ArgumentOutOfRange, caught below, if a row is missing its second cell
                     // or the rows run out.
                     if (csvData[joinIndex][0] == string.Empty)
@@ -698,7 +698,7 @@ namespace TORNEVAN
                     }
                     // Weekday rows must appear in Monday-to-Sunday order. A day with no matching
                     // row at the cursor is cleared and the cursor stays put.
-                    if (csvData[joinIndex][0] == weekDey)
+                    if (csvData[joinIndex][0] == weekDay)
                     {
                         string pattern = csvData[joinIndex][1];
                         PatternFile ptnFile = AppUtil.GetActiveProject().GetPatternFile();
@@ -1008,15 +1008,15 @@ namespace TORNEVAN
 
             }
 
-            int columndex = 0;
-            for (; columndex < this._weekDays.Length; columndex++)
+            int dayIndex = 0;
+            for (; dayIndex < this._weekDays.Length; dayIndex++)
             {
                 // Each weekday key is deleted first, so an empty tile leaves no entry behind.
-                success = schedFile.Schedule.DeleteValue(_scheduleCategory, _weekKeys[columndex].ToUpper());
-                if (this.TileItem[columndex].Description != string.Empty)
+                success = schedFile.Schedule.DeleteValue(_scheduleCategory, _weekKeys[dayIndex].ToUpper());
+                if (this.TileItem[dayIndex].Description != string.Empty)
                 {
-                    success = schedFile.Schedule.AddValue(_scheduleCategory, this._weekKeys[columndex].ToUpper(),
-                                                               this.TileItem[columndex].Description);
+                    success = schedFile.Schedule.AddValue(_scheduleCategory, this._weekKeys[dayIndex].ToUpper(),
+                                                               this.TileItem[dayIndex].Description);
                     if (!success)
                     {
                         break;
@@ -1027,7 +1027,7 @@ namespace TORNEVAN
             {
                 // A failed AddValue stops the loop and returns before the date entries are put
                 // back, so those stay removed in memory.
-                if (columndex < this._weekDays.Length)
+                if (dayIndex < this._weekDays.Length)
                 {
                     MessageBox.Show(AppUtil.GetMessage("ERR_WS_FILE"),
                                     AppUtil.ApplicationName,

@@ -20,7 +20,7 @@ namespace TORNEVAN
         private const int _yearMax = 2099;          // Maximum valid year.
         private const int _formLeftGap = 10;        // Form control left gap.
         private const int _halfYearControlHeight = 510; // HalfYearControl height.
-        private const int _monthsInCalender = 4;    // Calendar control month count.
+        private const int _monthsInCalendar = 4;    // Calendar control month count.
         private const int _tileGridGap = 20;        // How much to diminish pattern grid control's height by.
         private const int _gridFormRightGap = 20;   // Form control right gap.
         private const int _timerTick = 1000;        // Blink speed.
@@ -37,8 +37,8 @@ namespace TORNEVAN
         private DateTime[] _overlappingDays = new DateTime[366];	// Overlapping days.
         private int _overlapCount;									// Stores the number of overlapping days.
         private string[] _patternKeys = new string[366];            // Data window schedule key.
-        private int[] SelCount = new int[_monthsInCalender];        // #of days selected.
-		private string[,] SelDays = new string[_monthsInCalender, 31]; // Days selected.
+        private int[] SelCount = new int[_monthsInCalendar];        // #of days selected.
+		private string[,] SelDays = new string[_monthsInCalendar, 31]; // Days selected.
 		private string[,] _datePatterns = new string[12, 31];       // Pattern schedule.
         private int[] _monthIndex = new int[12];                    // Month index.
         private bool _loadLoaded = false;                           // Determines if load is completed.
@@ -255,7 +255,7 @@ namespace TORNEVAN
             this.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F);
             this.Name = "YearlySchedule";
             this.Text = "Form1";
-            this.Load += new System.EventHandler(this.Form1_Load);
+            this.Load += new System.EventHandler(this.YearlySchedule_Load);
             this.Controls.SetChildIndex(this.grdPatterns, 0);
             this.Controls.SetChildIndex(this.halfYearCalander, 0);
             this.Controls.SetChildIndex(this.linkPrev, 0);
@@ -274,7 +274,7 @@ namespace TORNEVAN
         ///          InitializeAssignButton InitializePatternGrid
         /// Called by -> System
         /// </summary>
-        private void Form1_Load(object sender, System.EventArgs e)
+        private void YearlySchedule_Load(object sender, System.EventArgs e)
         {
             try
             {
@@ -348,7 +348,7 @@ namespace TORNEVAN
             FormathalfYear();
 
             // Update calender footer(bottom text).
-            for (int i = 0; i < _monthsInCalender; i++)
+            for (int i = 0; i < _monthsInCalendar; i++)
             {
                 if (halfYearCalander.CalanderMonth[i].Footer.Text == oldPtn)
                 {
@@ -403,7 +403,7 @@ namespace TORNEVAN
             try
             {
                 DateTime day;
-                for (int i = 0; i < _monthsInCalender; i++)
+                for (int i = 0; i < _monthsInCalendar; i++)
                 {
                     for (int j = 0; SelDays != null && j < SelCount[i]; j++)
                     {
@@ -424,7 +424,7 @@ namespace TORNEVAN
                 if (mnuYear.MenuItems.Contains(mnuEdit)) mnuYear.MenuItems.Remove(mnuEdit);
                 if (mnuYear.MenuItems.Contains(mnuDel)) mnuYear.MenuItems.Remove(mnuDel);
 
-                for (int i = 0; i < _monthsInCalender; i++)
+                for (int i = 0; i < _monthsInCalendar; i++)
                 {
                     halfYearCalander.CalanderMonth[i].ClearSelection();
                     halfYearCalander.CalanderMonth[i].Footer.Text = "";
@@ -456,7 +456,7 @@ namespace TORNEVAN
                 month = month - 12;
             }
 
-            for (i = 0; i < _monthsInCalender; i++)
+            for (i = 0; i < _monthsInCalendar; i++)
             {
                 // A window that starts late in the year runs into the next year. With November as
                 // the start month, the controls show November, December, then January and February
@@ -510,7 +510,7 @@ namespace TORNEVAN
                 _monthIndex[i] = ctr++;
             }
 
-            for (i = 0; i < _monthsInCalender; i++)
+            for (i = 0; i < _monthsInCalendar; i++)
             {
                 halfYearCalander.CalanderMonth[i].ClearSelection();
                 halfYearCalander.CalanderMonth[i].Footer.Text = "";
@@ -587,7 +587,7 @@ namespace TORNEVAN
 
                 // Every tick rebuilds all markup from scratch, and the overlapping dates are then
                 // drawn on top in the current blink colour.
-                for (int i = 0; i < _monthsInCalender; i++)
+                for (int i = 0; i < _monthsInCalendar; i++)
                     halfYearCalander.CalanderMonth[i].ResetDateInfo();
 
                 for (DateTime day = startDate; day <= endDate; day = day.AddDays(1))
@@ -615,7 +615,7 @@ namespace TORNEVAN
                         }
                         else
                         {
-                            if (!CheckMonth(_overlappingDays[i].Month, (_selectedMonth + _monthsInCalender) % 12))
+                            if (!CheckMonth(_overlappingDays[i].Month, (_selectedMonth + _monthsInCalendar) % 12))
                                 continue;
                         }
                     }
@@ -719,7 +719,7 @@ namespace TORNEVAN
                     linkNext.Enabled = true;
                 }
 
-                for (int i = 0; i < _monthsInCalender; i++)
+                for (int i = 0; i < _monthsInCalendar; i++)
                 {
                     halfYearCalander.CalanderMonth[i].ClearSelection();
                     halfYearCalander.CalanderMonth[i].Footer.Text = "";
@@ -759,7 +759,7 @@ namespace TORNEVAN
                     linkNext.Enabled = true;
                 }
 
-                for (int i = 0; i < _monthsInCalender; i++)
+                for (int i = 0; i < _monthsInCalendar; i++)
                 {
                     halfYearCalander.CalanderMonth[i].ClearSelection();
                     halfYearCalander.CalanderMonth[i].Footer.Text = "";
@@ -789,13 +789,13 @@ namespace TORNEVAN
                 if (mnuYear.MenuItems.Contains(mnuEdit)) mnuYear.MenuItems.Remove(mnuEdit);
                 if (mnuYear.MenuItems.Contains(mnuDel)) mnuYear.MenuItems.Remove(mnuDel);
                 int startMonthIndex = 0;
-                for (int i = 0; i < _monthsInCalender; i++)
+                for (int i = 0; i < _monthsInCalendar; i++)
                 {
 
                     // Get startMonthIndex from selected month.
                     startMonthIndex = (selMonth >= _selectedMonth ?
-                    (selMonth - _selectedMonth) % _monthsInCalender :
-                    (selMonth - _selectedMonth + 12) % _monthsInCalender);
+                    (selMonth - _selectedMonth) % _monthsInCalendar :
+                    (selMonth - _selectedMonth + 12) % _monthsInCalendar);
 
                     if (startMonthIndex == i)
                     {
@@ -860,7 +860,7 @@ namespace TORNEVAN
         /// <returns>Pattern's name, or null.</returns>
         private string getSelectedPattern()
         {
-            for (int i = 0; i < _monthsInCalender; i++)
+            for (int i = 0; i < _monthsInCalendar; i++)
             {
                 for (int j = 0; j < SelCount[i]; j++)
                 {
@@ -888,8 +888,8 @@ namespace TORNEVAN
             {
                 int selMonth = DateTime.Parse(e.Days[0]).Month;
                 int startMonthIndex = (selMonth >= _selectedMonth ?
-                    (selMonth - _selectedMonth) % _monthsInCalender :
-                    (selMonth - _selectedMonth + 12) % _monthsInCalender);
+                    (selMonth - _selectedMonth) % _monthsInCalendar :
+                    (selMonth - _selectedMonth + 12) % _monthsInCalendar);
 
                 int deselectCount = e.Days.Length;
                 for (int counter = 0; counter < deselectCount; counter++)
@@ -1324,7 +1324,7 @@ namespace TORNEVAN
                 halfYearCalander.UpdatePatternInformation(assignPattern);
                 halfYearCalander.ClearAllSelection();
                 // The page's copy of the selection goes with it, as on every other clear.
-                for (int i = 0; i < _monthsInCalender; i++)
+                for (int i = 0; i < _monthsInCalendar; i++)
                     for (int j = 0; j < 31; j++)
                         SelDays[i, j] = null;
                 FormathalfYear();
@@ -1365,7 +1365,7 @@ namespace TORNEVAN
                     _selectedMonth = cmbMonth.SelectedIndex + 1;
                     ChangeSelectedMonth();
 
-                    for (int i = 0; i < _monthsInCalender; i++)
+                    for (int i = 0; i < _monthsInCalendar; i++)
                     {
 
                         halfYearCalander.CalanderMonth[i].ClearSelection();
@@ -1542,7 +1542,7 @@ namespace TORNEVAN
             linkNext.Enabled = true;
             linkPrev.Enabled = false;
 
-            for (int i = 0; i < _monthsInCalender; i++)
+            for (int i = 0; i < _monthsInCalendar; i++)
             {
                 halfYearCalander.CalanderMonth[i].DaySelected +=
                     new Pabo.Calendar.DaySelectedEventHandler(YearlySchedule_DaySelected);
@@ -1932,7 +1932,7 @@ namespace TORNEVAN
         /// </summary>
         private void SpawnPatternEdit()
         {
-            for (int i = 0; i < _monthsInCalender; i++)
+            for (int i = 0; i < _monthsInCalendar; i++)
             {
                 // Only the focused control is used, and only its first selected day.
                 if (halfYearCalander.CalanderMonth[i].Focused && SelDays[i, 0] != null)     // 0 = 1st selected day.
@@ -2189,7 +2189,7 @@ namespace TORNEVAN
         private void FormathalfYear()
         {
 
-            for (int i = 0; i < _monthsInCalender; i++)
+            for (int i = 0; i < _monthsInCalendar; i++)
                 halfYearCalander.CalanderMonth[i].ResetDateInfo();
 
             halfYearCalander.ClearAllSelection();
@@ -2197,10 +2197,10 @@ namespace TORNEVAN
             DateTime startDay = new DateTime(halfYearCalander.CalanderMonth[0].ActiveMonth.Year,
                 halfYearCalander.CalanderMonth[0].ActiveMonth.Month, 1);
 
-            DateTime endDay = new DateTime(halfYearCalander.CalanderMonth[_monthsInCalender - 1].ActiveMonth.Year,
-                halfYearCalander.CalanderMonth[_monthsInCalender - 1].ActiveMonth.Month,
-                DateTime.DaysInMonth(halfYearCalander.CalanderMonth[_monthsInCalender - 1].ActiveMonth.Year,
-                halfYearCalander.CalanderMonth[_monthsInCalender - 1].ActiveMonth.Month));
+            DateTime endDay = new DateTime(halfYearCalander.CalanderMonth[_monthsInCalendar - 1].ActiveMonth.Year,
+                halfYearCalander.CalanderMonth[_monthsInCalendar - 1].ActiveMonth.Month,
+                DateTime.DaysInMonth(halfYearCalander.CalanderMonth[_monthsInCalendar - 1].ActiveMonth.Year,
+                halfYearCalander.CalanderMonth[_monthsInCalendar - 1].ActiveMonth.Month));
 
             for (DateTime day = startDay; day <= endDay; day = day.AddDays(1))
             {
