@@ -38,11 +38,11 @@ namespace TORNEVAN
 		/// <param name="p_ColumnAttribute"></param>
 		/// <param name="p_Rows"></param>
 		/// <param name="p_Type"></param>
-		public BGMPlayListCellTemplate(BGMPlayListCreation p_Form, PLFields p_ColumnAttribute, GridVirtual gird, ArrayList p_Rows, Type p_Type)
+		public BGMPlayListCellTemplate(BGMPlayListCreation p_Form, PLFields p_ColumnAttribute, GridVirtual grid, ArrayList p_Rows, Type p_Type)
 		{
 			_columnIndex = p_ColumnAttribute;
 			_data = p_Rows;
-			_refGrid = gird;
+			_refGrid = grid;
 			this.DataModel = SourceGrid2.Utility.CreateDataModel(p_Type);
 			_type = p_Type;
 			_refPlayList = p_Form;

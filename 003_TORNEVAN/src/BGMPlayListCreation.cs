@@ -29,7 +29,7 @@ namespace TORNEVAN
         /// </summary>
         public static string DefaultPLVolume = "7";
         public static string DefaultStepVolume = "8";
-        public static string DefaultInvaridVolume = "0";
+        public static string DefaultInvalidVolume = "0";
 
         /// <summary>
         /// Step volume runs from 0 to 10 with a default of DefaultStepVolume ("8"). Load replaces
@@ -1225,11 +1225,11 @@ namespace TORNEVAN
             _columnsData[3].TextAlignment = ContentAlignment.MiddleLeft;
             // The choices 0 to 9 match MinPlVolume and MaxPlVolume. AllowNull lets the volume be
             // left empty.
-            String[] combo_values_3 = {"0", "1", "2", "3", "4", "5", "6", "7", "8", "9"};
-            EditorComboBox comboData_5 = new EditorComboBox(typeof(string), combo_values_3, true);
-            comboData_5.EditableMode = EditableMode.DoubleClick | EditableMode.F2Key;
-            comboData_5.AllowNull = true;
-            _columnsData[3].DataModel = comboData_5;
+            String[] volumeValues = {"0", "1", "2", "3", "4", "5", "6", "7", "8", "9"};
+            EditorComboBox volumeEditor = new EditorComboBox(typeof(string), volumeValues, true);
+            volumeEditor.EditableMode = EditableMode.DoubleClick | EditableMode.F2Key;
+            volumeEditor.AllowNull = true;
+            _columnsData[3].DataModel = volumeEditor;
 
             // 編集リンク
             _columnsData[1] = new BGMPlayListCellLinkTemplate(this, PLFields.EditLnk);

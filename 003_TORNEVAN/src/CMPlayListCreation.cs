@@ -1030,16 +1030,16 @@ namespace TORNEVAN
                         };
       
          // Instantiate the DataModel
-         SourceGrid2.DataModels.EditorComboBox cFix = new SourceGrid2.DataModels.EditorComboBox(
+         SourceGrid2.DataModels.EditorComboBox volumeEditor = new SourceGrid2.DataModels.EditorComboBox(
                                        typeof(string),
                                        volumes,
                                        true);
          // Eanble editing
-         cFix.EditableMode = EditableMode.DoubleClick | EditableMode.F2Key;
+         volumeEditor.EditableMode = EditableMode.DoubleClick | EditableMode.F2Key;
          // Allow null values
-         cFix.AllowNull = true;
+         volumeEditor.AllowNull = true;
          // The dropdown offers "0" to "9", the same range LoadPlayListInfo enforces.
-         _columnsData[2].DataModel = cFix;
+         _columnsData[2].DataModel = volumeEditor;
          // PlayList Edit
          _columnsData[3] = new CMPlayListCellLinkTemplate(this, PLFields.EditLnk);
          _columnsData[3].TextAlignment = ContentAlignment.MiddleLeft;

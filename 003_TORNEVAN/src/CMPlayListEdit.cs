@@ -1353,12 +1353,12 @@ namespace TORNEVAN
         //***************************************************************
         public bool IsSelectedRowsContainData()
         {
-            bool isAllBlankSteps = false;
+            bool hasData = false;
             Range selectedRange = grdTunes.Selection.GetRange();
             
-            // isAllBlankSteps becomes true as soon as one selected row holds a step with a file
-            // number, so the method returns true exactly when the selection contains data. The
-            // header row and rows past the end are skipped.
+            // hasData becomes true as soon as one selected row holds a step with a file number,
+            // so the method returns true exactly when the selection contains data. The header row
+            // and rows past the end are skipped.
             for (int i = selectedRange.Start.Row; i <= selectedRange.End.Row; i++ )
             {
                 if(i <= 0 || IsStepOutOfRange(i - 1))
@@ -1370,11 +1370,11 @@ namespace TORNEVAN
                 {
                     continue;
                 }
-                isAllBlankSteps = true;
+                hasData = true;
                 break;
             }//for
 
-            return isAllBlankSteps;        
+            return hasData;        
         }
         
         //****************************************************************

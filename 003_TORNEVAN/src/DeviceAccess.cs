@@ -177,7 +177,7 @@ namespace TORNEVAN
             this.Controls.Add(this.lstLog);
             this.Controls.Add(this.lblDev);
             this.Name = "DeviceAccess";
-            this.Load += new System.EventHandler(this.frmDeviceSettings_Load);
+            this.Load += new System.EventHandler(this.DeviceAccess_Load);
             this.ResumeLayout(false);
             this.PerformLayout();
 
@@ -188,7 +188,7 @@ namespace TORNEVAN
 		/// The File menu is disabled only while the list is built. The edit menu stays disabled
 		/// until the screen closes.
 		/// </summary>
-		private void frmDeviceSettings_Load(object sender, EventArgs e)
+		private void DeviceAccess_Load(object sender, EventArgs e)
 		{
 			this.AutoScroll = true;		
 			this.tmrEnableScreen.Interval = _enableScreenTimerInterval;

@@ -75,7 +75,7 @@ namespace TORNEVAN
 					return;
 				}
 
-				Communication	autope	=	AppUtil.GetCommunication();
+				Communication	comm	=	AppUtil.GetCommunication();
 
 				// Starts from the local clock and is passed by reference to GetTimeNow.
 				DateTime	currentDate	=	DateTime.Now;
@@ -83,7 +83,7 @@ namespace TORNEVAN
 				string		timeNow		=	"";
 				string		dateToday	=	"";
 
-				long	Result	=	autope.GetTimeNow(ref timeNow,
+				long	Result	=	comm.GetTimeNow(ref timeNow,
 													  ref dateToday,
 													  ref currentDate,
 													  ref errMsg);
@@ -526,11 +526,11 @@ namespace TORNEVAN
 				}
 				else
 				{
-					Communication	autope	=	AppUtil.GetCommunication();
+					Communication	comm	=	AppUtil.GetCommunication();
 
 					AppUtil.GetMainForm().StatusBar.Text = AppUtil.GetMessage("ID_SENDING_KEY");
 					// Sends function key 1; the other F buttons send 2 to 4.
-					long	Result	=	autope.FunctionKey((ushort) 1, ref errMsg);
+					long	Result	=	comm.FunctionKey((ushort) 1, ref errMsg);
 
 					if ( Result != 200 )
 					{
@@ -567,10 +567,10 @@ namespace TORNEVAN
 				}
 				else
 				{
-					Communication	autope	=	AppUtil.GetCommunication();
+					Communication	comm	=	AppUtil.GetCommunication();
 
 					AppUtil.GetMainForm().StatusBar.Text = AppUtil.GetMessage("ID_SENDING_KEY");
-					long	Result	=	autope.FunctionKey((ushort) 2, ref errMsg);
+					long	Result	=	comm.FunctionKey((ushort) 2, ref errMsg);
 
 					if ( Result != 200 )
 					{
@@ -605,10 +605,10 @@ namespace TORNEVAN
 				}
 				else
 				{
-					Communication	autope	=	AppUtil.GetCommunication();
+					Communication	comm	=	AppUtil.GetCommunication();
 
 					AppUtil.GetMainForm().StatusBar.Text = AppUtil.GetMessage("ID_SENDING_KEY");
-					long	Result	=	autope.FunctionKey((ushort) 3, ref errMsg);
+					long	Result	=	comm.FunctionKey((ushort) 3, ref errMsg);
 
 					if ( Result != 200 )
 					{
@@ -643,10 +643,10 @@ namespace TORNEVAN
 				}
 				else
 				{
-					Communication	autope	=	AppUtil.GetCommunication();
+					Communication	comm	=	AppUtil.GetCommunication();
 
 					AppUtil.GetMainForm().StatusBar.Text = AppUtil.GetMessage("ID_SENDING_KEY");
-					long	Result	=	autope.FunctionKey((ushort) 4, ref errMsg);
+					long	Result	=	comm.FunctionKey((ushort) 4, ref errMsg);
 
 					if ( Result != 200 )
 					{
@@ -681,11 +681,11 @@ namespace TORNEVAN
 				}
 				else
 				{
-					Communication	autope	=	AppUtil.GetCommunication();
+					Communication	comm	=	AppUtil.GetCommunication();
 
 					AppUtil.GetMainForm().StatusBar.Text = AppUtil.GetMessage("ID_SENDING_KEY");
 					// Execute with 1 runs the command; the stop button sends Execute with 0.
-					long	Result	=	autope.Execute((ushort) 1, ref errMsg);
+					long	Result	=	comm.Execute((ushort) 1, ref errMsg);
 
 					if ( Result != 200 )
 					{
@@ -720,10 +720,10 @@ namespace TORNEVAN
 				}
 				else
 				{
-					Communication	autope	=	AppUtil.GetCommunication();
+					Communication	comm	=	AppUtil.GetCommunication();
 
 					AppUtil.GetMainForm().StatusBar.Text = AppUtil.GetMessage("ID_SENDING_KEY");
-					long	Result	=	autope.Execute((ushort) 0, ref errMsg);
+					long	Result	=	comm.Execute((ushort) 0, ref errMsg);
 
 					if ( Result != 200 )
 					{
@@ -760,11 +760,11 @@ namespace TORNEVAN
 				}
 				else
 				{
-					Communication	autope	=	AppUtil.GetCommunication();
+					Communication	comm	=	AppUtil.GetCommunication();
 
 					AppUtil.GetMainForm().StatusBar.Text = AppUtil.GetMessage("ID_SENDING_KEY");
 					UInt32	logCount	=	0;
-					long	Result		=	autope.GetLogCount((ushort) 1, ref logCount, ref errMsg);
+					long	Result		=	comm.GetLogCount((ushort) 1, ref logCount, ref errMsg);
 
 					if ( Result != 200 )
 					{
@@ -799,7 +799,7 @@ namespace TORNEVAN
 							prgLog.Value		= (int)i;
 							string	displayStr	=	"";
 
-							Result = autope.GetLogInformation((ushort) 1,(ushort) i,
+							Result = comm.GetLogInformation((ushort) 1,(ushort) i,
 															  ref displayStr, ref errMsg);
 
 							if ( Result != 200 )
@@ -867,11 +867,11 @@ namespace TORNEVAN
 				}
 				else
 				{
-					Communication	autope	=	AppUtil.GetCommunication();
+					Communication	comm	=	AppUtil.GetCommunication();
 
 					AppUtil.GetMainForm().StatusBar.Text = AppUtil.GetMessage("ID_SENDING_KEY");
 
-					long	Result	= autope.ClearLog(ref errMsg);
+					long	Result	= comm.ClearLog(ref errMsg);
 
 					if ( Result != 200 )
 					{

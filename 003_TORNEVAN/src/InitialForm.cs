@@ -493,12 +493,12 @@ namespace TORNEVAN
 
           // Both paths are upper-cased so the match ignores case. Only the first matching entry is
           // removed.
-          String inconucolike = (path + "\\" + grdRecentProject[index, 0] + ".prj").ToUpper();
+          String targetPath = (path + "\\" + grdRecentProject[index, 0] + ".prj").ToUpper();
           for(int i=0; i < projectList.Count;i++)
           {
-            String navebean = ((RecentProject)projectList[i]).Path.ToUpper();
+            String entryPath = ((RecentProject)projectList[i]).Path.ToUpper();
       
-            if(inconucolike.Equals(navebean))
+            if(targetPath.Equals(entryPath))
             {              
               projectList.RemoveAt(i);
               // The recent list is saved and the grid reloaded before the folder is deleted, so a

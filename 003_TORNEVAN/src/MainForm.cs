@@ -235,8 +235,8 @@ namespace TORNEVAN
 				// The result goes up two directory levels. For example, "C:\Work\Demo\Demo.ext"
 				// gives "C:\Work". With no project path set, Path.GetDirectoryName throws
 				// ArgumentException.
-				string projectFile = Path.GetDirectoryName(_projectFile);
-				return Path.GetDirectoryName(projectFile);
+				string projectDir = Path.GetDirectoryName(_projectFile);
+				return Path.GetDirectoryName(projectDir);
 			}
 		}
 
@@ -920,12 +920,12 @@ namespace TORNEVAN
 				switch (type)
 				{
 					case "PA-DT600(B)":
-						FileManager.PADA600Project padatAclb = new FileManager.PADA600Project();
+						FileManager.PADA600Project project = new FileManager.PADA600Project();
 						bool retVal = false;
 
 						try
 						{
-							retVal = padatAclb.Create(projectName, path, this._objConfig.GetFolderSettings().DefaultDir);
+							retVal = project.Create(projectName, path, this._objConfig.GetFolderSettings().DefaultDir);
 						}
 						catch(PathTooLongException ptle)
 						{
@@ -938,7 +938,7 @@ namespace TORNEVAN
 
 						if(retVal)
 						{
-							ActiveProject = padatAclb;
+							ActiveProject = project;
 							if(reloadsOLBar)
 							{
 								PopulateControls();
@@ -1014,10 +1014,10 @@ namespace TORNEVAN
 						switch (model)
 						{
 							case "PA-DT600(B)":
-								FileManager.PADA600Project padatAclb = new FileManager.PADA600Project();
-								if(padatAclb.Open(projectFileName))
+								FileManager.PADA600Project project = new FileManager.PADA600Project();
+								if(project.Open(projectFileName))
 								{
-									ActiveProject = padatAclb;
+									ActiveProject = project;
 									if(changesOLBar)
 									{
 										PopulateControls();

@@ -57,12 +57,12 @@ namespace TORNEVAN
         private string _oldComboFlowVal = null;
         #endregion PATCH
 
-        private bool isExteded = false;
+        private bool isExtended = false;
 
         public bool IsExtended
         {
-            get { return isExteded; }
-            set { isExteded = value; }
+            get { return isExtended; }
+            set { isExtended = value; }
         }
 
 		/// <summary>
@@ -898,7 +898,7 @@ namespace TORNEVAN
 
 				// IsExtended must be set before the form loads. When it is false, the port
 				// settings tab is removed.
-				if(isExteded)
+				if(isExtended)
 				{
 					// Loading values of Ports
 					ArrayList list = PortSettings.QueryCOMPorts();

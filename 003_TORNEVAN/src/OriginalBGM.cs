@@ -2711,8 +2711,8 @@ namespace TORNEVAN
 			//adding a row the grdOriginalBGM
 			int dataRow = this.grdOriginalBGM.Selection.SelectedRows[0].Index;
 			int index = selectedFilePath.LastIndexOf("\\") + 1;
-			string madeHardcodingBGMFileName = selectedFilePath.Substring(index);
-			grdOriginalBGM[dataRow, 1].Value = madeHardcodingBGMFileName;
+			string fileName = selectedFilePath.Substring(index);
+			grdOriginalBGM[dataRow, 1].Value = fileName;
 			//Getting the play time of the browsed BGM file.
 			int len2 = RiffMgr.GetWAVPlayTime(selectedFilePath);
 			int len = (len2 + _durationUnit/2)/_durationUnit;		//rounded to sec;

@@ -156,10 +156,10 @@ namespace TORNEVAN
                 }
                 else if (e.KeyEventArgs.Control && e.KeyEventArgs.KeyCode == System.Windows.Forms.Keys.End)
                 {
-                    int InactiveRow = _originalBgmRef.OriginalBgmGrid.RowsCount - 1;
+                    int lastRow = _originalBgmRef.OriginalBgmGrid.RowsCount - 1;
                     _originalBgmRef.OriginalBgmGrid.Selection.Clear();
-                    _originalBgmRef.OriginalBgmGrid.Rows[InactiveRow].Focus();
-                    _originalBgmRef.OriginalBgmGrid.Rows[InactiveRow].Select = true;
+                    _originalBgmRef.OriginalBgmGrid.Rows[lastRow].Focus();
+                    _originalBgmRef.OriginalBgmGrid.Rows[lastRow].Select = true;
                 }
                 else if (e.KeyEventArgs.KeyCode == System.Windows.Forms.Keys.Delete)
                 {

@@ -40,7 +40,7 @@ namespace TORNEVAN
 		/// <summary>
 		/// Constant declared to specify the original BGM column count
 		/// </summary>
-		private const int _originalBGMColCount				= 7;
+		private const int _originalCMColCount				= 7;
 
 		/// <summary>
 		/// Constant declared to specify the format1
@@ -841,7 +841,7 @@ namespace TORNEVAN
 		/// </summary>
 		/// <param name="sender">Provides reference to the object raising the event.</param>
 		/// <param name="eve">The selected tile item.</param>
-		private void driveTiles_SelectedIndexCahnged(object sender, TileListItem eve)
+		private void driveTiles_SelectedIndexChanged(object sender, TileListItem eve)
 		{
 			try 
 			{
@@ -1937,7 +1937,7 @@ namespace TORNEVAN
 				}
 				// The selected drive is rescanned after export. This replaces the in-memory slot
 				// list with what is now on that drive.
-				driveTiles_SelectedIndexCahnged(sender, driveTiles.SelectedItem);
+				driveTiles_SelectedIndexChanged(sender, driveTiles.SelectedItem);
 			}
 			catch(Exception ex)
 			{
@@ -2052,7 +2052,7 @@ namespace TORNEVAN
 			// Setting the Rows and columns
 			grdOriginalCM.AutoScroll = false;
 			grdOriginalCM.RowsCount = 1;	
-			grdOriginalCM.ColumnsCount = _originalBGMColCount;
+			grdOriginalCM.ColumnsCount = _originalCMColCount;
 			grdOriginalCM.FixedRows = this._fixedRows;
 			grdOriginalCM.FixedColumns = this._fixedCols;
          		
@@ -2383,14 +2383,14 @@ namespace TORNEVAN
                     // Channel, rate and format are filled in only when the named file exists in
                     // the library folder. Otherwise the slot keeps its name and shows blank
                     // details.
-                    string fritePath = AppUtil.GetFolderSettings().CMLib + "\\" + fileItem;
-                    if (!fileItem.Equals(String.Empty) && File.Exists(fritePath))
+                    string cmFilePath = AppUtil.GetFolderSettings().CMLib + "\\" + fileItem;
+                    if (!fileItem.Equals(String.Empty) && File.Exists(cmFilePath))
                     {
                         uint time = 0, riff_size = 0, format = 0, sub_chunk1_size = 0;
                         uint sample_per_sec = 0;
                         uint data_chunk = 0, sub_chunk2_size = 0;
                         uint num_ch = 0, format_type = 0;
-                        RiffMgr.GetRiffInfo(fritePath,
+                        RiffMgr.GetRiffInfo(cmFilePath,
                             ref riff_size, ref time, ref num_ch, ref data_chunk, ref sub_chunk1_size,
                             ref sub_chunk2_size, ref format, ref format_type, ref sample_per_sec);
 
@@ -2449,7 +2449,7 @@ namespace TORNEVAN
 				newItem.Footer			= string.Empty;
 				driveTiles.Add(newItem);
 			}
-			driveTiles.SelectedIndexChanged += new SelectedIndexChangedEventHandler(driveTiles_SelectedIndexCahnged);
+			driveTiles.SelectedIndexChanged += new SelectedIndexChangedEventHandler(driveTiles_SelectedIndexChanged);
 			if(driveTiles[0] != null)
 			{
 				driveTiles[0].Selected		= true;
