@@ -2160,7 +2160,7 @@ namespace TORNEVAN
 			grdDeviceBGM.Columns[3].AutoSizeMode = SourceGrid2.AutoSizeMode.None;
 			grdDeviceBGM.Columns[4].AutoSizeMode = SourceGrid2.AutoSizeMode.None;
 
-			this._deviceBGMColHeader[0]= new CellColumnTemplate((string)(AppUtil.GetMessage("ID_OCM_NO")));
+			this._deviceBGMColHeader[0]= new CellColumnTemplate(AppUtil.GetMessage("ID_OCM_NO"));
 			this._deviceBGMColHeader[0].Behaviors.Add(Unselectable.Default);
 			this._deviceBGMColHeader[0].Behaviors.Add(this.ColumnBehavior);
 			this._deviceBGMColHeader[0].Behaviors.Add(this.FixedWidthBehavior);
@@ -2173,7 +2173,7 @@ namespace TORNEVAN
 			this._deviceBGMColData[0].Behaviors.Add(this.FixedWidthBehavior);
 			this._deviceBGMColData[0].EnableEdit = false;
 
-			this._deviceBGMColHeader[1]= new CellColumnTemplate((string)(AppUtil.GetMessage("ID_OBGM_DEVICEBGM")));
+			this._deviceBGMColHeader[1]= new CellColumnTemplate(AppUtil.GetMessage("ID_OBGM_DEVICEBGM"));
 			this._deviceBGMColHeader[1].Behaviors.Add(Unselectable.Default);
 			this._deviceBGMColHeader[1].Behaviors.Add(this.ColumnBehavior);
 			this._deviceBGMColHeader[1].Behaviors.Add(this.FixedWidthBehavior);
@@ -2182,7 +2182,7 @@ namespace TORNEVAN
 			this._deviceBGMColData[1].TextAlignment = System.Drawing.ContentAlignment.MiddleLeft;
 			this._deviceBGMColData[1].EnableEdit = false;			
 			
-			this._deviceBGMColHeader[2]= new CellColumnTemplate((string)(AppUtil.GetMessage("ID_OCM_CHNL")));
+			this._deviceBGMColHeader[2]= new CellColumnTemplate(AppUtil.GetMessage("ID_OCM_CHNL"));
 			this._deviceBGMColHeader[2].Behaviors.Add(Unselectable.Default);
 			this._deviceBGMColHeader[2].Behaviors.Add(this.ColumnBehavior);
 			this._deviceBGMColHeader[2].Behaviors.Add(this.FixedWidthBehavior);
@@ -2191,7 +2191,7 @@ namespace TORNEVAN
 			this._deviceBGMColData[2].TextAlignment = System.Drawing.ContentAlignment.MiddleRight;
 			this._deviceBGMColData[2].EnableEdit = false;
 			
-			this._deviceBGMColHeader[3]= new CellColumnTemplate((string)(AppUtil.GetMessage("ID_OCM_SAMPFREQ")));
+			this._deviceBGMColHeader[3]= new CellColumnTemplate(AppUtil.GetMessage("ID_OCM_SAMPFREQ"));
 			this._deviceBGMColHeader[3].Behaviors.Add(Unselectable.Default);
 			this._deviceBGMColHeader[3].TextAlignment=System.Drawing.ContentAlignment.MiddleRight;
 			this._deviceBGMColHeader[3].Behaviors.Add(this.ColumnBehavior);
@@ -2200,7 +2200,7 @@ namespace TORNEVAN
 			this._deviceBGMColData[3].TextAlignment = System.Drawing.ContentAlignment.MiddleRight;
 			this._deviceBGMColData[3].EnableEdit = false;
 			
-			this._deviceBGMColHeader[4]= new CellColumnTemplate((string)(AppUtil.GetMessage("ID_OCM_FORMAT")));
+			this._deviceBGMColHeader[4]= new CellColumnTemplate(AppUtil.GetMessage("ID_OCM_FORMAT"));
 			this._deviceBGMColHeader[4].Behaviors.Add(Unselectable.Default);
 			this._deviceBGMColHeader[4].Behaviors.Add(this.ColumnBehavior);
 			this._deviceBGMColHeader[4].Behaviors.Add(this.FixedWidthBehavior);

@@ -2370,7 +2370,7 @@ namespace TORNEVAN
 			}
 			catch
 			{
-				totCount = (int)FileManagerUtil.PlayListChimeCount;
+				totCount = FileManagerUtil.PlayListChimeCount;
 			}
             for (int i = 1; i <= totCount; i++)
             {
@@ -2397,7 +2397,7 @@ namespace TORNEVAN
                         _deviceCMData.NoChannel.SetValue(num_ch.ToString(), i - 1);
                         float frequency = (float)sample_per_sec / _sampleFreqUnit;
                         string freqStr = string.Format("{0}{1}", frequency, _sampleFreqUnitSuffix);
-                        _deviceCMData.SampFreq.SetValue(freqStr, (int)(i - 1));
+                        _deviceCMData.SampFreq.SetValue(freqStr, i - 1);
 
                         if (format == _format1)
                             _deviceCMData.CMFormat.SetValue(AppUtil.GetMessage("ID_OCM_LPC"), i - 1);

@@ -2925,7 +2925,7 @@ namespace TORNEVAN
 						{
 							this._gridHandler.CreateBlankRow(startRow);
 						}
-						StepData step = new StepData((StepData)clip);
+						StepData step = new StepData(clip);
 						int pos = InsertStep(step, ref this._allSteps, 
 							SortOnField.StartTime, true, startRow, false, false);
 						if (pos < 0)

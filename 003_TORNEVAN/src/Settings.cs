@@ -1680,8 +1680,7 @@ namespace TORNEVAN
 		private void GetDeviceDataFromFile()
 		{
 			int value;
-			byte LCDBkLigh = _setupFile.LCDBackLightSetting;
-			switch(LCDBkLigh)
+			switch(_setupFile.LCDBackLightSetting)
 			{
 				case _lightingSetting:
 					_settingsData.Device.LCDBkLight = AppUtil.GetMessage("ID_STG_LIGHT");
@@ -1697,8 +1696,7 @@ namespace TORNEVAN
 					break;
 			}
 
-			byte AutoStart = _setupFile.AutoStartSetting;
-			switch(AutoStart)
+			switch(_setupFile.AutoStartSetting)
 			{
 				case _continueAutoStartSetting:
 					_settingsData.Device.AutoStartSetting = AppUtil.GetMessage("ID_STG_CONTINUE");
@@ -1721,8 +1719,7 @@ namespace TORNEVAN
 
 
 
-			byte BGMSyncOToutput = _setupFile.BGMSyncOutputMode;
-			switch(BGMSyncOToutput)
+			switch(_setupFile.BGMSyncOutputMode)
 			{
 				case _bgmSyncOutputMode:
 					_settingsData.Device.BGMSyncOPMode = AppUtil.GetMessage("ID_STG_SYNC");
@@ -1762,8 +1759,7 @@ namespace TORNEVAN
 			}
 
 
-			byte CMSyncOutput = _setupFile.CMSyncOutputMode;
-			switch(CMSyncOutput)
+			switch(_setupFile.CMSyncOutputMode)
 			{
 				case _cmSyncOutputMode:
 					_settingsData.Device.CMSyncOPMode = AppUtil.GetMessage("ID_STG_SYNC");
@@ -1806,8 +1802,7 @@ namespace TORNEVAN
 					_settingsData.Device.CMSyncOPTimeSec = value;
 			}
 
-			byte BGMblank = _setupFile.BGMBlankInterval;
-			switch(BGMblank)
+			switch(_setupFile.BGMBlankInterval)
 			{
 				case _bgmBlankOffSetting:
 					_settingsData.Device.BGMBlankInt = AppUtil.GetMessage("ID_STG_OFF");
@@ -1821,8 +1816,7 @@ namespace TORNEVAN
 			}
 
 
-			byte CMblank = _setupFile.CMBlankInterval;
-			switch(CMblank)
+			switch(_setupFile.CMBlankInterval)
 			{
 				case _cmBlankOffSetting:
 					_settingsData.Device.CMBlankInt = AppUtil.GetMessage("ID_STG_OFF");
@@ -1836,8 +1830,7 @@ namespace TORNEVAN
 			}
 
 			// An unknown value shows the same order as the first case.
-			byte prioritySrc = _setupFile.PrioritySoundSource;
-			switch(prioritySrc)
+			switch(_setupFile.PrioritySoundSource)
 			{
 				case _AX_BGM_CM:
 					_settingsData.Device.RepPriorityLevel = AppUtil.GetMessage("ID_STG_AUX") + _repPriorityLevelSeparator + AppUtil.GetMessage("ID_STG_CM") + _repPriorityLevelSeparator + AppUtil.GetMessage("ID_STG_BGM");

@@ -1283,7 +1283,7 @@ namespace TORNEVAN
                     // The low-pass item text loses its last character before parsing, and the
                     // result is scaled to Hz. For example, "8k" becomes 8 and then 8000. Text that
                     // does not parse gives 0, so 0 is passed on.
-                    int cutOffHz = GetIntValueFromKBStr((string)cboLPFilter.Text);
+                    int cutOffHz = GetIntValueFromKBStr(cboLPFilter.Text);
                     cutOffHz *= 1000;
                     er = RiffMgr.SetLowPassFilter(txtInputWave.Text, outFilename, cutOffHz);
                 } else if (optHighPassFilter.Checked) {//ハイパス

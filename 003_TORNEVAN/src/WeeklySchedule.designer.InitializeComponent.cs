@@ -572,8 +572,7 @@ namespace TORNEVAN
                 if (dialog.ShowDialog(this) == DialogResult.OK)
                 {
                     // Passes the dialog path through unchanged.
-                    string templateFile = string.Format("{0}", dialog.FileName);
-                    this.ExportData(templateFile);
+                    this.ExportData(dialog.FileName);
                 }
             }
             catch (Exception ex)

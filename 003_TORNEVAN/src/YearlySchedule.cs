@@ -464,12 +464,12 @@ namespace TORNEVAN
                 if (month + i > 12)
                 {
                     halfYearCalander.CalanderMonth[i].ActiveMonth.Year = year + 1;
-                    halfYearCalander.CalanderMonth[i].ActiveMonth.Month = (int)(month + i - 12);
+                    halfYearCalander.CalanderMonth[i].ActiveMonth.Month = month + i - 12;
                 }
                 else
                 {
                     halfYearCalander.CalanderMonth[i].ActiveMonth.Year = year;
-                    halfYearCalander.CalanderMonth[i].ActiveMonth.Month = (int)(month + i);
+                    halfYearCalander.CalanderMonth[i].ActiveMonth.Month = month + i;
                 }
             }
             cmbYear.SelectedItem = _selectedYear;
@@ -1014,9 +1014,7 @@ namespace TORNEVAN
 
                 if (dlg.ShowDialog(this) == DialogResult.OK)
                 {
-                    string ExportFile = string.Format("{0}", dlg.FileName);
-
-                    ExportData(ExportFile);
+                    ExportData(dlg.FileName);
                 }
             }
 
