@@ -1456,7 +1456,7 @@ namespace TORNEVAN
                 }
                 // The level must be 0..9 because it is used directly as cboVolume.SelectedIndex,
                 // and the combo box has exactly ten items.
-                if (tempLevel < 0 || tempLevel > 9)
+                if (tempLevel < BGMPlayListCreation.MinPlVolume || tempLevel > BGMPlayListCreation.MaxPlVolume)
                 {
                     MessageBox.Show(AppUtil.GetMessage("ERR_PL_POPULATE_CSV"), AppUtil.ApplicationName, MessageBoxButtons.OK, MessageBoxIcon.Error);
                     return;

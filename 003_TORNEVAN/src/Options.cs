@@ -31,7 +31,7 @@ namespace TORNEVAN
 		private System.Windows.Forms.Label lblTransRate;
 		private System.Windows.Forms.Label lblPort;
 
-        #region PATCH
+        #region Serial port settings
 
 		private System.Windows.Forms.Label lblStopBits;
 		private System.Windows.Forms.Label lblParity;
@@ -55,7 +55,7 @@ namespace TORNEVAN
         private string _oldComboParityVal = null;
         private string _oldComboStopVal = null;
         private string _oldComboFlowVal = null;
-        #endregion PATCH
+        #endregion Serial port settings
 
         private bool isExtended = false;
 
@@ -1020,7 +1020,7 @@ namespace TORNEVAN
 		}
 		#endregion
 		
-		#region PATCH
+		#region Port setting changes
 		private void cboPortName_SelectedIndexChanged(object sender, System.EventArgs e)
 		{
             
@@ -1066,7 +1066,7 @@ namespace TORNEVAN
             btnApply.Enabled = true;
             
 		}
-        #endregion PATCH
+        #endregion Port setting changes
 
         private void listFileTypes_SelectedIndexChanged(object sender, EventArgs e)
         {

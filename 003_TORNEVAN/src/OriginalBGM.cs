@@ -2372,22 +2372,22 @@ namespace TORNEVAN
 			}
 			// The rate is compared as a float quotient: 44100 / 1000 gives 44.1f and matches
 			// _sampleFreq1, while 48000 gives 48 and falls through to the rejecting else.
-			if(_sampleFreq1.Equals((float)sampleRate/_sampleFreqUnit) && (int)channels == 1 && (int)formatID == _format1)
+			if(_sampleFreq1.Equals((float)sampleRate/_sampleFreqUnit) && (int)channels == _chNum1 && (int)formatID == _format1)
 			{
 			}
-			else if(_sampleFreq1.Equals((float)sampleRate/_sampleFreqUnit) && (int)channels == 1 && (int)formatID == _format2)
+			else if(_sampleFreq1.Equals((float)sampleRate/_sampleFreqUnit) && (int)channels == _chNum1 && (int)formatID == _format2)
 			{
 			}
-			else if(_sampleFreq2.Equals((float)sampleRate/_sampleFreqUnit) && (int)channels == 1 && (int)formatID == _format1)
+			else if(_sampleFreq2.Equals((float)sampleRate/_sampleFreqUnit) && (int)channels == _chNum1 && (int)formatID == _format1)
 			{
 			}
-			else if(_sampleFreq2.Equals((float)sampleRate/_sampleFreqUnit) && (int)channels == 1 && (int)formatID == _format2)
+			else if(_sampleFreq2.Equals((float)sampleRate/_sampleFreqUnit) && (int)channels == _chNum1 && (int)formatID == _format2)
 			{
 			}
-			else if(_sampleFreq2.Equals((float)sampleRate/_sampleFreqUnit) && (int)channels == 2 && (int)formatID == _format1)
+			else if(_sampleFreq2.Equals((float)sampleRate/_sampleFreqUnit) && (int)channels == _chNum2 && (int)formatID == _format1)
 			{
 			}
-			else if(_sampleFreq2.Equals((float)sampleRate/_sampleFreqUnit) && (int)channels == 2 && (int)formatID == _format2)
+			else if(_sampleFreq2.Equals((float)sampleRate/_sampleFreqUnit) && (int)channels == _chNum2 && (int)formatID == _format2)
 			{
 			}
 			else
@@ -2420,7 +2420,7 @@ namespace TORNEVAN
 				// empty values. _bgmKey turns i = 7 into "bgm007". The loop stops at the first
 				// failed AddValue.
 				isOperationSuccessful = bgmFile.BGMList.DeleteValue(_bgmCategory, string.Format(_bgmKey, i));
-				isOperationSuccessful = bgmFile.BGMList.AddValue(" ", string.Format(_bgmKey, i), this._deviceBGMData.BGM.GetValue(i-1).ToString());
+				isOperationSuccessful = bgmFile.BGMList.AddValue(_bgmCategory, string.Format(_bgmKey, i), this._deviceBGMData.BGM.GetValue(i-1).ToString());
 				if(isOperationSuccessful == false)
 				{
 					break;
@@ -2430,7 +2430,7 @@ namespace TORNEVAN
 			{
 				return isOperationSuccessful;
 			}
-			isOperationSuccessful = bgmFile.BGMList.ModifyValue(_bgmCategory, _bgmCategory, count.ToString());
+			isOperationSuccessful = bgmFile.BGMList.ModifyValue(_bgmCategory, _bgmCountKey, count.ToString());
 			if(isOperationSuccessful == false)
 			{
 				return isOperationSuccessful;

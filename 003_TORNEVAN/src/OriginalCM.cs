@@ -1986,7 +1986,7 @@ namespace TORNEVAN
 		/// <param name="e">An EventArgs that contains the event data.</param>
 		private void btnPlayer_Click(object sender, EventArgs e)
 		{
-			string driveList = driveTiles.SelectedItem.Title;
+			string driveName = driveTiles.SelectedItem.Title;
 			// The grid row minus one is the slot index. Without a slot name, the player starts
 			// with no argument.
 			string fileName	= (string)DCMData.CM.GetValue(grdDeviceCM.Selection.SelectedRows[0].Index - 1);
@@ -2000,7 +2000,7 @@ namespace TORNEVAN
 				proc.FileName = @".\PA_D_FilePlayer.exe";
 				if(fileName != string.Empty)
 				{
-					proc.Arguments = driveList + @"\CHIME\" + fileName + _cmEncodedFileExt;
+					proc.Arguments = driveName + _deviceCmDir + @"\" + fileName + _cmEncodedFileExt;
 				}
 				proc.CreateNoWindow = true;
 				proc.UseShellExecute = false;
@@ -2288,7 +2288,7 @@ namespace TORNEVAN
 			grdDeviceCM.FixedColumns = this._fixedCols;			
 			// The grid is sized to one header row plus 99 slot rows, with five columns. The data
 			// arrays are indexed by grid row minus one.
-			grdDeviceCM.Redim(_deviceCMRowCount + this._fixedRows, 5);
+			grdDeviceCM.Redim(_deviceCMRowCount + this._fixedRows, _deviceCMColCount);
 			grdDeviceCM.Selection.SelectionMode = GridSelectionMode.Row;
 			this._deviceCMColHeader = new CellColumnTemplate[_deviceCMColCount];
 			this._deviceCMColData = new CellVirtual[_deviceCMColCount];
@@ -2562,7 +2562,7 @@ namespace TORNEVAN
 			}
 
 			// Edit CM Count
-			ret = cmFile.CMList.ModifyValue(" ", " ", chimeCount.ToString());
+			ret = cmFile.CMList.ModifyValue(_cmCategory, _cmCountKey, chimeCount.ToString());
 
 			if(ret == false)
 			{

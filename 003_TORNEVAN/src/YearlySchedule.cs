@@ -491,9 +491,9 @@ namespace TORNEVAN
 
             // Months beyond the first four reuse the control of the month four places earlier, so
             // the mapping repeats with a period of 4.
-            for (i = 4 + startMonthIndex; i < 12; i++)
+            for (i = _monthsInCalendar + startMonthIndex; i < 12; i++)
             {
-                _monthIndex[i] = _monthIndex[i - 4];
+                _monthIndex[i] = _monthIndex[i - _monthsInCalendar];
             }
 
             // The months before the start month continue the 0 to 3 cycle from where December
@@ -502,7 +502,7 @@ namespace TORNEVAN
             int ctr = _monthIndex[11] + 1;
             for (i = 0; i < startMonthIndex; i++)
             {
-                if (ctr >= 4)
+                if (ctr >= _monthsInCalendar)
                 {
                     ctr = 0;
                 }
