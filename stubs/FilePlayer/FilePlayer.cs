@@ -1,5 +1,5 @@
 // Stand-in for the device maker's player PA_D_FilePlayer.exe, which OriginalCM / OriginalBGM start with a ".jav" file.
-// There is no sound device here: it decodes the file (RiffMgr, linked from 003_TORNEVAN) and shows its length and format.
+// There is no sound device here: it decodes the file (RiffMgr, linked from TORNEVAN) and shows its length and format.
 using System;
 using System.IO;
 using System.Text.RegularExpressions;

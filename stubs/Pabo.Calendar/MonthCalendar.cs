@@ -1,5 +1,5 @@
 // Stand-in for the outside month-calendar library Pabo.Calendar, which no registry here serves.
-// Written from its callers (HalfYearCalendar in 002_Framework, YearlySchedule in 003_TORNEVAN) with
+// Written from its callers (HalfYearCalendar in Framework, YearlySchedule in TORNEVAN) with
 // only the members they use: one owner-drawn month that draws the days and their DateItems and
 // selects days with the mouse (click toggles a day, dragging extends the range).
 using System;
