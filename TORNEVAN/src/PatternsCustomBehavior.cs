@@ -158,15 +158,15 @@ namespace TORNEVAN
 			// alternating bands.
 			if(row%2 == 0)
 			{
-				_refPatterns[row,1].VisualModel = SpecialNameModel;
-				_refPatterns[row,2].VisualModel = SpecialCommentModel;
-				_refPatterns[row,0].VisualModel = SpecialEditModel;
+				_refPatterns[row,(int)PtnGrd.Name].VisualModel = SpecialNameModel;
+				_refPatterns[row,(int)PtnGrd.Comment].VisualModel = SpecialCommentModel;
+				_refPatterns[row,(int)PtnGrd.EditLink].VisualModel = SpecialEditModel;
 			}
 			else
 			{
-				_refPatterns[row,1].VisualModel = NormalNameModel;
-				_refPatterns[row,2].VisualModel = NormalCommentModel;
-				_refPatterns[row,0].VisualModel = NormalEditModel;
+				_refPatterns[row,(int)PtnGrd.Name].VisualModel = NormalNameModel;
+				_refPatterns[row,(int)PtnGrd.Comment].VisualModel = NormalCommentModel;
+				_refPatterns[row,(int)PtnGrd.EditLink].VisualModel = NormalEditModel;
 			}
 			return;
 		}
@@ -179,7 +179,7 @@ namespace TORNEVAN
 			// whether anything changed.
 			base.OnEditStarting (e);
 			SourceGrid2.Position pos = e.Position;
-			if (pos.Column == 1)
+			if (pos.Column == (int)PtnGrd.Name)
 			{
 				if (e.Cell.GetDisplayText(e.Position).Length == 0)
 				{
@@ -194,7 +194,7 @@ namespace TORNEVAN
 					PrevValue = e.Cell.GetDisplayText(e.Position);
 				}
 			}
-			else if (e.Position.Column == 2)
+			else if (e.Position.Column == (int)PtnGrd.Comment)
 			{
 				if (e.Cell.GetDisplayText(e.Position).Length > Pattern.CommentLen)
 				{
@@ -228,7 +228,7 @@ namespace TORNEVAN
 				{
 					return;
 				}
-				if (e.Position.Column == 1)
+				if (e.Position.Column == (int)PtnGrd.Name)
 				{
 					System.Text.UTF8Encoding utf8 = new System.Text.UTF8Encoding();
 					utf8.GetBytes(currValue);
@@ -237,14 +237,14 @@ namespace TORNEVAN
 					if (!AppUtil.ASCIIHWKatakana(currValue))
 					{
 						MessageBox.Show(AppUtil.GetMessage("ID_ONLY_ENG_HWK"),AppUtil.ApplicationName, MessageBoxButtons.OK, MessageBoxIcon.Stop);
-						_refPatterns[e.Position.Row,1].Value = PrevValue;
+						_refPatterns[e.Position.Row,(int)PtnGrd.Name].Value = PrevValue;
 						PrevValue="";
 						return;
 					}
 					else if (currValue.Length > Pattern.NameLen)
 					{
 						MessageBox.Show(string.Format(AppUtil.GetMessage("ERR_PATTERN_NAME_TOO_LONG"),Pattern.NameLen),AppUtil.ApplicationName,MessageBoxButtons.OK,MessageBoxIcon.Stop);
-						_refPatterns[e.Position.Row,1].Value = PrevValue;
+						_refPatterns[e.Position.Row,(int)PtnGrd.Name].Value = PrevValue;
 						PrevValue="";
 						return;
 					}
@@ -283,7 +283,7 @@ namespace TORNEVAN
 						}
 						else
 						{
-							_refPatterns[e.Position.Row,1].Value = PrevValue;
+							_refPatterns[e.Position.Row,(int)PtnGrd.Name].Value = PrevValue;
 							PrevValue="";
 						}
 						return;
@@ -292,7 +292,7 @@ namespace TORNEVAN
 					             || (currValue.IndexOf(']') != -1) || (Pattern.IsSpaceOnly(currValue) == true))
 					{
 						MessageBox.Show(AppUtil.GetMessage("ERR_PATTERN_ADD"),AppUtil.ApplicationName,MessageBoxButtons.OK,MessageBoxIcon.Stop);
-						_refPatterns[e.Position.Row,1].Value = PrevValue;
+						_refPatterns[e.Position.Row,(int)PtnGrd.Name].Value = PrevValue;
 						PrevValue="";
 						return;
 					}
@@ -303,7 +303,7 @@ namespace TORNEVAN
 							MessageBox.Show(AppUtil.GetMessage("ERR_PATTERN_EXISTS"),AppUtil.ApplicationName, MessageBoxButtons.OK, MessageBoxIcon.Stop);
 							// A duplicate in a new row is cleared rather than restored, since the
 							// row had no earlier value.
-							_refPatterns[e.Position.Row,1].Value = "";
+							_refPatterns[e.Position.Row,(int)PtnGrd.Name].Value = "";
 							PrevValue="";
 							return;
 						}
@@ -317,7 +317,7 @@ namespace TORNEVAN
 
 							// Whatever comment was typed in column 2 before the name existed is
 							// stored with the new pattern now.
-							_refPatternCreation.PatternComments.CommentLst.AddValue("COMMENTS",currValue,_refPatterns[e.Position.Row,2].DisplayText);
+							_refPatternCreation.PatternComments.CommentLst.AddValue("COMMENTS",currValue,_refPatterns[e.Position.Row,(int)PtnGrd.Comment].DisplayText);
 							PrevValue="";
 							IsDirty = true;
 							if (!AppUtil.GetMainForm().HasProjectChanged)
@@ -333,7 +333,7 @@ namespace TORNEVAN
 						{
 							MessageBox.Show(AppUtil.GetMessage("ERR_PATTERN_ADD"),AppUtil.ApplicationName,MessageBoxButtons.OK,MessageBoxIcon.Stop);
 
-							_refPatterns[e.Position.Row,1].Value = "";
+							_refPatterns[e.Position.Row,(int)PtnGrd.Name].Value = "";
 							PrevValue="";
 							return;
 						}
@@ -356,7 +356,7 @@ namespace TORNEVAN
 							MessageBox.Show(AppUtil.GetMessage("ERR_PATTERN_EXISTS"),AppUtil.ApplicationName, MessageBoxButtons.OK, MessageBoxIcon.Stop);
 							// PrevValue is kept here, unlike the other rejections, so a second
 							// edit of this row still compares against the old name.
-							_refPatterns[e.Position.Row,1].Value = PrevValue;
+							_refPatterns[e.Position.Row,(int)PtnGrd.Name].Value = PrevValue;
 							return;
 						}
 						if (_refPatternCreation.PatternExists(PrevValue))
@@ -373,7 +373,7 @@ namespace TORNEVAN
 							else
 							{
 								MessageBox.Show(AppUtil.GetMessage("ERR_PATTERN_ADD"),AppUtil.ApplicationName,MessageBoxButtons.OK,MessageBoxIcon.Stop);
-								_refPatterns[e.Position.Row,1].Value = PrevValue;
+								_refPatterns[e.Position.Row,(int)PtnGrd.Name].Value = PrevValue;
 								return;
 							}
 						}
@@ -382,13 +382,13 @@ namespace TORNEVAN
 							// パターン名新規追加
 							if (PatternCreation.AllPatterns.Patterns.AddCategory(currValue) == true)
 							{
-								_refPatternCreation.PatternComments.CommentLst.AddValue("COMMENTS",currValue,_refPatterns[e.Position.Row,2].DisplayText);
+								_refPatternCreation.PatternComments.CommentLst.AddValue("COMMENTS",currValue,_refPatterns[e.Position.Row,(int)PtnGrd.Comment].DisplayText);
 							}
 							else
 							{
 								MessageBox.Show(AppUtil.GetMessage("ERR_PATTERN_ADD"),AppUtil.ApplicationName,MessageBoxButtons.OK,MessageBoxIcon.Stop);
 
-								_refPatterns[e.Position.Row,1].Value = "";
+								_refPatterns[e.Position.Row,(int)PtnGrd.Name].Value = "";
 								PrevValue="";
 								return;
 							}
@@ -408,38 +408,38 @@ namespace TORNEVAN
 						return;
 					}
 				}
-				else if (e.Position.Column == 2)
+				else if (e.Position.Column == (int)PtnGrd.Comment)
 				{
 					// Commas are refused in comments.
 					if (e.Cell.GetDisplayText(e.Position).Contains(","))
 					{
 						MessageBox.Show(AppUtil.GetMessage("ID_PATTERN_COMMENT_CHAR"),AppUtil.ApplicationName,MessageBoxButtons.OK,MessageBoxIcon.Stop);
-						_refPatterns[e.Position.Row,2].Value = PrevValue;
+						_refPatterns[e.Position.Row,(int)PtnGrd.Comment].Value = PrevValue;
 						PrevValue="";
 						return;
 					}
 					else if (e.Cell.GetDisplayText(e.Position).Length > Pattern.CommentLen)
 					{
 						MessageBox.Show(string.Format(AppUtil.GetMessage("ERR_PATTERN_COMMENT_TOO_LONG"),Pattern.CommentLen),AppUtil.ApplicationName,MessageBoxButtons.OK,MessageBoxIcon.Stop);
-						_refPatterns[e.Position.Row,2].Value = PrevValue;
+						_refPatterns[e.Position.Row,(int)PtnGrd.Comment].Value = PrevValue;
 						return;
 					}
 					else
 					{
 						// A comment on a row with no pattern name stays in the cell only; it is
 						// stored when a name is added.
-						if (_refPatterns[e.Position.Row,1].DisplayText.Length == 0)
+						if (_refPatterns[e.Position.Row,(int)PtnGrd.Name].DisplayText.Length == 0)
 						{
 							return;
 						}
 						// AddValue returning false is taken to mean the key already exists, so the
 						// existing comment is updated instead.
-						if (!_refPatternCreation.PatternComments.CommentLst.AddValue ("COMMENTS", _refPatterns[e.Position.Row,1].DisplayText, currValue))
+						if (!_refPatternCreation.PatternComments.CommentLst.AddValue ("COMMENTS", _refPatterns[e.Position.Row,(int)PtnGrd.Name].DisplayText, currValue))
 						{
-							_refPatternCreation.PatternComments.CommentLst.ModifyValue ("COMMENTS", _refPatterns[e.Position.Row,1].DisplayText, currValue);
+							_refPatternCreation.PatternComments.CommentLst.ModifyValue ("COMMENTS", _refPatterns[e.Position.Row,(int)PtnGrd.Name].DisplayText, currValue);
 							// パターン Cmt 定義変更時の処理
 							//   Cmt 定義のみ変更を行う。パターン設定画面内は破棄する必要はない。Cmt 定義名が Key で登録されているため。
-							_refPatternCreation.PatternCommentChanged (_refPatterns[e.Position.Row,1].DisplayText, currValue);
+							_refPatternCreation.PatternCommentChanged (_refPatterns[e.Position.Row,(int)PtnGrd.Name].DisplayText, currValue);
 						}
 						this._refPatterns.Rows[e.Position.Row].Select=true;
 						IsDirty = true;
@@ -518,14 +518,14 @@ namespace TORNEVAN
             _refPatterns.Rows.Insert(rowPos);
             // Name and comment cells share the class-wide editors and take this behaviour, so
             // edits in them run OnEditStarting and OnEditEnded.
-            _refPatterns[rowPos,1] = new SourceGrid2.Cells.Real.Cell("" ,_cellEditor_PatName);
-			  _refPatterns[rowPos,1].ToolTipText = AppUtil.GetMessage("ID_PATTERN_NAME_TOOLTIP");
-			  _refPatterns[rowPos,1].Behaviors.Add(this);
-              _refPatterns[rowPos,2] = new SourceGrid2.Cells.Real.Cell("" ,_cellEditor_PatComment);
-			  _refPatterns[rowPos,2].ToolTipText = AppUtil.GetMessage("ID_PATTERN_COMMENT_TOOLTIP");
-			  _refPatterns[rowPos,2].Behaviors.Add(this);
+            _refPatterns[rowPos,(int)PtnGrd.Name] = new SourceGrid2.Cells.Real.Cell("" ,_cellEditor_PatName);
+			  _refPatterns[rowPos,(int)PtnGrd.Name].ToolTipText = AppUtil.GetMessage("ID_PATTERN_NAME_TOOLTIP");
+			  _refPatterns[rowPos,(int)PtnGrd.Name].Behaviors.Add(this);
+              _refPatterns[rowPos,(int)PtnGrd.Comment] = new SourceGrid2.Cells.Real.Cell("" ,_cellEditor_PatComment);
+			  _refPatterns[rowPos,(int)PtnGrd.Comment].ToolTipText = AppUtil.GetMessage("ID_PATTERN_COMMENT_TOOLTIP");
+			  _refPatterns[rowPos,(int)PtnGrd.Comment].Behaviors.Add(this);
 			  // Column 0 gets a plain cell without this behaviour.
-			  _refPatterns[rowPos,0] = new SourceGrid2.Cells.Real.Cell("");
+			  _refPatterns[rowPos,(int)PtnGrd.EditLink] = new SourceGrid2.Cells.Real.Cell("");
 			  UpdateView();
 		
 		}

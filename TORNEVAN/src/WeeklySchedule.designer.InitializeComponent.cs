@@ -514,11 +514,11 @@ namespace TORNEVAN
             {
                 // Throws when no grid row is selected, and HandleException passes that on.
                 int row = ((SourceGrid2.GridVirtual)this.grdPatterns).Selection.SelectedRows[0].Index;
-                if (this.grdPatterns[row, 1].Value==null)
+                if (this.grdPatterns[row, (int)PtnGrd.Name].Value==null)
                 {
                     return;
                 }
-                string patternName = this.grdPatterns[row, 1].DisplayText;
+                string patternName = this.grdPatterns[row, (int)PtnGrd.Name].DisplayText;
                 if (patternName == string.Empty)
                 {
                     return;
@@ -925,21 +925,21 @@ namespace TORNEVAN
             this.grdPatterns.Selection.EnableMultiSelection = false;
 
             // First column is the row selector with a fixed width
-            this.grdPatterns.Columns[0].Width = 50;
-            this.grdPatterns.Columns[0].AutoSizeMode = SourceGrid2.AutoSizeMode.None;
+            this.grdPatterns.Columns[(int)PtnGrd.EditLink].Width = 50;
+            this.grdPatterns.Columns[(int)PtnGrd.EditLink].AutoSizeMode = SourceGrid2.AutoSizeMode.None;
 
             // Name and comment columns share the remaining grid space
-            this.grdPatterns.Columns[1].Width = (this.grdPatterns.Width - 55) * 35 / 100;
-            this.grdPatterns.Columns[2].Width = (this.grdPatterns.Width - 55) * 60 / 100;
-            this.grdPatterns.Columns[1].AutoSizeMode = SourceGrid2.AutoSizeMode.None;
-            this.grdPatterns.Columns[2].AutoSizeMode = SourceGrid2.AutoSizeMode.None;
+            this.grdPatterns.Columns[(int)PtnGrd.Name].Width = (this.grdPatterns.Width - 55) * 35 / 100;
+            this.grdPatterns.Columns[(int)PtnGrd.Comment].Width = (this.grdPatterns.Width - 55) * 60 / 100;
+            this.grdPatterns.Columns[(int)PtnGrd.Name].AutoSizeMode = SourceGrid2.AutoSizeMode.None;
+            this.grdPatterns.Columns[(int)PtnGrd.Comment].AutoSizeMode = SourceGrid2.AutoSizeMode.None;
 
             if (this.grdPatterns.RowsCount >= 2)
             {
                 this.grdPatterns.Selection.Clear();
                 // Row 0 is the header, so row 1 is the first pattern.
                 this.grdPatterns.SetFocusCell(new SourceGrid2.Position(1, 0), true);
-                this.grdPatterns[1, 0].Select = true;
+                this.grdPatterns[1, (int)PtnGrd.EditLink].Select = true;
             }
         }
 
@@ -1121,18 +1121,18 @@ namespace TORNEVAN
         {
             for (int row = 1; row < this.grdPatterns.RowsCount; row++)
             {
-                if (this.grdPatterns[row, 1].Value==null)
+                if (this.grdPatterns[row, (int)PtnGrd.Name].Value==null)
                 {
                     // A row with no name ends the search, so rows after it are never matched.
                     break;
                 }
 
                 // Throws if no tile is selected, because SelectedItem is dereferenced.
-                if (this.weekTiles.SelectedItem.Description == this.grdPatterns[row, 1].Value.ToString())
+                if (this.weekTiles.SelectedItem.Description == this.grdPatterns[row, (int)PtnGrd.Name].Value.ToString())
                 {
                     this.grdPatterns.Selection.Clear();
                     this.grdPatterns.SetFocusCell(new SourceGrid2.Position(row, 0), true);
-                    this.grdPatterns[row, 0].Select = true;
+                    this.grdPatterns[row, (int)PtnGrd.EditLink].Select = true;
                 }
             }
             this.weekTiles.Focus();
@@ -1181,7 +1181,7 @@ namespace TORNEVAN
         {
             this.grdPatterns.Selection.Clear();
             this.grdPatterns.SetFocusCell(new SourceGrid2.Position(this.grdPatterns.RowsCount - 1, 0), true);
-            this.grdPatterns[this.grdPatterns.RowsCount - 1, 0].Select = true;
+            this.grdPatterns[this.grdPatterns.RowsCount - 1, (int)PtnGrd.EditLink].Select = true;
         }
 
         private void HandleNonOverlap(int day)

@@ -828,12 +828,12 @@ namespace TORNEVAN
 
                         // Row 0 is the grid header. The scan stops at the first row whose name
                         // cell is empty.
-                        for (int index = 1; index < grdPatterns.RowsCount && grdPatterns[index, 1].Value != null && grdPatterns[index, 1].Value != (object)string.Empty; index++)
+                        for (int index = 1; index < grdPatterns.RowsCount && grdPatterns[index, (int)PtnGrd.Name].Value != null && grdPatterns[index, (int)PtnGrd.Name].Value != (object)string.Empty; index++)
                         {
-                            if (patName.Equals(grdPatterns[index, 1].Value.ToString()))
+                            if (patName.Equals(grdPatterns[index, (int)PtnGrd.Name].Value.ToString()))
                             {
                                 grdPatterns.SetFocusCell(new Position(index, 0));
-                                grdPatterns[index, 1].Select = true;
+                                grdPatterns[index, (int)PtnGrd.Name].Select = true;
                                 break;
                             }
                         }
@@ -962,12 +962,12 @@ namespace TORNEVAN
                     {
                         this.grdPatterns.Selection.Clear();
 
-                        for (int index = 1; index < grdPatterns.RowsCount && grdPatterns[index, 1].Value != null && grdPatterns[index, 1].Value.ToString() != string.Empty; index++)
+                        for (int index = 1; index < grdPatterns.RowsCount && grdPatterns[index, (int)PtnGrd.Name].Value != null && grdPatterns[index, (int)PtnGrd.Name].Value.ToString() != string.Empty; index++)
                         {
-                            if (patName.Equals(grdPatterns[index, 1].Value.ToString()))
+                            if (patName.Equals(grdPatterns[index, (int)PtnGrd.Name].Value.ToString()))
                             {
                                 grdPatterns.SetFocusCell(new Position(index, 0));
-                                grdPatterns[index, 1].Select = true;
+                                grdPatterns[index, (int)PtnGrd.Name].Select = true;
                                 break;
                             }
                         }
@@ -1308,12 +1308,12 @@ namespace TORNEVAN
             try
             {
                 int index = grdPatterns.Selection.SelectedRows[0].Index;
-                if (grdPatterns[index, 1].Value == null)
+                if (grdPatterns[index, (int)PtnGrd.Name].Value == null)
                 {
                     return;
                 }
 
-                string assignPattern = grdPatterns[index, 1].DisplayText;
+                string assignPattern = grdPatterns[index, (int)PtnGrd.Name].DisplayText;
                 if (assignPattern == string.Empty)
                 {
                     return;
@@ -1731,18 +1731,18 @@ namespace TORNEVAN
             grdPatterns.Selection.EnableMultiSelection = false;
             int totalWidth = grdPatterns.Width - 15;
 
-            grdPatterns.Columns[0].Width = 50;
+            grdPatterns.Columns[(int)PtnGrd.EditLink].Width = 50;
             // Columns 1 and 2 split the remaining width 40/60. For example, a total width of 215
             // gives (160 × 4) / 10 = 64 and (160 × 6) / 10 = 96.
-            grdPatterns.Columns[1].Width = (((totalWidth - 55) * 4) / _formLeftGap);
-            grdPatterns.Columns[2].Width = (((totalWidth - 55) * 6) / _formLeftGap);
-            grdPatterns.Columns[0].AutoSizeMode = SourceGrid2.AutoSizeMode.None;
-            grdPatterns.Columns[1].AutoSizeMode = SourceGrid2.AutoSizeMode.None;
-            grdPatterns.Columns[2].AutoSizeMode = SourceGrid2.AutoSizeMode.None;
+            grdPatterns.Columns[(int)PtnGrd.Name].Width = (((totalWidth - 55) * 4) / _formLeftGap);
+            grdPatterns.Columns[(int)PtnGrd.Comment].Width = (((totalWidth - 55) * 6) / _formLeftGap);
+            grdPatterns.Columns[(int)PtnGrd.EditLink].AutoSizeMode = SourceGrid2.AutoSizeMode.None;
+            grdPatterns.Columns[(int)PtnGrd.Name].AutoSizeMode = SourceGrid2.AutoSizeMode.None;
+            grdPatterns.Columns[(int)PtnGrd.Comment].AutoSizeMode = SourceGrid2.AutoSizeMode.None;
             grdPatterns.Selection.Clear();
 
             grdPatterns.SetFocusCell(new Position(1, 0), true);
-            grdPatterns[1, 0].Select = true;
+            grdPatterns[1, (int)PtnGrd.EditLink].Select = true;
         }
 
         /// <summary>
@@ -2011,7 +2011,7 @@ namespace TORNEVAN
         {
             this.grdPatterns.Selection.Clear();
             grdPatterns.SetFocusCell(new Position(grdPatterns.RowsCount - 1, 0), true);
-            grdPatterns[grdPatterns.RowsCount - 1, 0].Select = true;
+            grdPatterns[grdPatterns.RowsCount - 1, (int)PtnGrd.EditLink].Select = true;
         }
 
         /// <summary>
