@@ -720,28 +720,28 @@ namespace TORNEVAN
             this.grdSteps.RowsCount = 1;
             this.grdSteps.FixedRows = 1;
             this.grdSteps.FixedColumns = 1;
-            this.grdSteps.Columns[0].Width = 40;
-            this.grdSteps.Columns[1].Width = 40;
-            this.grdSteps.Columns[2].Width = ((this.grdSteps.Width - 70) * 15) / 100;
-            this.grdSteps.Columns[3].Width = ((this.grdSteps.Width - 70) * 15) / 100;
-            this.grdSteps.Columns[4].Width = ((this.grdSteps.Width - 70) * 15) / 100;
-            this.grdSteps.Columns[5].Width = ((this.grdSteps.Width - 70) * 15) / 100;
-            this.grdSteps.Columns[6].Width = ((this.grdSteps.Width - 70) * 10) / 100;
-            this.grdSteps.Columns[7].Width = ((this.grdSteps.Width - 70) * 15) / 100;
-            this.grdSteps.Columns[8].Width = ((this.grdSteps.Width - 70) * 10) / 100;
-            this.grdSteps.Columns[9].Width = 0;
-            this.grdSteps.Columns[10].Width = 0;
+            this.grdSteps.Columns[(int)PtnEditGrd.stepNo].Width = 40;
+            this.grdSteps.Columns[(int)PtnEditGrd.EditLink].Width = 40;
+            this.grdSteps.Columns[(int)PtnEditGrd.startTime].Width = ((this.grdSteps.Width - 70) * 15) / 100;
+            this.grdSteps.Columns[(int)PtnEditGrd.endTime].Width = ((this.grdSteps.Width - 70) * 15) / 100;
+            this.grdSteps.Columns[(int)PtnEditGrd.activation].Width = ((this.grdSteps.Width - 70) * 15) / 100;
+            this.grdSteps.Columns[(int)PtnEditGrd.replayCount].Width = ((this.grdSteps.Width - 70) * 15) / 100;
+            this.grdSteps.Columns[(int)PtnEditGrd.volume].Width = ((this.grdSteps.Width - 70) * 10) / 100;
+            this.grdSteps.Columns[(int)PtnEditGrd.repeatInterval].Width = ((this.grdSteps.Width - 70) * 15) / 100;
+            this.grdSteps.Columns[(int)PtnEditGrd.shuffle].Width = ((this.grdSteps.Width - 70) * 10) / 100;
+            this.grdSteps.Columns[(int)PtnEditGrd.arrObjectRef].Width = 0;
+            this.grdSteps.Columns[(int)PtnEditGrd.overlap].Width = 0;
             
-            this.grdSteps.Columns[1].AutoSizeMode = SourceGrid2.AutoSizeMode.None;
-            this.grdSteps.Columns[2].AutoSizeMode = SourceGrid2.AutoSizeMode.None;
-            this.grdSteps.Columns[3].AutoSizeMode = SourceGrid2.AutoSizeMode.None;
-            this.grdSteps.Columns[4].AutoSizeMode = SourceGrid2.AutoSizeMode.None;
-            this.grdSteps.Columns[5].AutoSizeMode = SourceGrid2.AutoSizeMode.None;
-            this.grdSteps.Columns[6].AutoSizeMode = SourceGrid2.AutoSizeMode.None;
-            this.grdSteps.Columns[7].AutoSizeMode = SourceGrid2.AutoSizeMode.None;
-            this.grdSteps.Columns[8].AutoSizeMode = SourceGrid2.AutoSizeMode.None;
-            this.grdSteps.Columns[9].AutoSizeMode = SourceGrid2.AutoSizeMode.None;
-            this.grdSteps.Columns[10].AutoSizeMode = SourceGrid2.AutoSizeMode.None;
+            this.grdSteps.Columns[(int)PtnEditGrd.EditLink].AutoSizeMode = SourceGrid2.AutoSizeMode.None;
+            this.grdSteps.Columns[(int)PtnEditGrd.startTime].AutoSizeMode = SourceGrid2.AutoSizeMode.None;
+            this.grdSteps.Columns[(int)PtnEditGrd.endTime].AutoSizeMode = SourceGrid2.AutoSizeMode.None;
+            this.grdSteps.Columns[(int)PtnEditGrd.activation].AutoSizeMode = SourceGrid2.AutoSizeMode.None;
+            this.grdSteps.Columns[(int)PtnEditGrd.replayCount].AutoSizeMode = SourceGrid2.AutoSizeMode.None;
+            this.grdSteps.Columns[(int)PtnEditGrd.volume].AutoSizeMode = SourceGrid2.AutoSizeMode.None;
+            this.grdSteps.Columns[(int)PtnEditGrd.repeatInterval].AutoSizeMode = SourceGrid2.AutoSizeMode.None;
+            this.grdSteps.Columns[(int)PtnEditGrd.shuffle].AutoSizeMode = SourceGrid2.AutoSizeMode.None;
+            this.grdSteps.Columns[(int)PtnEditGrd.arrObjectRef].AutoSizeMode = SourceGrid2.AutoSizeMode.None;
+            this.grdSteps.Columns[(int)PtnEditGrd.overlap].AutoSizeMode = SourceGrid2.AutoSizeMode.None;
 
             this.grdSteps.Selection.SelectionMode = GridSelectionMode.Row;
             this.grdSteps.Selection.EnableMultiSelection = false;
@@ -755,57 +755,57 @@ namespace TORNEVAN
         {
             //Setting the HEADER Values on the Grid
             
-            this.grdSteps[0, 0] = new SourceGrid2.Cells.Real.Header(
+            this.grdSteps[0, (int)PtnEditGrd.stepNo] = new SourceGrid2.Cells.Real.Header(
                             AppUtil.GetMessage("ID_PATTERN_SLNO"),
                             this._gridHandler.ColHeaderModel,
                             this._gridHandler.ColumnBehavior);
 
-            this.grdSteps[0, 1] = new SourceGrid2.Cells.Real.Header(
+            this.grdSteps[0, (int)PtnEditGrd.EditLink] = new SourceGrid2.Cells.Real.Header(
                             "",
                             this._gridHandler.ColHeaderModel,
                             this._gridHandler.ColumnBehavior);
 
-            this.grdSteps[0, 2] = new SourceGrid2.Cells.Real.Header(
+            this.grdSteps[0, (int)PtnEditGrd.startTime] = new SourceGrid2.Cells.Real.Header(
                             AppUtil.GetMessage("ID_PATTERN_STARTTIME"),
                             this._gridHandler.ColHeaderModel,
                             this._gridHandler.ColumnBehavior);
 
-            this.grdSteps[0, 3] = new SourceGrid2.Cells.Real.Header(
+            this.grdSteps[0, (int)PtnEditGrd.endTime] = new SourceGrid2.Cells.Real.Header(
                             AppUtil.GetMessage("ID_PATTERN_ENDTIME"),
                             this._gridHandler.ColHeaderModel,
                             this._gridHandler.ColumnBehavior);
 
-            this.grdSteps[0, 4] = new SourceGrid2.Cells.Real.Header(
+            this.grdSteps[0, (int)PtnEditGrd.activation] = new SourceGrid2.Cells.Real.Header(
                             AppUtil.GetMessage("ID_PATTERN_ACTIVATION"),
                             this._gridHandler.ColHeaderModel,
                             this._gridHandler.ColumnBehavior);
 
-            this.grdSteps[0, 5] = new SourceGrid2.Cells.Real.Header(
+            this.grdSteps[0, (int)PtnEditGrd.replayCount] = new SourceGrid2.Cells.Real.Header(
                             AppUtil.GetMessage("ID_PATTERN_REPLAY"),
                             this._gridHandler.ColHeaderModel,
                             this._gridHandler.ColumnBehavior);
 
-            this.grdSteps[0, 7] = new SourceGrid2.Cells.Real.Header(
+            this.grdSteps[0, (int)PtnEditGrd.repeatInterval] = new SourceGrid2.Cells.Real.Header(
                             AppUtil.GetMessage("ID_PATTERN_REPEAT_INT"),
                             this._gridHandler.ColHeaderModel,
                             this._gridHandler.ColumnBehavior);
 
-            this.grdSteps[0, 8] = new SourceGrid2.Cells.Real.Header(
+            this.grdSteps[0, (int)PtnEditGrd.shuffle] = new SourceGrid2.Cells.Real.Header(
                             AppUtil.GetMessage("ID_PATTERN_SHUFFLE"),
                             this._gridHandler.ColHeaderModel,
                             this._gridHandler.ColumnBehavior);
 
-            this.grdSteps[0, 6] = new SourceGrid2.Cells.Real.Header(
+            this.grdSteps[0, (int)PtnEditGrd.volume] = new SourceGrid2.Cells.Real.Header(
                             AppUtil.GetMessage("ID_PATTERN_VOLUME"),
                             this._gridHandler.ColHeaderModel,
                             this._gridHandler.ColumnBehavior);
 
-            this.grdSteps[0, 9] = new SourceGrid2.Cells.Real.Header(
+            this.grdSteps[0, (int)PtnEditGrd.arrObjectRef] = new SourceGrid2.Cells.Real.Header(
                             "",
                             this._gridHandler.ColHeaderModel,
                             this._gridHandler.ColumnBehavior);
 
-            this.grdSteps[0, 10] = new SourceGrid2.Cells.Real.Header(
+            this.grdSteps[0, (int)PtnEditGrd.overlap] = new SourceGrid2.Cells.Real.Header(
                             "",
                             this._gridHandler.ColHeaderModel,
                             this._gridHandler.ColumnBehavior);
@@ -1430,59 +1430,59 @@ namespace TORNEVAN
 				this.grdSteps.Rows.Insert(pos);
 			}
 
-            this.grdSteps[pos, 0] = new SourceGrid2.Cells.Real.Header(pos,
+            this.grdSteps[pos, (int)PtnEditGrd.stepNo] = new SourceGrid2.Cells.Real.Header(pos,
                                              this._gridHandler.RowHeaderModel, this._gridHandler.FixedModel);
-            this.grdSteps[pos, 0].Behaviors.Add(this._gridHandler);
+            this.grdSteps[pos, (int)PtnEditGrd.stepNo].Behaviors.Add(this._gridHandler);
 
-            grdSteps[pos, 1] = new SourceGrid2.Cells.Real.Link(AppUtil.GetMessage("ID_PATTERN_EDIT_LINK"));
+            grdSteps[pos, (int)PtnEditGrd.EditLink] = new SourceGrid2.Cells.Real.Link(AppUtil.GetMessage("ID_PATTERN_EDIT_LINK"));
 
-            grdSteps[pos, 1].Behaviors.Add(_gridHandler);
-			((SourceGrid2.Cells.Real.Link)(grdSteps[pos, 1])).Click += new SourceGrid2.PositionEventHandler(this.LblPatternStepEdit_Clicked);
-			grdSteps[pos, 2] = new SourceGrid2.Cells.Real.Cell(theStep.StartTime);
-			grdSteps[pos, 2].Behaviors.Add(this._gridHandler);
+            grdSteps[pos, (int)PtnEditGrd.EditLink].Behaviors.Add(_gridHandler);
+			((SourceGrid2.Cells.Real.Link)(grdSteps[pos, (int)PtnEditGrd.EditLink])).Click += new SourceGrid2.PositionEventHandler(this.LblPatternStepEdit_Clicked);
+			grdSteps[pos, (int)PtnEditGrd.startTime] = new SourceGrid2.Cells.Real.Cell(theStep.StartTime);
+			grdSteps[pos, (int)PtnEditGrd.startTime].Behaviors.Add(this._gridHandler);
             if (theStep.StoreEndTime)
             {
-                grdSteps[pos, 3] = new SourceGrid2.Cells.Real.Cell(theStep.EndTime);
-				grdSteps[pos, 5] = new SourceGrid2.Cells.Real.Cell(string.Empty);
+                grdSteps[pos, (int)PtnEditGrd.endTime] = new SourceGrid2.Cells.Real.Cell(theStep.EndTime);
+				grdSteps[pos, (int)PtnEditGrd.replayCount] = new SourceGrid2.Cells.Real.Cell(string.Empty);
             }
             else
             {
-                grdSteps[pos, 3] = new SourceGrid2.Cells.Real.Cell(string.Empty);
-				grdSteps[pos, 5] = new SourceGrid2.Cells.Real.Cell(theStep.ReplayCnt);
+                grdSteps[pos, (int)PtnEditGrd.endTime] = new SourceGrid2.Cells.Real.Cell(string.Empty);
+				grdSteps[pos, (int)PtnEditGrd.replayCount] = new SourceGrid2.Cells.Real.Cell(theStep.ReplayCnt);
             }
-			grdSteps[pos, 5].Behaviors.Add(_gridHandler);
-            grdSteps[pos, 3].Behaviors.Add(this._gridHandler);
+			grdSteps[pos, (int)PtnEditGrd.replayCount].Behaviors.Add(_gridHandler);
+            grdSteps[pos, (int)PtnEditGrd.endTime].Behaviors.Add(this._gridHandler);
 
-			grdSteps[pos, 7] = new SourceGrid2.Cells.Real.Cell(theStep.RepeatInterval);
-			grdSteps[pos, 7].Behaviors.Add(_gridHandler);
-            grdSteps[pos, 4] = new SourceGrid2.Cells.Real.Cell(theStep.Activation);
-			grdSteps[pos, 4].Behaviors.Add(this._gridHandler);			
+			grdSteps[pos, (int)PtnEditGrd.repeatInterval] = new SourceGrid2.Cells.Real.Cell(theStep.RepeatInterval);
+			grdSteps[pos, (int)PtnEditGrd.repeatInterval].Behaviors.Add(_gridHandler);
+            grdSteps[pos, (int)PtnEditGrd.activation] = new SourceGrid2.Cells.Real.Cell(theStep.Activation);
+			grdSteps[pos, (int)PtnEditGrd.activation].Behaviors.Add(this._gridHandler);			
 			
 			if (ExtractActivationType(theStep.Activation) == ActivationType.Relay)
 			{
-				grdSteps[pos, 8] = new SourceGrid2.Cells.Real.Cell(string.Empty);
+				grdSteps[pos, (int)PtnEditGrd.shuffle] = new SourceGrid2.Cells.Real.Cell(string.Empty);
 			}
 			else
 			{
 				if (theStep.Shuffle == null)
 				{
-					grdSteps[pos, 8] = new SourceGrid2.Cells.Real.Cell(string.Empty);
+					grdSteps[pos, (int)PtnEditGrd.shuffle] = new SourceGrid2.Cells.Real.Cell(string.Empty);
 				}
 				else if (theStep.Shuffle.Length == 0)
 				{				
-					grdSteps[pos, 8] = new SourceGrid2.Cells.Real.Cell(string.Empty);
+					grdSteps[pos, (int)PtnEditGrd.shuffle] = new SourceGrid2.Cells.Real.Cell(string.Empty);
 				}					
 				else if (theStep.Shuffle.CompareTo(Pattern.ShuffleOff) == 0)
-					grdSteps[pos, 8] = new SourceGrid2.Cells.Real.Cell(AppUtil.GetMessage("ID_PATTERN_SHUFFLE_OFF"));
+					grdSteps[pos, (int)PtnEditGrd.shuffle] = new SourceGrid2.Cells.Real.Cell(AppUtil.GetMessage("ID_PATTERN_SHUFFLE_OFF"));
 				else
-					grdSteps[pos, 8] = new SourceGrid2.Cells.Real.Cell(AppUtil.GetMessage("ID_PATTERN_SHUFFLE_ON"));
+					grdSteps[pos, (int)PtnEditGrd.shuffle] = new SourceGrid2.Cells.Real.Cell(AppUtil.GetMessage("ID_PATTERN_SHUFFLE_ON"));
 			}
-			grdSteps[pos, 8].Behaviors.Add(this._gridHandler);
-			grdSteps[pos, 6] = new SourceGrid2.Cells.Real.Cell(theStep.Volume);
-			grdSteps[pos, 6].Behaviors.Add(this._gridHandler);
+			grdSteps[pos, (int)PtnEditGrd.shuffle].Behaviors.Add(this._gridHandler);
+			grdSteps[pos, (int)PtnEditGrd.volume] = new SourceGrid2.Cells.Real.Cell(theStep.Volume);
+			grdSteps[pos, (int)PtnEditGrd.volume].Behaviors.Add(this._gridHandler);
 
-            grdSteps[pos, 9] = new SourceGrid2.Cells.Real.Cell(theStep);
-            grdSteps[pos, 10] = new SourceGrid2.Cells.Real.Cell(false);
+            grdSteps[pos, (int)PtnEditGrd.arrObjectRef] = new SourceGrid2.Cells.Real.Cell(theStep);
+            grdSteps[pos, (int)PtnEditGrd.overlap] = new SourceGrid2.Cells.Real.Cell(false);
 			theStep.RowRef = this.grdSteps.Rows[pos];
         }
 
@@ -1543,7 +1543,7 @@ namespace TORNEVAN
 			string[] make_line = new string[Pattern.MakeFields];
 			for (int ctr = 1; ctr < this.grdSteps.RowsCount; ctr++)
 			{
-				string activation = this.grdSteps[ctr, 4].DisplayText;
+				string activation = this.grdSteps[ctr, (int)PtnEditGrd.activation].DisplayText;
 				if (activation.Length == 0)
 					continue;
 				string quote = string.Empty;
@@ -1552,30 +1552,30 @@ namespace TORNEVAN
 				if (ExtractActivationType(activation) == ActivationType.Relay)
 				{
 					make_line[2] = activation;
-					make_line[0] = string.Format("{0}{1}", quote, this.grdSteps[ctr, 2].DisplayText);
-					make_line[1] = string.Format("{0}{1}", quote, this.grdSteps[ctr, 3].DisplayText);
+					make_line[0] = string.Format("{0}{1}", quote, this.grdSteps[ctr, (int)PtnEditGrd.startTime].DisplayText);
+					make_line[1] = string.Format("{0}{1}", quote, this.grdSteps[ctr, (int)PtnEditGrd.endTime].DisplayText);
 					csvFile.Add(make_line);
 				}
 				else
 				{
 					cm_line[2] = activation;
-					cm_line[0] = string.Format("{0}{1}", quote, this.grdSteps[ctr, 2].DisplayText);
+					cm_line[0] = string.Format("{0}{1}", quote, this.grdSteps[ctr, (int)PtnEditGrd.startTime].DisplayText);
 					cm_line[1] = string.Empty;
-					if (this.grdSteps[ctr, 3].DisplayText.Length > 0)
-						cm_line[1] = string.Format("{0}{1}", quote, this.grdSteps[ctr, 3].DisplayText);
+					if (this.grdSteps[ctr, (int)PtnEditGrd.endTime].DisplayText.Length > 0)
+						cm_line[1] = string.Format("{0}{1}", quote, this.grdSteps[ctr, (int)PtnEditGrd.endTime].DisplayText);
                     string replay = string.Empty;
-                    if (this.grdSteps[ctr, 5].DisplayText.Length != 0)
-                         replay = this.grdSteps[ctr, 5].DisplayText;     
+                    if (this.grdSteps[ctr, (int)PtnEditGrd.replayCount].DisplayText.Length != 0)
+                         replay = this.grdSteps[ctr, (int)PtnEditGrd.replayCount].DisplayText;     
 					cm_line[3] = replay;
-					cm_line[4] = string.Copy(this.grdSteps[ctr, 6].DisplayText);
+					cm_line[4] = string.Copy(this.grdSteps[ctr, (int)PtnEditGrd.volume].DisplayText);
 					string repInt = string.Empty;
-					if (this.grdSteps[ctr, 7].DisplayText.Length > 0)
-						repInt = string.Format("{0}{1}", quote, this.grdSteps[ctr, 7].DisplayText);
+					if (this.grdSteps[ctr, (int)PtnEditGrd.repeatInterval].DisplayText.Length > 0)
+						repInt = string.Format("{0}{1}", quote, this.grdSteps[ctr, (int)PtnEditGrd.repeatInterval].DisplayText);
 					cm_line[5] = repInt;
 					string shuffle = string.Empty;
 					if (ExtractActivationType(activation) == ActivationType.Bgm)
 					{
-						if (this.grdSteps[ctr, 8].DisplayText ==
+						if (this.grdSteps[ctr, (int)PtnEditGrd.shuffle].DisplayText ==
 							AppUtil.GetMessage("ID_PATTERN_SHUFFLE_ON"))
 							shuffle = AppUtil.GetMessage("ID_PATTERN_SHUFFLE_ON");
 						else
@@ -1623,7 +1623,7 @@ namespace TORNEVAN
 			bool retVal = true;
 			for (int ctr = 1; ctr < this.grdSteps.RowsCount; ctr++)
 			{
-				if (this.grdSteps[ctr, 4].DisplayText.Length > 0)
+				if (this.grdSteps[ctr, (int)PtnEditGrd.activation].DisplayText.Length > 0)
 				{
 					retVal = false;
 					break;
@@ -2044,7 +2044,7 @@ namespace TORNEVAN
 			makeCount = 0;
 			for (int ctr = 1; ctr < this.grdSteps.RowsCount; ctr++)
 			{
-				string activationType = this.grdSteps[ctr, 4].DisplayText;
+				string activationType = this.grdSteps[ctr, (int)PtnEditGrd.activation].DisplayText;
 				if (activationType == null)	continue;
 				if (activationType.Length == 0)	continue;
                 ActivationType type = this.ExtractActivationType(activationType);
@@ -2444,7 +2444,7 @@ namespace TORNEVAN
 		{
             if (row < this.grdSteps.RowsCount && row > 0)
             {
-                Object val = this.grdSteps[row, 10].Value;
+                Object val = this.grdSteps[row, (int)PtnEditGrd.overlap].Value;
                 if (val != null)
                     return Convert.ToBoolean(val);
             }
@@ -2454,7 +2454,7 @@ namespace TORNEVAN
 		private void SetOverlapStatus(int row, bool overlapStatus)
 		{
             if (row < this.grdSteps.RowsCount && row > 0)
-                this.grdSteps[row, 10].Value = overlapStatus;
+                this.grdSteps[row, (int)PtnEditGrd.overlap].Value = overlapStatus;
 		}
 
 		// Updates current overlapping steps references for theStep
@@ -2581,18 +2581,18 @@ namespace TORNEVAN
             this.OverlappedStepsCnt = 0;
 			for (int ctr = 1; ctr < this.grdSteps.RowsCount; ctr++)
 			{
-                Object val = this.grdSteps[ctr, 10].Value;
+                Object val = this.grdSteps[ctr, (int)PtnEditGrd.overlap].Value;
                 if (val != null)
                 {
                     if (val.Equals(true))
                     {
-                        this.grdSteps[ctr, 2].VisualModel = BlinkModel;
-                        this.grdSteps[ctr, 3].VisualModel = BlinkModel;
-                        this.grdSteps[ctr, 4].VisualModel = BlinkModel;
-						this.grdSteps[ctr, 5].VisualModel = BlinkModel;
-                        this.grdSteps[ctr, 6].VisualModel = BlinkModel;
-						this.grdSteps[ctr, 7].VisualModel = BlinkModel;
-                        this.grdSteps[ctr, 8].VisualModel = BlinkModel;
+                        this.grdSteps[ctr, (int)PtnEditGrd.startTime].VisualModel = BlinkModel;
+                        this.grdSteps[ctr, (int)PtnEditGrd.endTime].VisualModel = BlinkModel;
+                        this.grdSteps[ctr, (int)PtnEditGrd.activation].VisualModel = BlinkModel;
+						this.grdSteps[ctr, (int)PtnEditGrd.replayCount].VisualModel = BlinkModel;
+                        this.grdSteps[ctr, (int)PtnEditGrd.volume].VisualModel = BlinkModel;
+						this.grdSteps[ctr, (int)PtnEditGrd.repeatInterval].VisualModel = BlinkModel;
+                        this.grdSteps[ctr, (int)PtnEditGrd.shuffle].VisualModel = BlinkModel;
                         OverlappedStepsCnt = 1;
                     }
                     else
@@ -2636,7 +2636,7 @@ namespace TORNEVAN
             PatternOverlappedStepCnt = 0;
             for (int ctr = 1; ctr < this.grdSteps.RowsCount; ctr++)
             {
-                Object val = this.grdSteps[ctr, 10].Value;
+                Object val = this.grdSteps[ctr, (int)PtnEditGrd.overlap].Value;
                 if (val != null)
                     SetOverlapStatus(ctr, false);
             }
@@ -2829,7 +2829,7 @@ namespace TORNEVAN
 		private bool IsEmptyStep(int rowIndex)
 		{
 			bool IsEmpty = false;
-			if (this.grdSteps[rowIndex, 4].DisplayText.Length == 0)
+			if (this.grdSteps[rowIndex, (int)PtnEditGrd.activation].DisplayText.Length == 0)
 			{
 				IsEmpty = true;
 			}
@@ -2843,10 +2843,10 @@ namespace TORNEVAN
 			this.ClipBoard.Clear();
             foreach (SourceGrid2.RowInfo row in grdSteps.Selection.SelectedRows)
             {
-				string activation = grdSteps[row.Index, 4].DisplayText;
+				string activation = grdSteps[row.Index, (int)PtnEditGrd.activation].DisplayText;
 				if (activation.Length == 0) continue;
 
-				ClipBoard.Add(new StepData((StepData)grdSteps[row.Index, 9].Value));
+				ClipBoard.Add(new StepData((StepData)grdSteps[row.Index, (int)PtnEditGrd.arrObjectRef].Value));
             }
 			this.UpdatePasteStatus();
         }
@@ -2883,10 +2883,10 @@ namespace TORNEVAN
 								MessageBoxIcon.Warning);
 							break;
 						}
-						if (grdSteps[startRow, 4].DisplayText.Length != 0)
+						if (grdSteps[startRow, (int)PtnEditGrd.activation].DisplayText.Length != 0)
 						{
 							if ((this.grdSteps.RowsCount > Pattern.MaxStepsInOnePattern) &&
-								(grdSteps[this.grdSteps.RowsCount - 1, 4].DisplayText.Length == 0))
+								(grdSteps[this.grdSteps.RowsCount - 1, (int)PtnEditGrd.activation].DisplayText.Length == 0))
 							{
 								grdSteps.Rows.Remove(grdSteps.RowsCount - 1);
 							}
@@ -2918,10 +2918,10 @@ namespace TORNEVAN
 								this._gridHandler.CreateBlankRow(startRow);
 							}
 						}
-						else if ((grdSteps[startRow, 4].DisplayText.Length != 0) ||
-								(grdSteps[startRow, 2].DisplayText.Length != 0) ||
-								(grdSteps[startRow, 3].DisplayText.Length != 0) ||
-								(grdSteps[startRow, 5].DisplayText.Length != 0))
+						else if ((grdSteps[startRow, (int)PtnEditGrd.activation].DisplayText.Length != 0) ||
+								(grdSteps[startRow, (int)PtnEditGrd.startTime].DisplayText.Length != 0) ||
+								(grdSteps[startRow, (int)PtnEditGrd.endTime].DisplayText.Length != 0) ||
+								(grdSteps[startRow, (int)PtnEditGrd.replayCount].DisplayText.Length != 0))
 						{
 							this._gridHandler.CreateBlankRow(startRow);
 						}
@@ -3470,7 +3470,7 @@ namespace TORNEVAN
 		{
 			for (int ctr = 1; ctr < this.grdSteps.RowsCount; ctr++)
 			{
-				if (this.grdSteps[ctr, 4].DisplayText.CompareTo(activation) == 0)
+				if (this.grdSteps[ctr, (int)PtnEditGrd.activation].DisplayText.CompareTo(activation) == 0)
 				{
                     object step = grdSteps[ctr, (int)PtnEditGrd.arrObjectRef].Value;
                     if (step != null)

@@ -146,7 +146,7 @@ namespace TORNEVAN
             // A double-click on the column 1 cell is ignored while it still shows the link text;
             // anywhere else the step at that row is opened. RefPatternEdit must be set before this
             // runs.
-            if (e.Position.Column == 1)
+            if (e.Position.Column == (int)PtnEditGrd.EditLink)
                 if (_refGrdSteps[e.Position.Row, e.Position.Column].DisplayText == AppUtil.GetMessage("ID_PATTERN_EDIT_LINK"))
                     return;
 
@@ -194,15 +194,15 @@ namespace TORNEVAN
 
             // Renumbers the header so it matches the row's current position after inserts or
             // deletes.
-            _refGrdSteps[row, 0].Value = row;
-            _refGrdSteps[row, 1].VisualModel = NormalEditModel;
-            _refGrdSteps[row, 2].VisualModel = NormalModel;
-            _refGrdSteps[row, 3].VisualModel = NormalModel;
-            _refGrdSteps[row, 4].VisualModel = NormalModel;
-            _refGrdSteps[row, 5].VisualModel = NormalModel;
-            _refGrdSteps[row, 6].VisualModel = NormalModel;
-            _refGrdSteps[row, 7].VisualModel = NormalModel;
-            _refGrdSteps[row, 8].VisualModel = NormalModel;
+            _refGrdSteps[row, (int)PtnEditGrd.stepNo].Value = row;
+            _refGrdSteps[row, (int)PtnEditGrd.EditLink].VisualModel = NormalEditModel;
+            _refGrdSteps[row, (int)PtnEditGrd.startTime].VisualModel = NormalModel;
+            _refGrdSteps[row, (int)PtnEditGrd.endTime].VisualModel = NormalModel;
+            _refGrdSteps[row, (int)PtnEditGrd.activation].VisualModel = NormalModel;
+            _refGrdSteps[row, (int)PtnEditGrd.replayCount].VisualModel = NormalModel;
+            _refGrdSteps[row, (int)PtnEditGrd.volume].VisualModel = NormalModel;
+            _refGrdSteps[row, (int)PtnEditGrd.repeatInterval].VisualModel = NormalModel;
+            _refGrdSteps[row, (int)PtnEditGrd.shuffle].VisualModel = NormalModel;
 
         }
         public void CreateBlankRow(int rowPos)
@@ -233,45 +233,45 @@ namespace TORNEVAN
             // Insertion shifts later rows down, so row headers below rowPos keep their old numbers
             // until SetVisualProperties or UpdateView rewrites column 0.
             _refGrdSteps.Rows.Insert(rowPos);
-            _refGrdSteps[rowPos, 0] = new SourceGrid2.Cells.Real.Header(rowPos, RowHeaderModel, FixedModel);
+            _refGrdSteps[rowPos, (int)PtnEditGrd.stepNo] = new SourceGrid2.Cells.Real.Header(rowPos, RowHeaderModel, FixedModel);
             // Every cell gets this object as a behavior so double-click and Ctrl+Home/Ctrl+End
             // work from any column of the new row.
-            _refGrdSteps[rowPos, 0].Behaviors.Add(this);
+            _refGrdSteps[rowPos, (int)PtnEditGrd.stepNo].Behaviors.Add(this);
 
             PatternClock cl = new PatternClock(0, 0, 0);
 
-            _refGrdSteps[rowPos, 2] = new SourceGrid2.Cells.Real.Cell("");
-            _refGrdSteps[rowPos, 2].Behaviors.Add(this);
+            _refGrdSteps[rowPos, (int)PtnEditGrd.startTime] = new SourceGrid2.Cells.Real.Cell("");
+            _refGrdSteps[rowPos, (int)PtnEditGrd.startTime].Behaviors.Add(this);
 
-            _refGrdSteps[rowPos, 3] = new SourceGrid2.Cells.Real.Cell("");
-            _refGrdSteps[rowPos, 3].Behaviors.Add(this);
+            _refGrdSteps[rowPos, (int)PtnEditGrd.endTime] = new SourceGrid2.Cells.Real.Cell("");
+            _refGrdSteps[rowPos, (int)PtnEditGrd.endTime].Behaviors.Add(this);
 
-            _refGrdSteps[rowPos, 4] = new SourceGrid2.Cells.Real.Cell("");
-            _refGrdSteps[rowPos, 4].Behaviors.Add(this);
+            _refGrdSteps[rowPos, (int)PtnEditGrd.activation] = new SourceGrid2.Cells.Real.Cell("");
+            _refGrdSteps[rowPos, (int)PtnEditGrd.activation].Behaviors.Add(this);
 
-            _refGrdSteps[rowPos, 5] = new SourceGrid2.Cells.Real.Cell("");
-            _refGrdSteps[rowPos, 5].Behaviors.Add(this);
+            _refGrdSteps[rowPos, (int)PtnEditGrd.replayCount] = new SourceGrid2.Cells.Real.Cell("");
+            _refGrdSteps[rowPos, (int)PtnEditGrd.replayCount].Behaviors.Add(this);
 
-            _refGrdSteps[rowPos, 6] = new SourceGrid2.Cells.Real.Cell("");
-            _refGrdSteps[rowPos, 6].Behaviors.Add(this);
+            _refGrdSteps[rowPos, (int)PtnEditGrd.volume] = new SourceGrid2.Cells.Real.Cell("");
+            _refGrdSteps[rowPos, (int)PtnEditGrd.volume].Behaviors.Add(this);
 
-            _refGrdSteps[rowPos, 7] = new SourceGrid2.Cells.Real.Cell("");
-            _refGrdSteps[rowPos, 7].Behaviors.Add(this);
+            _refGrdSteps[rowPos, (int)PtnEditGrd.repeatInterval] = new SourceGrid2.Cells.Real.Cell("");
+            _refGrdSteps[rowPos, (int)PtnEditGrd.repeatInterval].Behaviors.Add(this);
 
-            _refGrdSteps[rowPos, 8] = new SourceGrid2.Cells.Real.Cell("");
-            _refGrdSteps[rowPos, 8].Behaviors.Add(this);
+            _refGrdSteps[rowPos, (int)PtnEditGrd.shuffle] = new SourceGrid2.Cells.Real.Cell("");
+            _refGrdSteps[rowPos, (int)PtnEditGrd.shuffle].Behaviors.Add(this);
 
             // Column 1 is a link cell; OnDoubleClick compares its text with the
             // ID_PATTERN_EDIT_LINK message to decide whether to open the step.
-            _refGrdSteps[rowPos, 1] = new SourceGrid2.Cells.Real.Link("");
-            _refGrdSteps[rowPos, 1].Behaviors.Add(this);
+            _refGrdSteps[rowPos, (int)PtnEditGrd.EditLink] = new SourceGrid2.Cells.Real.Link("");
+            _refGrdSteps[rowPos, (int)PtnEditGrd.EditLink].Behaviors.Add(this);
 
             // Column 9 starts with a null value and column 10 with the text of false, not a bool.
-            _refGrdSteps[rowPos, 9] = new SourceGrid2.Cells.Real.Cell(null);
-            _refGrdSteps[rowPos, 9].Behaviors.Add(this);
+            _refGrdSteps[rowPos, (int)PtnEditGrd.arrObjectRef] = new SourceGrid2.Cells.Real.Cell(null);
+            _refGrdSteps[rowPos, (int)PtnEditGrd.arrObjectRef].Behaviors.Add(this);
 
-            _refGrdSteps[rowPos, 10] = new SourceGrid2.Cells.Real.Cell(false.ToString());
-            _refGrdSteps[rowPos, 10].Behaviors.Add(this);
+            _refGrdSteps[rowPos, (int)PtnEditGrd.overlap] = new SourceGrid2.Cells.Real.Cell(false.ToString());
+            _refGrdSteps[rowPos, (int)PtnEditGrd.overlap].Behaviors.Add(this);
         }
         #endregion
 
