@@ -59,7 +59,7 @@ namespace TORNEVAN
                 // avoid multi-selection in browse sound for cm grid
                 if (_originalCmRef.OriginalCmGrid.Selection.Count > 1) return;
 
-                #region Cell selection improvement start
+                #region Cell selection
                 try
                 {
                     // prevRow can point at a row the grid has since removed; reading its Index may
@@ -110,7 +110,7 @@ namespace TORNEVAN
                     prevRow = _originalCmRef.OriginalCmGrid.Rows[e.Position.Row];
 
                 }
-                #endregion cell selection improvement end
+                #endregion Cell selection
 
                 _originalCmRef.VisualProperties4.TextAlignment = System.Drawing.ContentAlignment.MiddleRight;
                 _originalCmRef.VisualProperties4.Font = new Font(FontFamily.GenericSansSerif, 8f, FontStyle.Underline);
@@ -622,16 +622,16 @@ namespace TORNEVAN
         #endregion member variables
         #region interfaces
         /// <param name="sTime"></param>
-        /// <param name="nTime"></param>
+        /// <param name="eTime"></param>
         /// <param name="act"></param>
         /// <param name="repCnt"></param>
         /// <param name="vol"></param>
-        public StepData(string sTime, string nTime, string act, string repCnt, string shuffle, string repInt, string vol, PatternClock sTimeClk,
-            PatternClock nTimeClk, ref SourceGrid2.RowInfo rowInfo, ArrayList prevOverlapsRef, ArrayList nextOverlapsRef, ArrayList currOverlapsRef, bool storeEndTime)
+        public StepData(string sTime, string eTime, string act, string repCnt, string shuffle, string repInt, string vol, PatternClock sTimeClk,
+            PatternClock eTimeClk, ref SourceGrid2.RowInfo rowInfo, ArrayList prevOverlapsRef, ArrayList nextOverlapsRef, ArrayList currOverlapsRef, bool storeEndTime)
         {
             #region initialization
             StartTime = sTime;
-            EndTime = nTime;
+            EndTime = eTime;
             Activation = act;
             ReplayCnt = repCnt;
             Volume = vol;
@@ -643,9 +643,9 @@ namespace TORNEVAN
                 StartTimeClk = new PatternClock(sTimeClk);
             }
 
-            if (nTimeClk != null)
+            if (eTimeClk != null)
             {
-                EndTimeClk = new PatternClock(nTimeClk);
+                EndTimeClk = new PatternClock(eTimeClk);
             }
             // The row reference stays shared with the grid; it is not copied.
             RowRef = rowInfo;
