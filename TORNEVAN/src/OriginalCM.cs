@@ -2685,21 +2685,21 @@ namespace TORNEVAN
 			// 100 = 246.
 			if(grdOriginalCM.Rows[1].Height * grdOriginalCM.RowsCount < grdOriginalCM.Height)
 			{
-				grdOriginalCM.Columns[1].Width = (int)(((grdOriginalCM.Width) - (40 + 13)) * 45 / 100);
-				grdOriginalCM.Columns[2].Width = (int)(((grdOriginalCM.Width) - (40 + 13)) * 12 / 100);
-				grdOriginalCM.Columns[3].Width = (int)(((grdOriginalCM.Width) - (40 + 13)) * 20 / 100);
-				grdOriginalCM.Columns[4].Width = (int)(((grdOriginalCM.Width) - (40 + 13)) * 26 / 100);
-				grdOriginalCM.Columns[5].Width = (int)(((grdOriginalCM.Width) - (40 + 13)) * 32 / 100 );
-				grdOriginalCM.Columns[6].Width = (int)(((grdOriginalCM.Width) - (40 + 13)) * 23 / 100 );
+				grdOriginalCM.Columns[1].Width = ((grdOriginalCM.Width) - (40 + 13)) * 45 / 100;
+				grdOriginalCM.Columns[2].Width = ((grdOriginalCM.Width) - (40 + 13)) * 12 / 100;
+				grdOriginalCM.Columns[3].Width = ((grdOriginalCM.Width) - (40 + 13)) * 20 / 100;
+				grdOriginalCM.Columns[4].Width = ((grdOriginalCM.Width) - (40 + 13)) * 26 / 100;
+				grdOriginalCM.Columns[5].Width = ((grdOriginalCM.Width) - (40 + 13)) * 32 / 100;
+				grdOriginalCM.Columns[6].Width = ((grdOriginalCM.Width) - (40 + 13)) * 23 / 100;
 			}
 			else
 			{
-				grdOriginalCM.Columns[1].Width = (int)(((grdOriginalCM.Width) - (40 + 33)) * 45 / 100);
-				grdOriginalCM.Columns[2].Width = (int)(((grdOriginalCM.Width) - (40 + 33)) * 12 / 100);
-				grdOriginalCM.Columns[3].Width = (int)(((grdOriginalCM.Width) - (40 + 33)) * 20 / 100);
-				grdOriginalCM.Columns[4].Width = (int)(((grdOriginalCM.Width) - (40 + 33)) * 26 / 100);
-				grdOriginalCM.Columns[5].Width = (int)(((grdOriginalCM.Width) - (40 + 33)) * 32 / 100 );
-				grdOriginalCM.Columns[6].Width = (int)(((grdOriginalCM.Width) - (40 + 33)) * 23 / 100 );
+				grdOriginalCM.Columns[1].Width = ((grdOriginalCM.Width) - (40 + 33)) * 45 / 100;
+				grdOriginalCM.Columns[2].Width = ((grdOriginalCM.Width) - (40 + 33)) * 12 / 100;
+				grdOriginalCM.Columns[3].Width = ((grdOriginalCM.Width) - (40 + 33)) * 20 / 100;
+				grdOriginalCM.Columns[4].Width = ((grdOriginalCM.Width) - (40 + 33)) * 26 / 100;
+				grdOriginalCM.Columns[5].Width = ((grdOriginalCM.Width) - (40 + 33)) * 32 / 100;
+				grdOriginalCM.Columns[6].Width = ((grdOriginalCM.Width) - (40 + 33)) * 23 / 100;
 			}
 		}
 
@@ -2710,10 +2710,10 @@ namespace TORNEVAN
 		{
 			// The slot grid uses the same kind of split, with 69 pixels taken off before the
 			// percentages are applied.
-			grdDeviceCM.Columns[1].Width = (int)(((grdDeviceCM.Width) - (60 + 9)) * 56 / 100);
-			grdDeviceCM.Columns[2].Width = (int)(((grdDeviceCM.Width) - (60 + 9)) * 25 / 100);
-			grdDeviceCM.Columns[3].Width = (int)(((grdDeviceCM.Width) - (60 + 9)) * 36 / 100);
-			grdDeviceCM.Columns[4].Width = (int)(((grdDeviceCM.Width) - (60 + 9)) * 23 / 100 );
+			grdDeviceCM.Columns[1].Width = ((grdDeviceCM.Width) - (60 + 9)) * 56 / 100;
+			grdDeviceCM.Columns[2].Width = ((grdDeviceCM.Width) - (60 + 9)) * 25 / 100;
+			grdDeviceCM.Columns[3].Width = ((grdDeviceCM.Width) - (60 + 9)) * 36 / 100;
+			grdDeviceCM.Columns[4].Width = ((grdDeviceCM.Width) - (60 + 9)) * 23 / 100;
 		}
 		#endregion
 		/// <summary>
@@ -3086,7 +3086,7 @@ namespace TORNEVAN
 			{
 				// Row 0 is the header, so grid row 5 reads array index 4. Values are stored as
 				// strings and parsed back to the column's type with the invariant culture.
-				string s = (string)(m_Rows.GetValue(p_Position.Row - this.Grid.FixedRows)).ToString();
+				string s = m_Rows.GetValue(p_Position.Row - this.Grid.FixedRows).ToString();
 				if (m_Type == typeof(string))
 				{
 					return s;
