@@ -315,7 +315,7 @@ namespace FileManager
 					// An existing category is emptied key by key before the new values are
 					// written, so no value from the previous type survives. A category that did
 					// not exist is added first and then receives the values.
-					string[] keys = _bExist ? Keys.GetKeys(categoryName) : new string[0];
+					string[] keys = Keys.GetKeys(categoryName);
 					for(int i = 0; i < keys.Length; i++) 
 					{
 						Keys.DeleteValue(categoryName, keys[i]);

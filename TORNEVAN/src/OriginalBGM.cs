@@ -2658,7 +2658,6 @@ namespace TORNEVAN
 			if(_bgmDialogInitialDir != string.Empty)
 			{
 				dialog.InitialDirectory = _bgmDialogInitialDir;
-				dialog.RestoreDirectory = true ;
 			}
 			if(DialogResult.Cancel == dialog.ShowDialog())
 			{

@@ -2839,7 +2839,6 @@ namespace TORNEVAN
             if (_cmDialogInitialDir != string.Empty)
             {
                 dlg.InitialDirectory = _cmDialogInitialDir;
-                dlg.RestoreDirectory = true;
             }
             if (DialogResult.Cancel == dlg.ShowDialog())
             {
