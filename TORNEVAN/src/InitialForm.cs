@@ -446,7 +446,8 @@ namespace TORNEVAN
 
         try
         {
-          pf.Open(fileinfo.FullName);
+          if(!pf.Open(fileinfo.FullName))
+            continue;
         }
         catch (FileException fe)
         {

@@ -279,6 +279,7 @@ namespace TORNEVAN
 			bool playlist = type == "ID_STG_PL_REP";
 			bool chime = type == "ID_STG_CHIME";
 
+			Enable(cboVolume, playlist || chime, null);
 			cboName.Items.Clear();
 			if(chime)
 			{
@@ -323,7 +324,6 @@ namespace TORNEVAN
 				Select(cboName, PRName, cboName.Items[0].ToString());
 			}
 
-			Enable(cboVolume, playlist || chime, null);
 			Enable(cboMode, type == "ID_STG_PTN", AppUtil.GetMessage("ID_STG_DAY"));
 			Enable(cboRepFreq, playlist, AppUtil.GetMessage("ID_STG_ENDLESS"));
 			Enable(cboShuffle, playlist, AppUtil.GetMessage("ID_STG_OFF"));

@@ -96,11 +96,16 @@ namespace TORNEVAN.Tests
 				Assert.Equal("p1", form.GetActiveProject().GetProjectFile().ProjectName);
 				ProgramHost.Call(grid, "OnMouseMove", new MouseEventArgs(MouseButtons.None, 0, grid.Columns[0].Width + 5, grid.Rows[0].Height * row + 5, 0));
 
-				// Delete removes p1's folder.
+				// Delete removes p1's folder; a folder whose .prj is no project is not listed and stays.
+				string other = Path.Combine(ProgramHost.WorkDir, "other");
+				Directory.CreateDirectory(other);
+				File.WriteAllText(Path.Combine(other, "other.prj"), "<other/>");
 				initial = CloseAndSelect(form, "p1", out grid, out row);
+				Assert.Equal(3, grid.RowsCount);
 				ProgramHost.Answer(() => ProgramHost.Click(initial, "mnuDel"), DialogResult.Yes);
 				Assert.False(Directory.Exists(Path.Combine(ProgramHost.WorkDir, "p1")));
 				Assert.True(File.Exists(p2));
+				Assert.True(Directory.Exists(other));
 			}
 			finally
 			{

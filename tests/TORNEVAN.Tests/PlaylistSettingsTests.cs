@@ -25,14 +25,17 @@ namespace TORNEVAN.Tests
 			((SourceGrid2.Cells.Virtual.CellVirtual)grid[row, 1]).EndEdit(false);
 		}
 
-		// Opens the start-number dialog of a key row through the page's Edit menu and picks a type.
-		static void Assign(Settings page, string grid, int row, string typeId)
+		// Opens the start-number dialog of a key row through the page's Edit menu and picks the types in turn.
+		static void Assign(Settings page, string grid, int row, params string[] typeIds)
 		{
 			ProgramHost.Field<GridVirtual>(page, grid).SetFocusCell(new Position(row, 2));
 			ProgramHost.Answer(() => ProgramHost.Click(page, grid == "grdControlInput" ? "mnuCIPEdit" : "mnuFKEdit"), DialogResult.OK, d =>
 			{
 				ComboBox type = ProgramHost.Field<ComboBox>(d, "cboType");
-				type.SelectedIndex = type.FindStringExact(AppUtil.GetMessage(typeId));
+				foreach (string typeId in typeIds)
+				{
+					type.SelectedIndex = type.FindStringExact(AppUtil.GetMessage(typeId));
+				}
 				ProgramHost.Click(d, "btnOK");
 			});
 		}
@@ -129,7 +132,7 @@ namespace TORNEVAN.Tests
 				Assert.Equal(new[] { AppUtil.GetMessage("ID_ENTER_RELAYNAME"), AppUtil.GetMessage("ID_RELAY_8CHAR") }, shown);
 				Edit(page.DeviceGrid, 1, AppUtil.GetMessage("ID_STG_STOP"));
 				Assign(page, "grdControlInput", 1, "ID_STG_PL_REP");
-				Assign(page, "grdFunctionKey", 1, "ID_STG_RELAY");
+				Assign(page, "grdFunctionKey", 1, "ID_STG_CHIME", "ID_STG_RELAY");
 				Assign(page, "grdFunctionKey", 2, "ID_STG_PTN");
 				CopyRow(page, "grdControlInput", "mnuCIPCopy", 1, 2);
 				CopyRow(page, "grdFunctionKey", "mnuFKCopy", 1, 3);
